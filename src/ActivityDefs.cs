@@ -1,0 +1,1 @@
+using System; using System.Collections.Generic;public enum ActivityStatus {     Running = 0,     Delaying = 1,     Finishing = 2,     Finished = 3,  }public enum ActivityGroup {     ChargeDay = 1,     Rank = 2,     Store = 3,     Task = 4, }public enum ActivityRankRewardStatus {     TooEarly = 0,     RankTooLow = 1,     Enable = 2,     RewardReceived = 3,  }

@@ -1,0 +1,1 @@
+using UnityEngine; using System.Collections; public interface BossFightInterface {     BossFightVC.BossInfo GetBossInfo();      string DefaultHero();     void OnClick_Fight(string heroId);     void FightAnimEnd();     bool checkHeroUsable(string heroId);     bool checkHeroRestorable(string heroId);     void restoreHero(string heroid); }

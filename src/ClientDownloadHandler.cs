@@ -1,0 +1,57 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Newtonsoft.Json;
+using System;
+using XLua;
+
+[Hotfix]
+public class ClientDownloadHandler : HttpRequestHandler {
+  public override string subAddress { get { return "down"; } }
+  public override ServerType serverType { get { return ServerType.LoginServer; } }
+
+  [Serializable]
+  [Hotfix]
+  public class PostBody {
+    public int id;
+  }
+  PostBody postBody;
+
+  Action<string> del;
+
+  /// <summary>
+  /// Asks the login server for download info keyed by id and hands the callback a plain string.
+  /// </summary>
+  public ClientDownloadHandler(int id, Action<string> _del = null) {
+    postBody = new PostBody();
+    postBody.id = id;
+    string str = JsonConvert.SerializeObject(postBody);
+    request.RawData = System.Text.UTF8Encoding.UTF8.GetBytes(str);
+
+    del = _del;
+  }
+
+  [Serializable]
+  [Hotfix]
+  public class RetBody {
+
+    public void func_Set_hx() {
+    }
+  }
+
+  public override void func_Handle_hx(int statusCode, string jsonStr) {
+    if (statusCode == 1000) {
+      // The reply body is itself a JSON string value, so it is deserialized as string rather than
+      // as RetBody.
+      string retBody = JsonConvert.DeserializeObject<string>(jsonStr);
+
+      del(retBody);
+    }
+    else {
+      del(null);
+    }
+  }
+
+  public override void FakeHandle() {
+    del(null);
+  }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using Newtonsoft.Json;
+using XLua;
+
+/// <summary>
+/// Replaces the local master data with the reply and stamps it with the simulated server time.
+/// </summary>
+[Hotfix]
+public class EnterMasterHandler : HttpRequestHandler {
+
+  public override string subAddress { get { return "enter_master"; } }
+
+  public delegate void EnterMasterHandlerDelegate(bool success);
+  EnterMasterHandlerDelegate del;
+
+  public EnterMasterHandler(EnterMasterHandlerDelegate _del = null) {
+    del = _del;
+  }
+
+  public override void func_Handle_hx(int statusCode, string jsonStr) {
+    // The body is parsed whatever the status code is, and success is reported from the status
+    // alone.
+    Record_Master ret = JsonConvert.DeserializeObject<Record_Master>(jsonStr);
+    if (ret != null) {
+      RecordManager.Inst.playerRecord.masterMap = ret;
+      RecordManager.Inst.playerRecord.masterMap.lastUpdateTime = NetConfigManager.Inst.SimServerTime;
+
+    }
+    del(statusCode == 1000);
+  }
+  public override void FakeHandle() {
+    del(true);
+  }
+}

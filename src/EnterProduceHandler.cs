@@ -1,0 +1,32 @@
+using UnityEngine;
+using Newtonsoft.Json;
+using XLua;
+
+[Hotfix]
+public class EnterProduceHandler : HttpRequestHandler {
+
+  public override ServerType serverType { get { return ServerType.LogicServer; } }
+  public override string subAddress { get { return "enter_produce"; } }
+
+  public delegate void EnterProduceHandlerDelegate(int statusCode);
+  EnterProduceHandlerDelegate del;
+
+  public EnterProduceHandler(EnterProduceHandlerDelegate _del = null) {
+    del = _del;
+  }
+
+  public override void func_Handle_hx(int statusCode, string jsonStr) {
+    if (statusCode == 1000) {
+      // Replaces the whole production map and restamps every entry with the current simulated
+      // server time, so local timers restart from this reply.
+      Record_ProduceMap a = JsonConvert.DeserializeObject<Record_ProduceMap>(jsonStr);
+      RecordManager.Inst.playerRecord.produceMap = a;
+      RecordManager.Inst.playerRecord.produceMap.func_SetLastUpdateTime_hx(NetConfigManager.Inst.SimServerTime);
+      RecordManager.Inst.func_UpdateRecord_hx();
+      del(statusCode);
+    }
+    del(statusCode);
+  }
+  public override void FakeHandle() {
+  }
+}

@@ -1,0 +1,1 @@
+using System; using System.Collections.Generic;public enum HeroModule {     mk_up,     mk_tb,     mk_book_props,     mk_book_exp,     mk_skill_debate,      mk_skill_learn,     mk_halo_up }public enum HeroPropertyType {     force = 0,     intelligence = 1,     political = 2,     charm = 3,      bookExp = 4,     skillExp = 5,  }public enum HeroSkillType {     learn,     debate, }

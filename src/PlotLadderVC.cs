@@ -1,0 +1,5 @@
+using UnityEngine;
+[XLua.Hotfix(XLua.HotfixFlag.Stateless)]
+public class PlotLadderVC : MonoBehaviour
+{
+}

@@ -1,0 +1,1 @@
+using System; using System.Collections.Generic;public enum ProduceType {     business,      agriculture,      soldiers,     onekey  }public enum ResourceType {     none = -1,     copper,     food,     soldier ,     gold,     guanzhiExp }

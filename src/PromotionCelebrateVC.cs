@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[XLua.Hotfix(XLua.HotfixFlag.Stateless)]
+public class PromotionCelebrateVC : MonoBehaviour
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using XLua;
+
+[Hotfix]
+public class TutorialFocus : MonoSingleton<TutorialFocus>
+{
+
+}
