@@ -5,7 +5,7 @@ using System;
 using XLua;
 
 [Hotfix]
-public class CheckBananaHandler : HttpRequestHandler
+public class CheckBananaHandler : class_HttpRequestHandler_hx
 {
     public override string subAddress { get { return "iappcheck"; } }
     public override ServerType serverType { get { return ServerType.PayServer; } }

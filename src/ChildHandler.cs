@@ -9,7 +9,7 @@ using XLua;
 /// and each module has its own reply shape.
 /// </summary>
 [Hotfix]
-public class ChildHandler : HttpRequestHandler
+public class ChildHandler : class_HttpRequestHandler_hx
 {
     public override string subAddress { get { return "child"; } }
 
@@ -180,7 +180,7 @@ public class ChildHandler : HttpRequestHandler
         [Hotfix]
         public class Record
         {
-            public System.Collections.Generic.Dictionary<string, Record_Child> chidrenMap;
+            public System.Collections.Generic.Dictionary<string, class_Record_Child_hx> chidrenMap;
             public Record_ChildSeatMap chidrenSeatMap;
         }
         public Record record;
@@ -228,7 +228,7 @@ public class ChildHandler : HttpRequestHandler
         public class Record
         {
             public Record_ChildSeatMap chidrenSeatMap;
-            public System.Collections.Generic.Dictionary<string, Record_Child> chidrenMap;
+            public System.Collections.Generic.Dictionary<string, class_Record_Child_hx> chidrenMap;
         }
         public System.Collections.Generic.Dictionary<string, int> LuckReward;
         public Record record;
@@ -427,7 +427,7 @@ public class ChildHandler : HttpRequestHandler
                     if (child != null)
                     {
                         child.IDC = record.extension.IDC;
-                        child.mode = record.extension.mode;
+                        child.childMode = (ChildMode)record.extension.mode;
                     }
                 }
                 if (record.chidrenSeatMap != null)

@@ -5,7 +5,7 @@ using System;
 using XLua;
 
 [Hotfix]
-public class ClientDownloadHandler : HttpRequestHandler {
+public class ClientDownloadHandler : class_HttpRequestHandler_hx {
   public override string subAddress { get { return "down"; } }
   public override ServerType serverType { get { return ServerType.LoginServer; } }
 

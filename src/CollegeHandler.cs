@@ -5,7 +5,7 @@ using Newtonsoft.Json.Converters;
 using XLua;
 
 [Hotfix]
-public class CollegeHandler : HttpRequestHandler
+public class CollegeHandler : class_HttpRequestHandler_hx
 {
     public override string subAddress { get { return "college"; } }
 

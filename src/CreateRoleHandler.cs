@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 using XLua;
 
 [Hotfix]
-public class CreateRoleHandler : HttpRequestHandler {
+public class CreateRoleHandler : class_HttpRequestHandler_hx {
   public override string subAddress { get { return "creat_role"; } }
 
   public delegate void HandlerDelegate(bool success);

@@ -10,7 +10,7 @@ public class EnterCampaignRet {
   public Record_Battle battleMap;
 }
 [Hotfix]
-public class EnterCampaignHandler : HttpRequestHandler {
+public class EnterCampaignHandler : class_HttpRequestHandler_hx {
   public override string subAddress { get { return "enter_stage"; } }
 
   public delegate void EnterCampaignHandlerDelegate(int statusCode);

@@ -6,7 +6,7 @@ using XLua;
 /// Replaces the local master data with the reply and stamps it with the simulated server time.
 /// </summary>
 [Hotfix]
-public class EnterMasterHandler : HttpRequestHandler {
+public class EnterMasterHandler : class_HttpRequestHandler_hx {
 
   public override string subAddress { get { return "enter_master"; } }
 

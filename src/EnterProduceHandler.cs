@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 using XLua;
 
 [Hotfix]
-public class EnterProduceHandler : HttpRequestHandler {
+public class EnterProduceHandler : class_HttpRequestHandler_hx {
 
   public override ServerType serverType { get { return ServerType.LogicServer; } }
   public override string subAddress { get { return "enter_produce"; } }

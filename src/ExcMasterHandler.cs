@@ -6,7 +6,7 @@ using System;
 using XLua;
 
 [Hotfix]
-public class ExcMasterHandler : HttpRequestHandler {
+public class ExcMasterHandler : class_HttpRequestHandler_hx {
   public enum MasterModule {
     resource,
     exp,

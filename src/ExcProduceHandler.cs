@@ -6,7 +6,7 @@ using System;
 using XLua;
 
 [Hotfix]
-public class ExcProduceHandler : HttpRequestHandler
+public class ExcProduceHandler : class_HttpRequestHandler_hx
 {
 
     public override ServerType serverType { get { return ServerType.LogicServer; } }

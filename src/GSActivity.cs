@@ -39,7 +39,7 @@ public class GSActivity : GameState
                     onRequestDone(false);
             }, string.Empty
         );
-        request.Send();
+        request.func_Send_hx();
     }
     public void SendRequest2()
     {
@@ -51,6 +51,6 @@ public class GSActivity : GameState
                     onRequestDone(false);
             }, string.Empty
         );
-        request.Send();
+        request.func_Send_hx();
     }
 }

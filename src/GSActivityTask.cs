@@ -38,6 +38,6 @@ public class GSActivityTask : GameState
                     onRequestDone(false);
             }, string.Empty
         );
-        request.Send();
+        request.func_Send_hx();
     }
 }

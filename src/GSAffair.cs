@@ -31,7 +31,7 @@ public class GSAffair : GameState
     public override void SendRequest()
     {
         EnterMasterHandler request = new EnterMasterHandler(Del);
-        request.Send();
+        request.func_Send_hx();
     }
     
     public void Del(bool success)

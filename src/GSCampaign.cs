@@ -33,7 +33,7 @@ public class GSCampaign : GameState
     public override void SendRequest()
     {
         EnterCampaignHandler request = new EnterCampaignHandler(RequestDel);
-        request.Send();
+        request.func_Send_hx();
     }
     
     private void RequestDel(int statusCode)

@@ -39,7 +39,7 @@ public class GSChargeReward : GameState
                     onRequestDone(false);
             }, string.Empty
         );
-        request.Send();
+        request.func_Send_hx();
     }
     
     public void SendRequest2()
@@ -52,6 +52,6 @@ public class GSChargeReward : GameState
                     onRequestDone(false);
             }, string.Empty
         );
-        request.Send();
+        request.func_Send_hx();
     }
 }

@@ -44,6 +44,6 @@ public class GSChild : GameState
                 }
             }, string.Empty, string.Empty
         );
-        request.Send();
+        request.func_Send_hx();
     }
 }

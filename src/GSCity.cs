@@ -54,7 +54,7 @@ public class GSCity : GameState
                 }
             }
         );
-        request.Send();
+        request.func_Send_hx();
         #endregion
     }
     
@@ -66,7 +66,7 @@ public class GSCity : GameState
             else
                 onRequestDone(false);
         });
-        request.Send();
+        request.func_Send_hx();
     }
     
     /// <summary>
@@ -88,7 +88,7 @@ public class GSCity : GameState
                 }
             }
         );
-        request.Send();
+        request.func_Send_hx();
     }
     private void SendRequest3()
     {
@@ -101,6 +101,6 @@ public class GSCity : GameState
                     onRequestDone(false);
             }
         );
-        request.Send();
+        request.func_Send_hx();
     }
 }

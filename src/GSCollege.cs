@@ -31,7 +31,7 @@ public class GSCollege : GameState
     public override void SendRequest()
     {
         CollegeHandler request = new CollegeHandler(CollegeHandler.Module.refresh, 0, string.Empty, Del);
-        request.Send();
+        request.func_Send_hx();
     }
     
     public void Del(bool success, CollegeHandler.RetBody ret)

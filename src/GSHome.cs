@@ -46,7 +46,7 @@ public class GSHome : GameState
             else
                 onRequestDone(false);
         });
-        request.Send();
+        request.func_Send_hx();
     }
     
     /// <summary>
@@ -57,15 +57,15 @@ public class GSHome : GameState
     public void SendRequest_Old()
     {
         #region WifeHandler
-        WifeHandler request = new WifeHandler(WifeHandler.Module.islock, (bool success, object retObj) => {
+        class_WifeHandler_hx request = new class_WifeHandler_hx(class_WifeHandler_hx.Module.islock, (bool success, object retObj) => {
             if (success)
             {
-                WifeHandler.RetBody_islock retBody = (WifeHandler.RetBody_islock)retObj;
+                class_WifeHandler_hx.class_RetBody_islock_hx retBody = (class_WifeHandler_hx.class_RetBody_islock_hx)retObj;
                 // Only the first key of the unlocked map is stored, because the loop breaks after
                 // one pass.
                 if(retBody.unlock_wife.Count > 0)
                 {
-                    foreach (KeyValuePair<string, Record_Wife> iter in retBody.unlock_wife)
+                    foreach (KeyValuePair<string, class_Record_Wife_hx> iter in retBody.unlock_wife)
                     {
                         LocalSaveManager.Inst.unlockWife = iter.Key;
                         break;
@@ -76,7 +76,7 @@ public class GSHome : GameState
             else
                 onRequestDone(false);
         }, string.Empty, string.Empty, string.Empty);
-        request.Send();
+        request.func_Send_hx();
         #endregion
     }
 
@@ -95,7 +95,7 @@ public class GSHome : GameState
                 }
             }
         );
-        request.Send();
+        request.func_Send_hx();
     }
     private void SendRequest3()
     {
@@ -112,7 +112,7 @@ public class GSHome : GameState
                 }
             }
         );
-        request.Send();
+        request.func_Send_hx();
     }
     private void SendRequest4()
     {
@@ -129,7 +129,7 @@ public class GSHome : GameState
                 }
             }
         );
-        request.Send();
+        request.func_Send_hx();
     }
     public void SendRequest5()
     {
@@ -143,7 +143,7 @@ public class GSHome : GameState
                     onRequestDone(false);
             }, string.Empty
         );
-        request.Send();
+        request.func_Send_hx();
     }
     private void SendRequest6()
     {
@@ -170,7 +170,7 @@ public class GSHome : GameState
                     else
                         onRequestDone(false);
                 }, string.Empty);
-        request.Send();
+        request.func_Send_hx();
     }
     private void SendRequest7(string _cb_id)
     {
@@ -182,6 +182,6 @@ public class GSHome : GameState
                     onRequestDone(false);
             }, string.Empty
         );
-        request.Send();
+        request.func_Send_hx();
     }
 }

@@ -31,7 +31,7 @@ public class GSInventory : GameState
     public override void SendRequest()
     {
         PropsSyncHandler request = new PropsSyncHandler(Del);
-        request.Send();
+        request.func_Send_hx();
     }
     
     public void Del(bool success)

@@ -29,7 +29,7 @@ public class GSJail : GameState
     public override void SendRequest()
     {
         JailHandler request = new JailHandler(JailHandler.Module.refresh, Del);
-        request.Send();
+        request.func_Send_hx();
     }
     
     public void Del(bool success, Ret_Reward reward)

@@ -28,7 +28,7 @@ public class GSManage : GameState
     public override void SendRequest()
     {
         EnterProduceHandler request = new EnterProduceHandler(Del);
-        request.Send();
+        request.func_Send_hx();
     }
     
     public void Del(int statusCode)

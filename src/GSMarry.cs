@@ -39,7 +39,7 @@ public class GSMarry : GameState
                 }
             }, string.Empty, string.Empty
         );
-        request.Send();
+        request.func_Send_hx();
     }
     public void RequestMarryMap()
     {
@@ -59,7 +59,7 @@ public class GSMarry : GameState
                 }
             }
         );
-        request.Send();
+        request.func_Send_hx();
     }
     
     /// <summary>
@@ -86,7 +86,7 @@ public class GSMarry : GameState
                         }
                     }
                 );
-                request.Send();
+                request.func_Send_hx();
             }
         }
         else

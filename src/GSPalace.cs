@@ -46,6 +46,6 @@ public class GSPalace : GameState
                 }
             }
         );
-        request.Send();
+        request.func_Send_hx();
     }
 }

@@ -58,7 +58,7 @@ public class InUnionMainVC : M4u.M4uContextMonoBehaviour
 	{
 		// Skips all setup while no game state is active, so neither the chat login nor the panel
 		// reset happens then.
-		if (GameStateManager.Inst.curGameStateType == GameStateEnum.None)
+		if (GameStateManager.Inst.curGameStateType == GameStateEnum.GSInvalid)
 		{
 			return;
 		}
@@ -67,7 +67,7 @@ public class InUnionMainVC : M4u.M4uContextMonoBehaviour
 		// Joins the union chat channel only when logged in to chat and either no channel is joined
 		// or the joined channel is a different one.
 		if (MonoSingleton<ChatManager>.instance.serverStatus == ChatManager.LoginStatus.Success
-			&& (MonoSingleton<ChatManager>.instance.channelStatus == ChatManager.LoginStatus.None
+			&& (MonoSingleton<ChatManager>.instance.channelStatus == ChatManager.LoginStatus.Idle
 			|| MonoSingleton<ChatManager>.instance.currentChannel != ChatManager.ChatChannel.UnionChannel))
 		{
 			MonoSingleton<ChatManager>.instance.LoginChannel(ChatManager.ChatChannel.UnionChannel);

@@ -21,7 +21,7 @@ public class Party_GuestRankVC : M4u.M4uContextMonoBehaviour {
     private void OnEnable()
     {
         // 在游戏没有走起来的时候，不要发
-        if (GameStateManager.Inst.curGameStateType == GameStateEnum.Loading)
+        if (GameStateManager.Inst.curGameStateType == GameStateEnum.GSInvalid)
             return;
 
         SendRequest();

@@ -80,7 +80,7 @@ public class PredictCardVC : M4u.M4uContextMonoBehaviour
         switch (Type)
         {
             case "1":
-                foreach (class_Config_PlayerLevelEntry_hx levelCfg in ConfigManager.Inst.config_PlayerLevelTable.array)
+                foreach (Config_PlayerLevelEntry levelCfg in ConfigManager.Inst.config_PlayerLevelTable.array)
                 {
                     // Progress text is the name of the player's current level; Isend stays false
                     // if no level row matches.

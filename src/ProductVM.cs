@@ -16,7 +16,7 @@ public class ProductVM : M4uContext
     public M4uProperty<int> refresh = new M4uProperty<int>();
 
     private ProduceType produceType;
-    private class_Record_Produce_hx produceRec;
+    private Record_Produce produceRec;
     private long lastUpdateTime;       //最后一次刷新时间
 
     /// <summary>

@@ -129,7 +129,7 @@ public class PromotionVC : M4uContextMonoBehaviour
     /// Builds a numbered list, one line per bonus, ending in a newline. Hero unlocks are listed
     /// only above level 1, and only heroes found in config are named.
     /// </summary>
-    string MakeGuanzhiBonusText(class_Config_PlayerLevelEntry_hx cfg)
+    string MakeGuanzhiBonusText(Config_PlayerLevelEntry cfg)
     {
         int index = 1;
         var bonusEntries = new List<string>();

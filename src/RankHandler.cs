@@ -129,7 +129,7 @@ public class RankHandler : class_HttpRequestHandler_hx
                 {
                     if(string.IsNullOrEmpty(kingIdc))
                     {
-                        class_Config_PlayerLevelEntry_hx entry = ConfigManager.Inst.FindPlayerLevel(guanzhiLevel);
+                        Config_PlayerLevelEntry entry = ConfigManager.Inst.FindPlayerLevel(guanzhiLevel);
                         if(entry != null)
                         {
                             return entry.level_name;

@@ -136,7 +136,7 @@ public class RewardRiser : MonoBehaviour
                 {
                     UISoundHelper.Inst.PlaySE(itemAC);
                 }
-                else if(def.thingGroup.type == ThingType.Resouce)
+                else if(def.thingGroup.type == ThingType.Resource)
                 {
                     UISoundHelper.Inst.PlaySE(resAC);
                 }

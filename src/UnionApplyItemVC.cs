@@ -50,7 +50,7 @@ public class UnionApplyItemVC : M4u.M4uContextMonoBehaviour
 		this.uid = _uid;
 		this.Name = data.recordName;
 		// Level stays unchanged if no level config matches guanzhiLevel.
-		class_Config_PlayerLevelEntry_hx cfg = ConfigManager.Inst.FindPlayerLevel(data.guanzhiLevel);
+		Config_PlayerLevelEntry cfg = ConfigManager.Inst.FindPlayerLevel(data.guanzhiLevel);
 		if (cfg != null)
 		{
 			this.Level = cfg.level_name;

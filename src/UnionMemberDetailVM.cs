@@ -77,7 +77,7 @@ public class UnionMemberDetailVM : M4uContext
 		data = _data;
 		Name = data.recordName;
 		Power = data.power;
-		class_Config_PlayerLevelEntry_hx levelEntry = ConfigManager.Inst.FindPlayerLevel(data.guanzhiLevel);
+		Config_PlayerLevelEntry levelEntry = ConfigManager.Inst.FindPlayerLevel(data.guanzhiLevel);
 		Level = levelEntry.level_name;
 		GxNow = data.gxLast;
 		GxTotal = data.gxSn;

@@ -23,7 +23,7 @@ public class UnionRankMainVC : M4uContextMonoBehaviour
 
 	private void OnEnable()
 	{
-		if(GameStateManager.Inst.curGameStateType == GameState.NEED_LOGIN)
+		if(GameStateManager.Inst.curGameStateType == GameStateEnum.GSInvalid)
 		{
 			return;
 		}

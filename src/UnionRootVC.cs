@@ -88,7 +88,7 @@ public class UnionRootVC : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if(GameStateManager.Inst.curGameStateType == GameState.NEED_LOGIN)
+		if(GameStateManager.Inst.curGameStateType == GameStateEnum.GSInvalid)
 		{
 			return;
 		}

@@ -17,7 +17,7 @@ public class UnionStoreVC : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if(GameStateManager.Inst.curGameStateType == GameState.NEED_LOGIN)
+		if(GameStateManager.Inst.curGameStateType == GameStateEnum.GSInvalid)
 		{
 			return;
 		}

@@ -22,7 +22,7 @@ public class UnlockHeroVC : M4uContextMonoBehaviour
         gameObject.SetActive(true);
 
         heroId = _heroId;
-        Hero.UpdateWithHeroId(_heroId);
+        Hero.SetData(_heroId);
 
         SetBooksData();
     }

@@ -134,7 +134,7 @@ public class UseItemSingleVC : M4uContextMonoBehaviour {
     {
         if (type == UseType.Item)
         {
-            ItemIcon = Item.Icon;
+            ItemIcon = Item.IconTexture;
             UseNumberText = string.Format("x{0}", Item.Number);
 
             HaveNumber = Item.InventoryNumber;

@@ -43,11 +43,11 @@ public class AwardWifeItemVC : M4uContextMonoBehaviour
 		// Only local stock is checked; with none, a message is shown and no request is sent.
 		if (Item.InventoryNumber > 0)
 		{
-			WifeHandler handler = new WifeHandler(WifeHandler.Module.reward, (success, retObj) =>
+			class_WifeHandler_hx handler = new class_WifeHandler_hx(class_WifeHandler_hx.Module.reward, (success, retObj) =>
 			{
 				if (success)
 				{
-					WifeHandler.RetBody_reward retData = (WifeHandler.RetBody_reward)retObj;
+					class_WifeHandler_hx.class_RetBody_reward_hx retData = (class_WifeHandler_hx.class_RetBody_reward_hx)retObj;
 
 					foreach (var iter in retData.add)
 					{
@@ -69,7 +69,7 @@ public class AwardWifeItemVC : M4uContextMonoBehaviour
 					}
 				}
 			}, this.wifeId, this.itemId);
-			handler.Send();
+			handler.func_Send_hx();
 		}
 		else
 		{
@@ -243,25 +243,25 @@ public class BuildingInfoCardVC : M4uContextMonoBehaviour
 		this.IsWife = true;
 	}
 
-	string MakeUnlockDesc(Config_WifeTable.Entry cfg)
+	string MakeUnlockDesc(class_Config_WifeTable_hx.class_Entry_hx cfg)
 	{
 		// Unknown unlock methods give an empty hint.
 		string text = string.Empty;
 		switch (cfg.luck_tp)
 		{
-			case Config_WifeTable.UnlockMethod.GuanzhiLevel:
+			case class_Config_WifeTable_hx.UnlockMethod.GuanzhiLevel:
 				// The first unlock value is a player level id; a missing level config makes cfg_l
 				// null and throws.
 				var cfg_l = ConfigManager.Inst.FindPlayerLevel(Convert.ToInt32(cfg.unlockArray[0]));
 				text = string.Format("官职达到{0}解锁", cfg_l.level_name);
 				break;
-			case Config_WifeTable.UnlockMethod.Travel:
+			case class_Config_WifeTable_hx.UnlockMethod.Travel:
 				text = "拜访事件：有机会获得美女";
 				break;
-			case Config_WifeTable.UnlockMethod.Power:
+			case class_Config_WifeTable_hx.UnlockMethod.Power:
 				text = string.Format("势力达到{0}解锁", cfg.unlockArray[0]);
 				break;
-			case Config_WifeTable.UnlockMethod.Vip:
+			case class_Config_WifeTable_hx.UnlockMethod.Vip:
 				text = string.Format("VIP{0}福利", cfg.unlockArray[0]);
 				break;
 		}
@@ -768,7 +768,7 @@ public class VisitVC : M4uContextMonoBehaviour
 
 	public void OnClick_Restore()
 	{
-		if (RecordManager.Inst.GetPropsNumber(restoreItemId) > 0)
+		if (RecordManager.Inst.func_GetPropsNumber_hx(restoreItemId) > 0)
 		{
 			UseItemSingleVC.Show(this.restoreItemId, "恢复体力", (yes, number)=> 
 			{
@@ -792,7 +792,7 @@ public class VisitVC : M4uContextMonoBehaviour
 				MessageVC.Show("恢复成功");
 			}
 		});
-		c2s_restore.Send();
+		c2s_restore.func_Send_hx();
 	}
 
 	public void OnClick_Visit()
@@ -819,7 +819,7 @@ public class VisitVC : M4uContextMonoBehaviour
 				ShoowMeetingWindow((VisitHandler.RetBody_meet)retObj);
 			}
 		}, MakeExtension());
-		visit.Send();
+		visit.func_Send_hx();
 	}
 
 	public void OnToggleChanged_OneKey(bool isOn)
@@ -876,7 +876,7 @@ public class VisitVC : M4uContextMonoBehaviour
 
 			}
 		}, MakeExtension());
-		onekey.Send();
+		onekey.func_Send_hx();
 	}
 
 	public int FoundRoleByResource(int change)
@@ -1076,7 +1076,7 @@ public class VisitVC : M4uContextMonoBehaviour
 				luckRewardRiser.Rise();
 			}
 		});
-		visit.Send();
+		visit.func_Send_hx();
 	}
 
 	/// <summary>

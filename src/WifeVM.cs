@@ -159,7 +159,7 @@ public class WifeVM : M4uContext
 
 		if( cfg.luck_tp == class_Config_WifeTable_hx.UnlockMethod.GuanzhiLevel )
 		{
-			class_Config_PlayerLevelEntry_hx level = ConfigManager.Inst.FindPlayerLevel( Convert.ToInt32( cfg.unlockArray[0] ) );
+			Config_PlayerLevelEntry level = ConfigManager.Inst.FindPlayerLevel( Convert.ToInt32( cfg.unlockArray[0] ) );
 			re = string.Format( "官职达到{0}解锁", level.level_name );
 		}
 		else if( cfg.luck_tp == class_Config_WifeTable_hx.UnlockMethod.Travel )

@@ -198,7 +198,7 @@ public class XGSRBattleVC : M4uContextMonoBehaviour
 	public UIItemAlloter uRankAlloter;
 	public RankEntryVC myURank;
 
-	public void SetRankData( XGSRHandler.XGSRRankInfo _data )
+	public void SetRankData( CheckBananaHandler.XGSRRankInfo _data )
 	{
 		SetRankDataToUI( _data.pranking, pRankAlloter );
 		SetRankDataToUI( _data.uranking, uRankAlloter );

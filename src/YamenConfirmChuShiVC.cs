@@ -39,7 +39,7 @@ public class YamenConfirmChuShiVC : M4u.M4uContextMonoBehaviour
 	private void SetData(string _heroId, string _playerName, Delegate _del)
 	{
 		this.TryInit();
-		this.Hero.UpdateWithHeroId(_heroId);
+		this.Hero.SetData(_heroId);
 		this.PlayerName = _playerName;
 		this.del = _del;
 	}

@@ -57,7 +57,7 @@ public class YamenHeroListItemVC : M4uContextMonoBehaviour
         this.TryInit();
         this.ModeName = _modeName;
         this.heroId = _heroId;
-        this.Hero.UpdateWithHeroId(this.heroId);
+        this.Hero.SetData(this.heroId);
         this.Usable = _usable;
     }
 

@@ -153,7 +153,7 @@ public class YamenHeroListVC : M4uContextMonoBehaviour
     /// </summary>
     bool IsHeroUsable(string heroId)
     {
-        if (CommonObjects.Inst.yamen.Component.kf == false)
+        if (CommonObjects.Inst.yamen.Component.kf == YamenKF.KF)
         {
             // 如果此英雄在本次活动刚挑战失败过，置为不可用
             if (RecordManager.rec.gvgMap != null && RecordManager.rec.gvgMap.dareMap != null)

@@ -76,7 +76,7 @@ public class YamenKillRankItemVC : M4uContextMonoBehaviour
 		Score = defenseMsg.score;
 		// The hero lookup result is used without a null check, so an unknown hero id in the
 		// message throws here.
-		class_Config_HeroEntry_hx hero = ConfigManager.Inst.FindHero(defenseMsg.hero);
+		Config_HeroEntry hero = ConfigManager.Inst.FindHero(defenseMsg.hero);
 		HeroName = hero.member_name;
 		HeroSn = defenseMsg.kill;
 		DefenderName = defenseMsg.result;
@@ -141,6 +141,6 @@ public class YamenKillRankItemVC : M4uContextMonoBehaviour
                 CommonObjects.Inst.yamen.Component.battle.gameObject.SetActive(true);
 			}
 		});
-		h.Send();
+		h.func_Send_hx();
 	}
 }

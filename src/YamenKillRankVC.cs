@@ -24,7 +24,7 @@ public class YamenKillRankVC : M4uContextMonoBehaviour
 	{
         // Nothing is fetched before the game state is set, since the record and network are not
         // ready yet.
-        if (GameStateManager.Inst.curGameStateType == GameStateType.Invalid)
+        if (GameStateManager.Inst.curGameStateType == GameStateEnum.GSInvalid)
         {
             return;
         }
@@ -48,7 +48,7 @@ public class YamenKillRankVC : M4uContextMonoBehaviour
                 SetData((List<YamenHandler.class_RetBody_DefenseMsg_hx>)retBody);
             }
 		});
-		h.Send();
+		h.func_Send_hx();
 	}
 
 	public void SetData(List<YamenHandler.class_RetBody_DefenseMsg_hx> list)

@@ -215,7 +215,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
-        if (GameStateManager.Inst.curGameStateType == GameStateType.Invalid)
+        if (GameStateManager.Inst.curGameStateType == GameStateEnum.GSInvalid)
         {
             return;
         }
@@ -236,7 +236,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 			}
 		});
 
-		h.Send();
+		h.func_Send_hx();
 	}
 
 	void OnClick_Reward()
@@ -262,7 +262,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 		ShowAskStart = false;
 		ShowWIP = false;
 		ShowNoHero = false;
-		if (CommonObjects.Inst.yamen.Component.kf == YamenController.YMType.KuaFu)
+		if (CommonObjects.Inst.yamen.Component.kf == YamenKF.KF)
 		{
 			KfLing = true;
 			class_Record_gvgYamenMap_hx gvgMap = RecordManager.rec.gvgMap;
@@ -296,7 +296,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 			// allow 2.
 			YamenRestoreMaxTimes = heroNum / 5;
 
-			if (Mode == YamenMode.None)
+			if (Mode == YamenMode.Idle)
 			{
 				// In the cross-server view, the start prompt appears only if the player has also
 				// joined the event.
@@ -363,7 +363,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 			int heroNum = CountHeroNumber();
 			YamenRestoreMaxTimes = heroNum / 5;
 
-			if (Mode == YamenMode.None)
+			if (Mode == YamenMode.Idle)
 			{
 				// Unlike the cross-server branch, the hero panel is shown together with the start
 				// prompt.
@@ -432,10 +432,10 @@ public class YamenMainVC : M4uContextMonoBehaviour
 	/// </summary>
 	public void OnClick_Hero()
 	{
-		if (CommonObjects.Inst.yamen.Component.kf == YamenController.YMType.KuaFu)
+		if (CommonObjects.Inst.yamen.Component.kf == YamenKF.KF)
 		{
 			class_Record_gvgYamenMap_hx gvgMap = RecordManager.rec.gvgMap;
-			if (gvgMap.yamenMode == YamenMode.None)
+			if (gvgMap.yamenMode == YamenMode.Idle)
 			{
 				confirmChuShi.Show(gvgMap.initHero_HeroId, gvgMap.initHero_enemyName, (bool yes) =>
 				{
@@ -458,7 +458,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 		else
 		{
 			class_Record_YamenMap_hx yamenMap = RecordManager.rec.yamenMap;
-			if (yamenMap.yamenMode == YamenMode.None)
+			if (yamenMap.yamenMode == YamenMode.Idle)
 			{
 				confirmChuShi.Show(yamenMap.initHero_HeroId, yamenMap.initHero_enemyName, (bool yes) =>
 				{
@@ -495,7 +495,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 			}
 		});
 
-		h.Send();
+		h.func_Send_hx();
 	}
 
 	void StartChuShi()
@@ -512,7 +512,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 			}
 		});
 
-		h.Send();
+		h.func_Send_hx();
 	}
 
 	/// <summary>
@@ -590,7 +590,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 			}
 		});
 
-		h.Send();
+		h.func_Send_hx();
 	}
 
 	/// <summary>

@@ -36,7 +36,7 @@ public class YamenPRankViewVC : M4uContextMonoBehaviour
 
 	void OnEnable()
     {
-        if (GameStateManager.Inst.curGameStateType == GameStateType.Invalid)
+        if (GameStateManager.Inst.curGameStateType == GameStateEnum.GSInvalid)
         {
             return;
         }

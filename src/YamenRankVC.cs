@@ -28,13 +28,13 @@ public class YamenRankVC : M4uContextMonoBehaviour
             SetData((YamenHandler.class_RetBody_Rank_hx)retBody);
         });
 
-        h.Send();
+        h.func_Send_hx();
     }
 
     private void SetData(YamenHandler.class_RetBody_Rank_hx ret)
     {
         // Cross-server mode is the only case that turns on the ranked layout.
-        if (CommonObjects.Inst.yamen.Component.kf == YamenController.YMType.KuaFu)
+        if (CommonObjects.Inst.yamen.Component.kf == YamenKF.KF)
         {
             Isrank = true;
         }
