@@ -1,0 +1,10 @@
+using M4u;
+using XLua;
+
+/// <summary>
+/// Notice panel (prefab Notify).
+/// </summary>
+[Hotfix(HotfixFlag.Stateless)]
+public class NotifyVC : M4uContextMonoBehaviour
+{
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using XLua;
+
+/// <summary>
+/// Root of the Yamen prefab: holds its sub-panels, which reach each other through
+/// CommonObjects.Inst.yamen.Component.
+/// </summary>
+[Hotfix(HotfixFlag.Stateless)]
+public class YamenVC : MonoBehaviour
+{
+	// Which record the panels read: Yamen = rec.yamenMap (the local yamen), KF = rec.gvgMap (cross-server).
+	// The Yamen prefab is the local yamen entered through GSYamen.
+	public YamenKF kf = YamenKF.Yamen;
+
+	public YamenBattleVC battle;
+	public YamenMainVC main;
+	public YamenHeroListVC heroList;
+	// 消息面板 (YamenMsgVC)
+	public Component message;
+	// 排行面板 (YamenRankVC)
+	public Component rank;
+	// 出使结束面板
+	public YamenBattleEndVC battleEnd;
+}
