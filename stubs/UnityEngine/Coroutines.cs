@@ -39,6 +39,7 @@ namespace UnityEngine
         internal Coroutine nested;                                    // child started for a yielded IEnumerator
         internal readonly List<Coroutine> waiters = new List<Coroutine>();
 
+        // Only StartCoroutine makes coroutines.
         internal Coroutine()
         {
         }

@@ -14,7 +14,7 @@ namespace UnityEngine
         internal bool isPlaceholder;
         private int m_Layer;
         private string m_Tag = "Untagged";
-        private Transform m_Transform;
+        private readonly Transform m_Transform;
 
         public GameObject(string name) : this(name, false, false, false)
         {
@@ -107,16 +107,35 @@ namespace UnityEngine
                 Debug.LogError("Can't add component '" + componentType.Name + "' to " + name + " because such a component is already added to the game object!");
                 return null;
             }
+            var made = new List<GameObject>();
+            var c = AddUnwoken(componentType, made);
+            if (!isAsset && activeInHierarchy)
+            {
+                // As after loading a prefab: every field is filled before the first Awake.
+                var mb = c as MonoBehaviour;
+                if (mb != null)
+                {
+                    Lifecycle.Wake(mb);
+                }
+                foreach (var child in made)
+                {
+                    if (!child.destroyed && child.activeInHierarchy)
+                    {
+                        Lifecycle.BecameActive(child);
+                    }
+                }
+            }
+            return c;
+        }
+
+        // Adds the component (a placeholder fills its fields, making children into made) without messages.
+        internal Component AddUnwoken(Type componentType, List<GameObject> made)
+        {
             var c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
             if (isPlaceholder)
             {
-                Placeholders.Fill(c);
-            }
-            var mb = c as MonoBehaviour;
-            if (mb != null && !isAsset && activeInHierarchy)
-            {
-                Lifecycle.Wake(mb);
+                Placeholders.Fill(c, made);
             }
             return c;
         }

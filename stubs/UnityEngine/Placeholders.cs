@@ -4,7 +4,8 @@
 //  - answers GetComponent for a component it lacks by adding that component;
 //  - Transform.Find makes a named child it lacks;
 //  - when a component is added to it, the fields Unity would fill from the prefab (public or
-//    [SerializeField] fields, not [HideInInspector]) that are still empty are filled BEFORE Awake:
+//    [SerializeField] fields, not [HideInInspector]) that are still empty are filled, all of them
+//    (children's too) before the first Awake:
 //    GameObject / Transform / component fields with a placeholder child named after the field
 //    (carrying the declared component; a component of that type already on this object or a
 //    placeholder ancestor is reused instead), Sprite / AudioClip / Texture fields with a blank asset
@@ -19,7 +20,7 @@ namespace UnityEngine
 {
     internal static class Placeholders
     {
-        private const int MaxDepth = 4;
+        private const int MaxDepth = 6;
 
         private static readonly Dictionary<Type, Type> concreteCache = new Dictionary<Type, Type>();
         private static readonly Dictionary<string, Type> byNameCache = new Dictionary<string, Type>();
@@ -46,7 +47,7 @@ namespace UnityEngine
             return depth;
         }
 
-        internal static void Fill(Component component)
+        internal static void Fill(Component component, List<GameObject> made)
         {
             var go = component.gameObject;
             foreach (var f in Serialization.Fields(component.GetType()))
@@ -63,7 +64,7 @@ namespace UnityEngine
                 {
                     if (!f.IsDefined(typeof(HideInInspector), true))
                     {
-                        value = MakeReference(go, ft, FieldName(f.Name));
+                        value = MakeReference(go, ft, FieldName(f.Name), made);
                     }
                 }
                 else if (ft == typeof(string))
@@ -90,7 +91,7 @@ namespace UnityEngine
             return field.StartsWith("m_", StringComparison.Ordinal) && field.Length > 2 ? field.Substring(2) : field;
         }
 
-        private static Object MakeReference(GameObject owner, Type type, string name)
+        private static Object MakeReference(GameObject owner, Type type, string name, List<GameObject> made)
         {
             if (type == typeof(Sprite))
             {
@@ -104,18 +105,15 @@ namespace UnityEngine
             {
                 return new Texture2D { name = name };
             }
-            bool roomForChild = Depth(owner) + 1 <= MaxDepth;
-            if (type == typeof(GameObject))
-            {
-                return roomForChild ? CreateChild(owner, name) : null;
-            }
-            if (!typeof(Component).IsAssignableFrom(type))
+            if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
             {
                 return null;
             }
-            if (typeof(Transform).IsAssignableFrom(type))
+            bool roomForChild = Depth(owner) + 1 <= MaxDepth;
+            if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))
             {
-                return roomForChild ? CreateChild(owner, name).transform : null;
+                var child = roomForChild ? MadeChild(owner, name, made) : null;
+                return child == null ? null : type == typeof(GameObject) ? (Object)child : child.transform;
             }
             var concrete = ConcreteComponentType(type);
             if (concrete == null)
@@ -134,7 +132,14 @@ namespace UnityEngine
                     break;
                 }
             }
-            return roomForChild ? CreateChild(owner, name).AddComponent(concrete) : null;
+            return roomForChild ? MadeChild(owner, name, made).AddUnwoken(concrete, made) : null;
+        }
+
+        private static GameObject MadeChild(GameObject owner, string name, List<GameObject> made)
+        {
+            var child = CreateChild(owner, name);
+            made.Add(child);
+            return child;
         }
 
         // The component type a placeholder adds when asked for type: the type itself, or for an abstract
