@@ -31,8 +31,7 @@ public class ChangeAdminVC : M4u.M4uContextMonoBehaviour
 	{
 		UnionHandler.Extension_UnionId ext = new UnionHandler.Extension_UnionId();
 		ext.unionId = RecordManager.rec.LMMap.id;
-		// Builds an ext but sends null, so this request carries no union id.
-		new UnionHandler(UnionHandler.Module.CAdminList, null, delegate (bool success, object retBody) {
+		new UnionHandler(UnionHandler.Module.CAdminList, ext, delegate (bool success, object retBody) {
 			if (success)
 			{
 				this.SetData((Dictionary<string, UnionHandler.RetBody_CAdminListEntry>)retBody);

@@ -106,6 +106,7 @@ public class CollegeHandler : class_HttpRequestHandler_hx
             {
                 if (del != null)
                     del(false, null);
+                return;
             }
             else
             {

@@ -27,7 +27,6 @@ public class EnterCampaignHandler : class_HttpRequestHandler_hx {
         RecordManager.Inst.playerRecord.soldier = ret.soldier;
         RecordManager.Inst.func_UpdateRecord_hx();
       }
-      del(statusCode);
     }
     del(statusCode);
   }

@@ -23,7 +23,6 @@ public class EnterProduceHandler : class_HttpRequestHandler_hx {
       RecordManager.Inst.playerRecord.produceMap = a;
       RecordManager.Inst.playerRecord.produceMap.func_SetLastUpdateTime_hx(NetConfigManager.Inst.SimServerTime);
       RecordManager.Inst.func_UpdateRecord_hx();
-      del(statusCode);
     }
     del(statusCode);
   }

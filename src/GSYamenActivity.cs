@@ -36,11 +36,10 @@ public class GSYamenActivity : GameState
 
         if (RecordManager.rec != null)
         {
-            // Every pass overwrites unlocked, so the result depends only on the last hero visited;
-            // an empty heroMap keeps it false.
+            // Unlocked by any hero above level 60; an empty heroMap keeps it false.
             foreach (var info in RecordManager.rec.heroMap)
             {
-                unlocked = info.Value.level > 60;
+                unlocked = unlocked || info.Value.level > 60;
             }
         }
 

@@ -208,7 +208,7 @@ public class InventoryVC_Page1 : M4u.M4uContextMonoBehaviour
 			}
 			else if (itemCfg.mk_type == 7)
 			{
-				list.Add(new HeroListCardVC.HeroPropItem("技能经验：", "Hero.SkilLExp"));
+				list.Add(new HeroListCardVC.HeroPropItem("技能经验：", "Hero.SkillExp"));
 			}
 
 			heroList.SetData(

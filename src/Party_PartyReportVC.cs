@@ -48,18 +48,19 @@ public class Party_PartyReportVC : M4u.M4uContextMonoBehaviour {
     }
 
     /// <summary>
-    /// Guests with a score of zero are skipped; the rank passed is the list index, counted from 0.
+    /// Guests with a score of zero are skipped; the rank passed counts the rows shown, from 0.
     /// </summary>
     void ShowLog()
     {
         alloter.ResetAllItems();
+        int rank = 0;
         for (int i = 0; i < rec.joinMap.Count; i++)
         {
             if (rec.joinMap[i].score == 0)
                 continue;
             var itemGo = alloter.MakeNewItem();
             var item = itemGo.GetComponent<RankEntryVC>();
-            item.SetData(i, rec.joinMap[i]);
+            item.SetData(rank++, rec.joinMap[i]);
         }
     }
 }

@@ -152,13 +152,14 @@ public class PredictMissionNoticeVC : M4u.M4uContextMonoBehaviour
             }
         }
 
+        bool named = false;
         foreach (var cfg in ConfigManager.Inst.config_Predict.array)
         {
-            // Each unmet entry overwrites MissionName, so the last unmet one in config order is
-            // kept.
-            if (!ids.Contains(cfg.id))
+            // The first unmet entry in config order is the next mission.
+            if (!named && !ids.Contains(cfg.id))
             {
                 MissionName = cfg.name;
+                named = true;
             }
             
             // With nothing reached, the loop stops after its first entry.

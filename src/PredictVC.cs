@@ -52,7 +52,7 @@ public class PredictVC : MonoBehaviour
                 var item = alloter.MakeNewItem();
             var predictcard = item.GetComponent<PredictCardVC>();
 
-            // Isend is read before SetData, so it holds whatever the reused item last showed.
+            predictcard.SetData(cfg);
             if (predictcard.Isend)
             {
                 predist.Add(cfg);

@@ -110,10 +110,12 @@ public class RecordManager
 
     /// <summary>
     /// Forgets the player record and everything kept for the session, so a new login starts clean.
-    /// The observers stay subscribed.
+    /// The observers stay subscribed, except the alliance ones: they belong to the alliance and feast
+    /// screens, which are gone by now, and would read the cleared alliance data.
     /// </summary>
     public void ClearRecord()
     {
+        onUnionRecardChange = null;
         _playerRecord = null;
         newChild = false;
         newUnlockHero = new List<string>();

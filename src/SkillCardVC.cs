@@ -20,11 +20,10 @@ public class SkillCardVC : MonoBehaviour
     {
         var rec = RecordManager.Inst.func_FindHeroRecord_hx(heroId);
         int oldLevel = 0;
-        // Both branches read the debate skill level.
         if (skillType == HeroSkillType.debate)
             oldLevel = rec.skillMap.debate.level;
         else
-             oldLevel = rec.skillMap.debate.level;
+             oldLevel = rec.skillMap.learn.level;
         var tableEntry = ConfigManager.Inst.FindHeroSkillLevel(oldLevel);
         var nextEntry = ConfigManager.Inst.FindHeroSkillLevel(oldLevel + 1);
 

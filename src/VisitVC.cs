@@ -396,12 +396,7 @@ public class VisitOneKeyReportVC : MonoBehaviour
 			}
 			if (iter.Value.intimacy > 0)
 			{
-				// One row is added per intimacy point, each showing the full total; intimacy 3
-				// gives three rows of "+3".
-				for (int i = 0; i < iter.Value.intimacy; i++)
-				{
-					GetNewItem().SetIntimacy(iter.Key, iter.Value.intimacy);
-				}
+				GetNewItem().SetIntimacy(iter.Key, iter.Value.intimacy);
 			}
 		}
 
@@ -885,7 +880,7 @@ public class VisitVC : M4uContextMonoBehaviour
 	}
 
 	/// <summary>
-	/// Only the first wife or the first resource entry is shown; the loops break after one item.
+	/// Only the first wife, resource or unlocked wife entry is shown; the loops break after one item.
 	/// Wives take priority over resources, resources over unlocks, and with none of them a zero
 	/// soldier result is shown.
 	/// </summary>
@@ -928,6 +923,8 @@ public class VisitVC : M4uContextMonoBehaviour
 				// throws here.
 				var cfg = ConfigManager.Inst.FindWife(iter.Key);
 				StartCoroutine(FanFangZi(cfg.build));
+
+				break;
 			}
 		}
 		else

@@ -204,7 +204,7 @@ public class XGSRBattleVC : M4uContextMonoBehaviour
 		SetRankDataToUI( _data.uranking, uRankAlloter );
 
 		myPRank.SetData( _data.my_prank[0], RecordManager.rec.recordName, RecordManager.rec.uid, _data.my_prank[1] );
-		myURank.entityType = RankEntryVC.EEntityType.Person;
+		myPRank.entityType = RankEntryVC.EEntityType.Person;
 
 		myURank.SetData( _data.my_urank[0], _data.union_name, RecordManager.rec.LMMap.id.ToString(), _data.my_urank[1] );
 		myURank.entityType = RankEntryVC.EEntityType.Union;

@@ -80,6 +80,7 @@ public class XGSRMainVC : M4uContextMonoBehaviour
 		if( IsOpen == false )
 		{
 			MessageVC.Show( "活动已经结束了" );
+			return;
 		}
 
 		CommonFunctions.Show( MonoSingleton<XGSRHelper>.instance.currentXgsrUIRoot.battle );

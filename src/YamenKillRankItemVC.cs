@@ -118,9 +118,9 @@ public class YamenKillRankItemVC : M4uContextMonoBehaviour
 	{
 		if (defenseMsg != null)
 		{
-			// Opens the hero picker in challenge mode against the defender's hero; the picked hero
-			// id is sent with the defender's uid.
-			CommonObjects.Inst.yamen.Component.heroList.SetData(YamenMode.TiaoZhan, defenseMsg.hero, (string heroId) =>
+			// Opens the hero picker in challenge mode against the player of this entry; the picked
+			// hero id is sent with that player's uid.
+			CommonObjects.Inst.yamen.Component.heroList.SetData(YamenMode.TiaoZhan, defenseMsg.name, (string heroId) =>
 			{
                 DoChallenge(defenseMsg.uid, heroId);
 			});

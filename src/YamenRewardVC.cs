@@ -45,8 +45,6 @@ public class YamenRewardVC : M4uContextMonoBehaviour
                 RankTitle = string.Format("第{0}~{1}名", _data.startRank, _data.endRank);
             }
         }
-        // This line runs for every entry and overwrites the title set above with the rank field.
-        RankTitle = string.Format("第{0}名", _data.rank);
 
         for (int i = 0; i < _data.rewards.Count; i++)
         {

@@ -15,10 +15,22 @@ public class YamenVC : MonoBehaviour
 	public YamenBattleVC battle;
 	public YamenMainVC main;
 	public YamenHeroListVC heroList;
-	// 消息面板 (YamenMsgVC)
-	public Component message;
-	// 排行面板 (YamenRankVC)
-	public Component rank;
+	// 消息面板
+	public YamenMsgVC message;
+	// 排行面板
+	public YamenRankVC rank;
 	// 出使结束面板
 	public YamenBattleEndVC battleEnd;
+
+	/// <summary>
+	/// The prefab opens on the main panel; the other panels stay hidden until their buttons open them.
+	/// </summary>
+	private void Awake()
+	{
+		battle.gameObject.SetActive(false);
+		heroList.gameObject.SetActive(false);
+		message.gameObject.SetActive(false);
+		rank.gameObject.SetActive(false);
+		battleEnd.gameObject.SetActive(false);
+	}
 }

@@ -11,7 +11,8 @@ public static class GameStart
     /// <summary>
     /// The objects of the start scene: GameStateManager with one inactive child per GameStateEnum
     /// value, named like it and carrying its GS class; CommonObjects with uiroot and stageroot; the main
-    /// camera with an AudioSource; the GameManager. The game's own code chooses the first screen.
+    /// camera with an AudioSource; the GameManager; the UISoundHelper with its audio sources. The game's own
+    /// code chooses the first screen.
     /// </summary>
     public static void BuildScene()
     {
@@ -41,10 +42,18 @@ public static class GameStart
         GameObject manager = NewInactive("GameManager");
         manager.AddComponent<GameManager>();
 
+        // The UI sound player that screens reach through UISoundHelper.Inst, with its audio sources.
+        GameObject sound = NewInactive("UISoundHelper");
+        UISoundHelper soundHelper = sound.AddComponent<UISoundHelper>();
+        soundHelper.seAudioSource = sound.AddComponent<AudioSource>();
+        soundHelper.bgmAudioSource = sound.AddComponent<AudioSource>();
+        soundHelper.defaultSEAudioSource = sound.AddComponent<AudioSource>();
+
         camera.SetActive(true);
         states.SetActive(true);
         common.SetActive(true);
         manager.SetActive(true);
+        sound.SetActive(true);
     }
 
     /// <summary>

@@ -103,6 +103,7 @@ namespace UnityEngine
             var pairs = new List<KeyValuePair<Component, Component>>();
             var root = CopyTree(srcGo, map, pairs);
             root.name = srcGo.name + "(Clone)";
+            root.isCopyRoot = true;
             foreach (var pair in pairs)
             {
                 foreach (var f in Serialization.Fields(pair.Key.GetType()))

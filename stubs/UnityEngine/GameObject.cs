@@ -12,6 +12,8 @@ namespace UnityEngine
         internal bool isAsset;
         // Stands in for a prefab (or a part of one) that is not on disk; see Placeholders.
         internal bool isPlaceholder;
+        // Made by Instantiate: a placeholder copy is its own prefab root (see Placeholders).
+        internal bool isCopyRoot;
         private int m_Layer;
         private string m_Tag = "Untagged";
         private readonly Transform m_Transform;

@@ -8,10 +8,11 @@
 //    (children's too) before the first Awake:
 //    GameObject / Transform / component fields with a placeholder child named after the field
 //    (carrying the declared component; a component of that type already on this object or a
-//    placeholder ancestor is reused instead), Sprite / AudioClip / Texture fields with a blank asset
+//    placeholder ancestor within the same copy is reused instead), Sprite / AudioClip / Texture fields with a blank asset
 //    named after the field; strings become "", arrays and lists empty, [Serializable] classes new.
 //    Children are made at most MaxDepth levels below the placeholder root.
-// Copies of a placeholder made by Instantiate are placeholders too.
+// Copies of a placeholder made by Instantiate are placeholders too, each its own root (a pooled item
+// made from a template gets its own parts, not its pool's).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -40,7 +41,7 @@ namespace UnityEngine
         private static int Depth(GameObject go)
         {
             int depth = 0;
-            for (var t = go.transform.m_Parent; t != null && t.m_GameObject.isPlaceholder; t = t.m_Parent)
+            for (var t = go.transform; !t.m_GameObject.isCopyRoot && t.m_Parent != null && t.m_Parent.m_GameObject.isPlaceholder; t = t.m_Parent)
             {
                 depth++;
             }
@@ -127,7 +128,7 @@ namespace UnityEngine
                 {
                     return existing;
                 }
-                if (!g.isPlaceholder)
+                if (!g.isPlaceholder || g.isCopyRoot)
                 {
                     break;
                 }

@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class ActivityTests : IDisposable
+{
+    readonly GameFixture game;
+    const string U1 = "{\"uid\": \"u1\"}";
+    // Claimed counts and statistics of the four achievement groups (types 2, 4, 40, 55).
+    const string Tasks = "{\"uid\": \"u1\", \"taskMap\": {\"SnCountReward\": [1, 0, 0, 0], \"SnCountData\": [12, 0, 0, 0]}";
+    const string RunLog = "{\"activityMap\": {\"activityId\": \"act01\"}, \"currentLoopDailyChargeReward\": \"loop01\", " +
+        "\"list\": {\"act01\": {\"start\": 1700000000, \"end\": 1700086400}}}";
+
+    public ActivityTests(GameFixture fixture) => game = fixture;
+
+    static CommonObjects UI => CommonObjects.Inst;
+
+    // Achievement rows never unsubscribe (first commit); later tests log in with other records.
+    public void Dispose() => RecordManager.Inst.onTaskRecordChange = null;
+
+    static T[] Items<T>(UIItemAlloter alloter) => alloter.GetAvailableItems().Select(go => go.GetComponent<T>()).ToArray();
+
+    static T Made<T>() where T : Component =>
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), UI.uiroot.transform).GetComponent<T>();
+
+    AcvGroupVC[] Groups()
+    {
+        game.LogIn(Tasks + "}");
+        Assert.True(GameFixture.Enter(GameStateEnum.Achievement));
+        return Items<AcvGroupVC>(UI.achievement.Component.alloter);
+    }
+
+    AcvDetailItemVC[] FirstGroupRows()
+    {
+        Groups()[0].OnClick();
+        return Items<AcvDetailItemVC>(UI.achievement.Component.detail.alloter);
+    }
+
+    // Enters a screen that asks for the activities; gives the modules and item groups sent.
+    string[] EnterActivityScreen(GameStateEnum state)
+    {
+        game.LogIn(U1);
+        game.Reply("activity.enter", 1000, RunLog);
+        game.Reply("activity.group", 1000, "{\"list\": {\"act02\": {\"end\": 5}}}");
+        int sent = game.Server.Received.Count;
+        Assert.True(GameFixture.Enter(state));
+        return game.Server.Received.Skip(sent).Select(r => r.Module + r.Body.Split("item_group_id\":")[1][0]).ToArray();
+    }
+
+    void OpensWithoutRequest(GameStateEnum state, Func<GameObject> panel)
+    {
+        game.LogIn(U1);
+        int sent = game.Server.Received.Count;
+        Assert.True(GameFixture.Enter(state));
+        Assert.True(panel().activeInHierarchy);
+        Assert.Equal(sent, game.Server.Received.Count);
+    }
+
+    [Fact]
+    public void AchievementScreenListsTheGroups()
+    {
+        Assert.Equal(new[] { "寻访", "处理事务", "门客升级", "加入联盟" }, Groups().Select(c => c.Name));
+        Assert.False(UI.achievement.Component.detail.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void GroupCardShowsProgressAndRedDot()
+    {
+        AcvGroupVC[] cards = Groups();
+        Assert.Equal((1, 3, 1L, 12L, true), (cards[0].GroupProgress, cards[0].GroupTarget, cards[0].AcvTarget, cards[0].AcvProgress, cards[0].RewardAvailable));
+        Assert.Equal((0, 0L, false), (cards[1].GroupProgress, cards[1].AcvTarget, cards[1].RewardAvailable));
+        cards[0].OnClick();
+        Assert.True(UI.achievement.Component.detail.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void DetailListsUnclaimedStepsFirst() => Assert.Equal(new[] { 1, 2, 0 }, FirstGroupRows().Select(r => r.Id));
+
+    [Fact]
+    public void DetailRowShowsStatusAndReward()
+    {
+        AcvDetailItemVC[] rows = FirstGroupRows();
+        Assert.Equal(new[] { AchievementStatus.Complete, AchievementStatus.Disable, AchievementStatus.RewardReceived }, rows.Select(r => r.Status));
+        Assert.Equal((12L, 10L, "仙玉+40", true), (rows[0].Progress, rows[0].Target, rows[0].Reward, rows[0].IsCurrent));
+    }
+
+    [Fact]
+    public void ClaimingARewardRefreshesTheRows()
+    {
+        AcvDetailItemVC row = FirstGroupRows()[0];
+        game.Reply("task.reward", 1000, "{\"SnCountReward\": [2, 0, 0, 0]}");
+        row.OnClick_GetReward();
+        GameFixture.RunUntil(() => row.Status == AchievementStatus.RewardReceived);
+
+        Assert.Equal(2, RecordManager.rec.taskMap.SnCountReward[0]);
+        Assert.Contains("\"task_type\":3,\"id\":2", game.Server.Received.Last().Body);
+        Assert.Equal("领取成功", UI.message.Component.Message);
+    }
+
+    [Fact]
+    public void TaskProgressComesFromTheRecord()
+    {
+        game.LogIn(Tasks + ", \"heroMap\": {\"h1\": {\"level\": 12}, \"h2\": {\"level\": 10}, \"h3\": {\"level\": 3}}, \"activityMap\": {\"tasksn\": {\"7\": 3}}}");
+        Task heroes = new Task(), active = new Task(), visits = new Task();
+        heroes.SetData(TaskType.Achievement, 40, "2:10");
+        active.SetData(TaskType.Active, 7, "5");
+        visits.SetData(TaskType.Achievement, 2, "10");
+
+        Assert.Equal((2L, 2L, true), (heroes.progress, heroes.ConditionValue, heroes.IsDone()));
+        Assert.Equal((3L, false), (active.progress, active.IsDone()));
+        Assert.Equal((12L, true), (visits.progress, visits.IsDone()));
+        Assert.Throws<FormatException>(() => new Task().SetData(TaskType.Daily, 1, "hero01:x"));
+    }
+
+    [Fact]
+    public void DailyTaskScreenOpens() => OpensWithoutRequest(GameStateEnum.DailyTask, () => UI.dailyTaskVC.Inst);
+
+    [Fact]
+    public void ActivityScreenLoadsEnterThenGroup()
+    {
+        Assert.Equal(new[] { "enter0", "group2" }, EnterActivityScreen(GameStateEnum.Activity));
+        Assert.Equal("act01", RecordManager.rec.activityMap.activityId);
+        Assert.Equal(new[] { "act01", "act02" }, RecordManager.Inst.activityRunLog.list.Keys.OrderBy(k => k));
+        Assert.True(UI.activity.Inst.activeInHierarchy);
+    }
+
+    [Fact]
+    public void EntryFailingAtEitherStepReportsFalse()
+    {
+        game.LogIn(U1);
+        game.Reply("activity.enter", 1001);
+        int sent = game.Server.Received.Count;
+        Assert.False(GameFixture.Enter(GameStateEnum.Shop));
+        Assert.Equal(sent + 1, game.Server.Received.Count);
+
+        game.Reply("activity.enter", 1000, RunLog);
+        Assert.False(GameFixture.Enter(GameStateEnum.ChargeReward));
+        Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
+    }
+
+    [Fact]
+    public void ActivityCardShowsDatesAndOpensDetail()
+    {
+        EnterActivityScreen(GameStateEnum.Activity);
+        ActivityCardVC card = Made<ActivityCardVC>();
+        card.SetData(ConfigManager.Inst.config_RAList.array[0], new class_Record_ActivityDetail_hx { start = 1700000000, end = NetConfigManager.Inst.SimServerTime + 7230 });
+        card.OnClick_GoDetail();
+
+        Assert.Equal(("每日充值", "11月15日06点"), (card.ActivityName, card.StartTime));
+        Assert.StartsWith("02:00:", card.CountDown);
+        ActivityDetailVC detail = UI.activity.Component.detail;
+        Assert.Equal((true, "每日充值", card.EndTime), (detail.gameObject.activeSelf, detail.ActivityName, detail.EndTime));
+    }
+
+    [Fact]
+    public void RankRewardCardTitles()
+    {
+        ActivityDetailRewardCardVC card = Made<ActivityDetailRewardCardVC>();
+        card.alloters = new[] { Made<UIItemAlloter>() };
+        card.SetData(ConfigManager.Inst.config_xgsr_rank_reward.typeDict["xgsr_p"][2]);
+        Assert.Equal(("第2~3名", Color.yellow, false, 1), (card.RankTitle, card.RankColor, card.MultipleJob, card.alloters[0].GetAvailableItems().Count));
+
+        card.SetData(new class_Config_YamenRankList_hx.class_Entry_hx { rank = "", result = 1, rewards = new List<ThingGroup> { new ThingGroup("gold", 5) } });
+        Assert.Equal("战胜方", card.RankTitle);
+    }
+
+    [Fact]
+    public void ActivityTaskScreenNeedsEnter()
+    {
+        Assert.Equal(new[] { "enter0" }, EnterActivityScreen(GameStateEnum.ActivityTask));
+        Assert.Equal("loop01", RecordManager.Inst.currentLoopDailyChargeReward);
+        Assert.True(UI.activityTask.Inst.activeInHierarchy);
+    }
+
+    [Fact]
+    public void ActivityExchangeScreenNeedsEnter()
+    {
+        Assert.Equal(new[] { "enter0" }, EnterActivityScreen(GameStateEnum.ActivityExchange));
+        Assert.True(UI.activityExchange.Inst.activeInHierarchy);
+    }
+
+    [Fact]
+    public void ChargeRewardScreenLoadsGroup1()
+    {
+        Assert.Equal(new[] { "enter0", "group1" }, EnterActivityScreen(GameStateEnum.ChargeReward));
+        Assert.True(UI.chargeReward.Inst.activeInHierarchy);
+    }
+
+    [Fact]
+    public void DailyChargeViewShowsTheLoop()
+    {
+        EnterActivityScreen(GameStateEnum.ActivityTask);
+        YamenPRankViewVC view = Made<YamenPRankViewVC>();
+        ChargeReward_DailyChargeItemVC[] rows = Items<ChargeReward_DailyChargeItemVC>(view.alloter);
+        Assert.Equal(("11月15日", "11月16日"), (view.StartTime, view.EndTime));
+        Assert.Equal(new[] { (1, 6), (2, 12), (3, 18) }, rows.Select(r => (r.Day, r.Charge)));
+        Assert.Equal(2, rows[0].alloter.GetAvailableItems().Count);
+
+        RecordManager.Inst.currentLoopDailyChargeReward = "none";
+        RecordManager.Inst.func_UpdateRecord_hx();
+        EngineLoop.Step();
+        Assert.Empty(view.alloter.GetAvailableItems());
+    }
+
+    [Fact]
+    public void ShopLoadsGroup3()
+    {
+        Assert.Equal(new[] { "enter0", "group3" }, EnterActivityScreen(GameStateEnum.Shop));
+        Assert.True(UI.shop.Inst.activeInHierarchy);
+    }
+
+    [Fact]
+    public void FuliScreenOpens() => OpensWithoutRequest(GameStateEnum.Fuli, () => UI.fuli.Inst);
+}

@@ -1,0 +1,211 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("game")]
+public class PromotionTests
+{
+    readonly GameFixture game;
+
+    public PromotionTests(GameFixture fixture)
+    {
+        game = fixture;
+    }
+
+    const string Record = "{\"uid\": \"u1\", \"gold\": 100, \"guanzhiLevel\": 2, \"guanzhiExp\": 900, \"heroMap\": {\"hero01\": {}}}";
+
+    static PromotionVC OpenPromotion()
+    {
+        Assert.True(GameFixture.Enter(GameStateEnum.Promotion));
+        return CommonObjects.Inst.promotion.Component;
+    }
+
+    // Presses the promote button, answered with level 3 and a new hero, and waits for the celebration.
+    PromotionVC Promote()
+    {
+        game.LogIn(Record);
+        PromotionVC promotion = OpenPromotion();
+        game.Reply("player_go_up", 1000, "{\"record\": {\"uid\": \"u1\", \"guanzhiLevel\": 3, \"heroMap\": {\"hero01\": {}, \"hero03\": {}}}, \"unlock_hero\": [\"hero03\"]}");
+        promotion.OnClick_Promotion();
+        GameFixture.RunUntil(() => promotion.celebrate.activeSelf);
+        return promotion;
+    }
+
+    static object Rank(RankHandler.Module module, string exc)
+    {
+        bool? ok = null;
+        object body = null;
+        new RankHandler(module, exc, (success, retBody) => { ok = success; body = retBody; }).func_Send_hx();
+        GameFixture.RunUntil(() => ok != null);
+        Assert.Equal(ok.Value, body != null);
+        return body;
+    }
+
+    [Fact]
+    public void ThePromotionPanelShowsTheBonusesOfThisAndTheNextTitle()
+    {
+        game.LogIn(Record);
+
+        PromotionVC promotion = OpenPromotion();
+
+        Assert.Equal("1. 解锁弟子-张飞\n2. 银两累积上限提升至2000\n3. 粮食累积上限提升至2000\n4. 士兵累积上限提升至2000\n" +
+            "5. 事务累积上限提升至2000\n6. 每日膜拜200仙玉\n", promotion.CurrentLvBonus);
+        Assert.Equal("七品知县", promotion.NextLvName);
+        Assert.StartsWith("1. 解锁弟子-诸葛亮, 黄忠\n2. 银两累积上限提升至3000\n", promotion.NextLvBonus);
+        Assert.True(promotion.IsLevelUpEnable);
+        Assert.False(promotion.IsMaxTitle);
+        Assert.False(promotion.celebrate.activeSelf);
+    }
+
+    [Fact]
+    public void PromotingTakesTheServerRecordAndCelebrates()
+    {
+        PromotionVC promotion = Promote();
+
+        Assert.Equal(3, RecordManager.rec.guanzhiLevel);
+        Assert.True(RecordManager.rec.lastUpdateTime > 0);
+        Assert.Equal("成功!", CommonObjects.Inst.message.Component.Message);
+        Assert.Equal("六品通判", promotion.NextLvName);
+    }
+
+    [Fact]
+    public void TooLittleExperienceRefusesThePromotionWithItsMessage()
+    {
+        game.LogIn("{\"uid\": \"u1\", \"guanzhiLevel\": 2, \"guanzhiExp\": 799}");
+        PromotionVC promotion = OpenPromotion();
+        int sent = game.Server.Received.Count;
+
+        promotion.OnClick_Promotion();
+
+        Assert.False(promotion.IsLevelUpEnable);
+        Assert.Equal("政绩不足", CommonObjects.Inst.message.Component.Message);
+        Assert.DoesNotContain(game.Server.Received.Skip(sent), r => r.Route == "player_go_up");
+    }
+
+    [Fact]
+    public void ClosingTheCelebrationGreetsTheNewHero()
+    {
+        PromotionVC promotion = Promote();
+
+        promotion.celebrate.GetComponent<PromotionCloseBUtton>().OnClick();
+
+        Assert.False(promotion.celebrate.activeSelf);
+        UnlockNewHeroVC greeting = CommonObjects.Inst.unlockNewHero.Component;
+        Assert.True(greeting.gameObject.activeSelf);
+        Assert.Equal("hero03", greeting.dialogue.hreoid);
+        Assert.Empty(RecordManager.Inst.newUnlockHero);
+    }
+
+    [Fact]
+    public void LeavingThePlayerInfoScreenShowsThePendingNewHero()
+    {
+        game.LogIn(Record);
+        Assert.True(GameFixture.Enter(GameStateEnum.PlayerInfo));
+        Assert.True(CommonObjects.Inst.playerInfoVC.Inst.activeInHierarchy);
+        RecordManager.Inst.newUnlockHero.Add("hero02");
+
+        GameFixture.ToState(GameStateEnum.Home);
+
+        Assert.Null(CommonObjects.Inst.playerInfoVC.instance);
+        Assert.True(CommonObjects.Inst.unlockNewHero.Inst.activeSelf);
+        Assert.Equal("hero02", CommonObjects.Inst.unlockNewHero.Component.dialogue.hreoid);
+        Assert.Empty(RecordManager.Inst.newUnlockHero);
+    }
+
+    [Fact]
+    public void LookingUpAPlayerDeliversTheProfileAndAFailureDeliversNothing()
+    {
+        game.LogIn(Record);
+        game.Reply("player_base_info_internal", 1000, "{\"uid\": \"u7\", \"recordName\": \"Zhou\"}");
+        bool? ok = null;
+        object body = null;
+        System.Action lookUp = () => new WorldRoleHandler("u7", (success, retBody) => { ok = success; body = retBody; }).func_Send_hx();
+
+        lookUp();
+        GameFixture.RunUntil(() => ok != null);
+        Assert.True(ok.Value);
+        Assert.Equal("Zhou", ((PlayerInfoHandler.RetBody)body).recordName);
+        Assert.Equal("{\"uid\":\"u7\"}", game.Server.Received.Last(r => r.Route == "player_base_info_internal").Body);
+
+        game.Reply("player_base_info_internal", 1001);
+        ok = null;
+        lookUp();
+        GameFixture.RunUntil(() => ok != null);
+        Assert.False(ok.Value);
+        Assert.Null(body);
+    }
+
+    [Fact]
+    public void TheSendersNameInChatOpensTheirProfile()
+    {
+        game.LogIn(Record);
+        game.Reply("player_base_info_internal", 1000, "{\"uid\": \"u7\", \"recordName\": \"Zhou\", \"guanzhiLevel\": 3, \"playerIdc\": \"king002\", \"iconId\": \"h1\"}");
+        ChatWindowItemVC row = new GameObject("Row").AddComponent<ChatWindowItemVC>();
+        row.SetData(new ChatManager.ChatMsg { text = "hi", roleBaseInfo = new ChatHandler.RoleBaseInfo { uid = "u7", server_id = "4", record_name = "Zhou" } }, false);
+
+        row.OnClick_Name();
+
+        OtherPlayerInfoVC profile = CommonObjects.Inst.otherPlayer.Component;
+        Assert.True(profile.gameObject.activeInHierarchy);
+        Assert.Equal("4", profile.ServerId);
+        GameFixture.RunUntil(() => profile.PlayerName == "Zhou");
+        Assert.Equal("亲王", profile.IdcName);
+        Assert.Equal("h1", profile.bust.HeadTexture.name);
+    }
+
+    [Fact]
+    public void TheRankScreenOpensWithoutARequest()
+    {
+        game.LogIn(Record);
+        int sent = game.Server.Received.Count;
+
+        Assert.True(GameFixture.Enter(GameStateEnum.Rank));
+
+        Assert.True(CommonObjects.Inst.rank.Inst.activeInHierarchy);
+        Assert.DoesNotContain(game.Server.Received.Skip(sent), r => r.Route == "rank");
+    }
+
+    [Fact]
+    public void RankingsArePassedOnAndTheRankRewardSetsTheGold()
+    {
+        game.LogIn(Record);
+        game.Reply("rank.power", 1000, "{\"msg\": 1, \"extension\": {\"score\": 50, \"rank\": 2}, \"rank\": [{\"recordName\": \"Li\", \"kingIdc\": \"king001\"}, {\"recordName\": \"Wu\", \"guanzhiLevel\": 3}]}");
+
+        RankHandler.RetBody_Get rank = (RankHandler.RetBody_Get)Rank(RankHandler.Module.power, RankHandler.EXC_GET);
+        Assert.Equal(2, rank.extension.rank);
+        Assert.Equal(new[] { "皇帝", "七品知县" }, rank.rank.Select(e => e.idcText));
+        Assert.Equal("{\"module\":\"power\",\"exc\":\"get\"}", game.Server.Received.Last(r => r.Route == "rank").Body);
+
+        game.Reply("rank.intimacy", 1000, "{\"LuckReward\": 1, \"add\": {\"gold\": 20}, \"resource\": {\"gold\": 120}}");
+        Assert.NotNull(Rank(RankHandler.Module.intimacy, RankHandler.EXC_REWARD));
+        Assert.Equal(120, RecordManager.rec.gold);
+    }
+
+    [Fact]
+    public void ThePalaceScreenShowsTheKingsAndTheSalaryFlag()
+    {
+        game.LogIn(Record);
+        game.Reply("palace.list", 1000, "{\"record\": [{\"recordName\": \"Li\", \"kingIdc\": \"king001\"}], \"salaryAvailable\": true}");
+
+        Assert.True(GameFixture.Enter(GameStateEnum.Palace));
+
+        PalaceVC palace = CommonObjects.Inst.palace.Component;
+        Assert.Equal("皇帝", palace.kingList.Single().idcText);
+        Assert.True(palace.SalaryAvailable);
+        Assert.True(palace.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void FailedRankAndPalaceRequestsReportFalseAndLeaveTheRecord()
+    {
+        game.LogIn(Record);
+        game.Reply("rank.strage", 1001, "{\"resource\": {\"gold\": 5}}");
+        game.Reply("palace.list", 1001);
+
+        Assert.Null(Rank(RankHandler.Module.strage, RankHandler.EXC_REWARD));
+        Assert.False(GameFixture.Enter(GameStateEnum.Palace));
+
+        Assert.Equal(100, RecordManager.rec.gold);
+        Assert.Null(CommonObjects.Inst.palace.instance);
+    }
+}

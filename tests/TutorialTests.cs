@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+[Collection("game")]
+public class TutorialTests
+{
+    readonly GameFixture game;
+
+    public TutorialTests(GameFixture fixture) => game = fixture;
+
+    static CommonObjects UI => CommonObjects.Inst;
+
+    static GameObject Find(string path) => UI.uiroot.transform.Find(path).gameObject;
+    static bool Focus => UI.tutorialFocus.Inst.activeSelf;
+
+    // The tutorial's starter has no caller in src: it is run at Home, as the missing caller would.
+    void StartAt(string step)
+    {
+        game.LogIn("{}");
+        TutorialMgr.instance.DuanTi(step);
+    }
+
+    [Fact]
+    public void StartHidesOldHintsAndShowsTheFirst()
+    {
+        game.LogIn("{}");
+        UI.tutorial.Inst.transform.Find("T6").gameObject.SetActive(true);
+
+        TutorialMgr.instance.DuanTi("T101");
+
+        Assert.Equal((true, true, true, false), (TutorialMgr.instance.doTutorial, Find("Tutorial").activeSelf, Find("Tutorial/T1").activeSelf, Find("Tutorial/T6").activeSelf));
+    }
+
+    [Fact]
+    public void StepsRunUntilOneWaitsOrTheStateDiffers()
+    {
+        StartAt("T101");
+        TutorialMgr.instance.GoToNextStep();
+        Assert.True(Find("Tutorial/T31").activeSelf);
+
+        TutorialMgr.instance.DuanTi("T203");
+        Assert.False(Find("Tutorial/T3").activeSelf);
+
+        TutorialMgr.instance.DuanTi("T509");
+        Assert.False(TutorialMgr.instance.doTutorial);
+    }
+
+    [Fact]
+    public void MissingTargetIsLoggedAndTheStepWaits()
+    {
+        StartAt("T101");
+        List<string> errors = new List<string>();
+        Application.LogCallback keep = (text, stack, type) => errors.Add(text);
+        Application.logMessageReceived += keep;
+        TutorialMgr.instance.DuanTi("T301");
+        Application.logMessageReceived -= keep;
+
+        Assert.Contains("invalid target object at ManageUI/Bottom/Manage1/Jade1", errors);
+        Assert.True(Find("Tutorial/T3").activeSelf);
+    }
+
+    [Fact]
+    public void FocusedButtonClickAdvancesOneStep()
+    {
+        StartAt("T201");
+        GameObject avatar = Find("HomeUI/Scroll View/HomeStage_1114/HuaAn/Shadow/Avatar (1)");
+        ScrollRect scroll = Find("HomeUI/Scroll View").GetComponent<ScrollRect>();
+        Assert.Equal((false, true, 8), (scroll.enabled, Focus, avatar.layer));
+        FocusTutorialButton focus = avatar.GetComponent<FocusTutorialButton>();
+
+        avatar.GetComponent<Button>().onClick.Invoke();
+        EngineLoop.Step();
+
+        Assert.Equal((true, false, false, true), (focus == null, Focus, Find("Tutorial/T2").activeSelf, scroll.enabled));
+    }
+
+    [Fact]
+    public void TutorialButtonHidesItselfAndGoesOn()
+    {
+        StartAt("T101");
+        GameObject hint = Find("Tutorial/T1");
+        hint.AddComponent<TutorialButton>();
+        Assert.Equal(8, hint.layer);
+        hint.GetComponent<Button>().onClick.Invoke();
+        Assert.Equal((false, true), (hint.activeSelf, Find("Tutorial/T31").activeSelf));
+    }
+
+    [Fact]
+    public void MaskLetsOnlyTutorialUiBeHit()
+    {
+        game.LogIn("{}");
+        GameObject canvas = Object.Instantiate(Resources.Load<GameObject>("Canvas"), UI.uiroot.transform);
+        MyGraphicRaycaster caster = canvas.GetComponent<MyGraphicRaycaster>();
+        string[] layers = { "Tutorial", "Default", "Hide" };
+        foreach (string layer in layers)
+        {
+            GameObject child = canvas.transform.Find(layer).gameObject;
+            child.AddComponent<Image>();
+            child.layer = LayerMask.NameToLayer(layer);
+        }
+        List<RaycastResult> hits = new List<RaycastResult>();
+
+        TutorialMgr.instance.SetUIRootRaycasterMask(true);
+        caster.Raycast(new PointerEventData(null), hits);
+        Assert.Equal(new[] { "Tutorial" }, hits.Select(h => h.gameObject.name));
+
+        hits.Clear();
+        TutorialMgr.instance.SetUIRootRaycasterMask(false);
+        caster.Raycast(new PointerEventData(null), hits);
+        Assert.Equal(new[] { "Default", "Tutorial" }, hits.Select(h => h.gameObject.name));
+    }
+
+    [Fact]
+    public void TutorSpeaksItsRowThenCloses()
+    {
+        game.LogIn("{}");
+        UnlockNewHeroVC unlock = UI.unlockNewHero.Component;
+
+        unlock.TutorDoShow(1);
+        Assert.Equal("大人，末将赵云前来报到。", unlock.dialogue.Content);
+        unlock.dialogue.OnClick_Next();
+        Assert.Equal("关某在此。", unlock.dialogue.Content);
+        unlock.dialogue.OnClick_Next();
+
+        Assert.False(unlock.gameObject.activeSelf);
+    }
+}
