@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using Newtonsoft.Json.Linq;
@@ -63,9 +62,10 @@ public class NetConfigManager
     private const long BeijingOffsetSeconds = 8 * 3600;
     private const long SecondsPerDay = 24 * 3600;
 
-    private bool serverTimeKnown = false;
-    private long lastServerTime;
-    private readonly Stopwatch sinceServerTime = new Stopwatch();
+    /// <summary>
+    /// Server clock minus local clock, in seconds, as last learned from the server.
+    /// </summary>
+    private long timeOffset = 0;
 
     public string GetServerAddress(ServerType t)
     {
@@ -83,26 +83,16 @@ public class NetConfigManager
     /// </summary>
     public void SetServerTime(long serverTime)
     {
-        lastServerTime = serverTime;
-        serverTimeKnown = true;
-        sinceServerTime.Reset();
-        sinceServerTime.Start();
+        timeOffset = serverTime - DateTimeOffset.UtcNow.ToUnixTimeSeconds();
     }
 
     /// <summary>
-    /// Server clock in Unix seconds: the last server time learned plus the time elapsed since; the
-    /// local clock while none has been learned.
+    /// Server clock in Unix seconds: the local clock moved by the offset last learned from the server
+    /// (none learned: the local clock).
     /// </summary>
     public long SimServerTime
     {
-        get
-        {
-            if (!serverTimeKnown)
-            {
-                return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            }
-            return lastServerTime + (long)sinceServerTime.Elapsed.TotalSeconds;
-        }
+        get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds() + timeOffset; }
     }
 
     /// <summary>
@@ -118,7 +108,7 @@ public class NetConfigManager
     /// </summary>
     public long serverTimeOffset
     {
-        get { return SimServerTime - DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+        get { return timeOffset; }
     }
 
     /// <summary>

@@ -9,7 +9,8 @@ using XLua;
 /// <summary>
 /// Base of every request to the game's servers. A handler fills request (RawData or form fields),
 /// names its subAddress and serverType, and receives the reply in func_Handle_hx: the envelope's
-/// "status" (SERVER_RET, 1000 = OK) and the raw JSON text of its "body" ("" when absent). The reply
+/// "status" (SERVER_RET, 1000 = OK) and the raw JSON text of its "body" ("" when absent); its optional
+/// "time" (the server's clock, Unix seconds) sets NetConfigManager's server time. The reply
 /// always comes in a later frame, never before func_Send_hx returns.
 /// </summary>
 [Hotfix]
@@ -124,6 +125,12 @@ public abstract class class_HttpRequestHandler_hx
                     status = statusToken.Value<int>();
                     JToken bodyToken = envelope["body"];
                     body = bodyToken == null ? string.Empty : bodyToken.ToString(Formatting.None);
+                    // The server's clock, when the reply tells it, sets the simulated server time.
+                    JToken timeToken = envelope["time"];
+                    if (timeToken != null && timeToken.Type == JTokenType.Integer)
+                    {
+                        NetConfigManager.Inst.SetServerTime(timeToken.Value<long>());
+                    }
                 }
                 else
                 {

@@ -30,10 +30,10 @@ public sealed class GameFixture : IDisposable
     /// <summary>
     /// Writes the reply of a route (and module), in the server stand-in's envelope.
     /// </summary>
-    public void Reply(string route, int status, string body = null)
+    public void Reply(string route, int status, string body = null, long? time = null)
     {
-        File.WriteAllText(Path.Combine(Replies, route + ".json"),
-            body == null ? "{\"status\": " + status + "}" : "{\"status\": " + status + ", \"body\": " + body + "}");
+        File.WriteAllText(Path.Combine(Replies, route + ".json"), "{\"status\": " + status
+            + (body == null ? "" : ", \"body\": " + body) + (time == null ? "" : ", \"time\": " + time) + "}");
     }
 
     public void ClearReplies()

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using AssetBundles;
 using UnityEngine;
@@ -55,5 +56,26 @@ public class LoginTests
 
         Assert.Equal("Wang", RecordManager.rec.recordName);
         Assert.Contains("\"name\":\"Wang\"", game.Server.Received.Last(r => r.Route == "creat_role").Body);
+    }
+
+    [Fact]
+    public void TheServersClockInAReplyBecomesTheGameClock()
+    {
+        long tomorrow = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400;
+        game.ClearReplies();
+        game.Reply("loginQuickSdk", 1000, GameFixture.Servers);
+        game.Reply("home_info", 1000, "{\"record\": {\"uid\": \"u1\"}}", tomorrow);
+        try
+        {
+            GameFixture.ToState(GameStateEnum.Login);
+            CommonObjects.Inst.loginVC.Component.OnClick_Login();
+            GameFixture.RunUntil(() => GameStateManager.Inst.curGameStateType == GameStateEnum.Home);
+            Assert.InRange(RecordManager.rec.lastUpdateTime - tomorrow, 0, 2);
+            Assert.InRange(NetConfigManager.Inst.serverTimeOffset, 86399, 86401);
+        }
+        finally
+        {
+            NetConfigManager.Inst.SetServerTime(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+        }
     }
 }

@@ -16,14 +16,12 @@ public class PlotTests : IClassFixture<PlotTests.ServerClock>
     }
 
     // The plot windows follow the server clock, which these tests set. Afterwards it goes back to the
-    // local clock, set at a second's turn so that it keeps step with it as before.
+    // local clock.
     public sealed class ServerClock : IDisposable
     {
         public void Dispose()
         {
-            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            SpinWait.SpinUntil(() => DateTimeOffset.UtcNow.ToUnixTimeSeconds() > now);
-            NetConfigManager.Inst.SetServerTime(now + 1);
+            NetConfigManager.Inst.SetServerTime(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
         }
     }
 
