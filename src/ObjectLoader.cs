@@ -14,6 +14,8 @@ public class ObjectLoader<T> where T : Component
     /// </summary>
     public GameObject instance = null;
 
+    private T component = null;
+
     public ObjectLoader(Transform _parent, string _path)
     {
         parent = _parent;
@@ -43,6 +45,7 @@ public class ObjectLoader<T> where T : Component
                 }
                 instance = Object.Instantiate(prefab, parent) as GameObject;
                 instance.name = path.Substring(path.LastIndexOf('/') + 1);
+                component = instance.GetComponent<T>();
                 CommonObjects.allObjects.Add(instance);
             }
             return instance;
@@ -53,7 +56,12 @@ public class ObjectLoader<T> where T : Component
     {
         get
         {
-            return Inst.GetComponent<T>();
+            GameObject go = Inst;
+            if (component == null)
+            {
+                component = go.GetComponent<T>();
+            }
+            return component;
         }
     }
 
