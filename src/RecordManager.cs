@@ -110,12 +110,13 @@ public class RecordManager
 
     /// <summary>
     /// Forgets the player record and everything kept for the session, so a new login starts clean.
-    /// The observers stay subscribed, except the alliance ones: they belong to the alliance and feast
-    /// screens, which are gone by now, and would read the cleared alliance data.
+    /// The observers stay subscribed, except the alliance and task ones: they belong to the alliance,
+    /// feast and achievement screens, which are gone by now, and would read the cleared data.
     /// </summary>
     public void ClearRecord()
     {
         onUnionRecardChange = null;
+        onTaskRecordChange = null;
         _playerRecord = null;
         newChild = false;
         newUnlockHero = new List<string>();

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 [Collection("game")]
-public class ActivityTests : IDisposable
+public class ActivityTests
 {
     readonly GameFixture game;
     const string U1 = "{\"uid\": \"u1\"}";
@@ -17,9 +17,6 @@ public class ActivityTests : IDisposable
     public ActivityTests(GameFixture fixture) => game = fixture;
 
     static CommonObjects UI => CommonObjects.Inst;
-
-    // Achievement rows never unsubscribe (first commit); later tests log in with other records.
-    public void Dispose() => RecordManager.Inst.onTaskRecordChange = null;
 
     static T[] Items<T>(UIItemAlloter alloter) => alloter.GetAvailableItems().Select(go => go.GetComponent<T>()).ToArray();
 
