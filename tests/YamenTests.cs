@@ -42,8 +42,6 @@ public class YamenTests
         YamenVC yamen = CommonObjects.Inst.yamen.Component;
         CommonObjects.Inst.message.Component.Message = null;
         CommonObjects.Inst.confirm.Component.Text = null;
-        // The enemy slots of the battle prefab.
-        yamen.battle.enemyHero = new[] { 0, 1, 2 }.Select(i => Panel<EnemyYamenHeroVC>(yamen.battle, "enemy" + i)).ToArray();
         return yamen;
     }
 

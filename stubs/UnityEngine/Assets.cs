@@ -3,7 +3,7 @@
 //
 // Resources.Load: text files dataPath/Resources/<path>.(json|txt|bytes) give a TextAsset (null when absent);
 // GameObject / Sprite / Texture2D / AudioClip are not on disk and load as blank placeholders named after the
-// last path segment (never null). An asset bundle is a folder streamingAssetsPath/<bundle>/ whose files are
+// last path segment (never null), a prefab built from its layout where one ships (see Layouts). An asset bundle is a folder streamingAssetsPath/<bundle>/ whose files are
 // its assets (asset name = file name without extension).
 using System;
 using System.Collections.Generic;
@@ -125,6 +125,7 @@ namespace UnityEngine
             else
             {
                 asset = Placeholders.NewPrefab(name);
+                Layouts.Apply((GameObject)asset);
             }
             cache[cacheKey] = asset;
             return asset;

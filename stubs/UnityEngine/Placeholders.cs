@@ -6,7 +6,8 @@
 //  - when a component is added to it, the fields Unity would fill from the prefab (public or
 //    [SerializeField] fields, not [HideInInspector]) that are still empty are filled, all of them
 //    (children's too) before the first Awake:
-//    GameObject / Transform / component fields with a placeholder child named after the field
+//    GameObject / Transform / component fields with the child named after the field (a part of the
+//    prefab's layout, see Layouts) or else a placeholder child named after the field
 //    (carrying the declared component; a component of that type already on this object or a
 //    placeholder ancestor within the same copy is reused instead), Sprite / AudioClip / Texture fields with a blank asset
 //    named after the field; strings become "", arrays and lists empty, [Serializable] classes new.
@@ -109,6 +110,14 @@ namespace UnityEngine
             if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
             {
                 return null;
+            }
+            foreach (var child in owner.transform.children)
+            {
+                if (!child.destroyed && child.name == name)
+                {
+                    // A part of the prefab's layout named after the field.
+                    return type == typeof(GameObject) ? child.m_GameObject : typeof(Transform).IsAssignableFrom(type) ? child : child.m_GameObject.FindOrPlaceholder(type);
+                }
             }
             bool roomForChild = Depth(owner) + 1 <= MaxDepth;
             if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))
