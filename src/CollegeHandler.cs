@@ -136,7 +136,8 @@ public class CollegeHandler : class_HttpRequestHandler_hx
                 }
             }
         }
-        del(false, null);
+        if (del != null)
+            del(false, null);
 
     }
 

@@ -16,11 +16,13 @@ public class HeroTests
 
     const string Hero01 = "\"heroMap\": {\"hero01\": {\"level\": 4, \"bookExp\": 50, \"skillExp\": 100, \"skillMap\": {\"debate\": {\"level\": 10}, \"learn\": {\"level\": 5}}}}";
 
-    // A part of the heroes screen, as its prefab holds it.
-    static T HeroesPart<T>() where T : Component
+    static HeroVC Heroes => CommonObjects.Inst.heroes.Component;
+
+    // Opens the heroes screen and taps the card of a hero, as its button would.
+    static void OpenHero(string heroId)
     {
         Assert.True(GameFixture.Enter(GameStateEnum.Heroes));
-        return CommonObjects.Inst.heroes.Inst.transform.Find(typeof(T).Name).GetComponent<T>();
+        Heroes.OnClick_Hero(Shown(Heroes.heroAlloter).Select(c => c.GetComponent<M4uContextRoot>()).Single(r => ((HeroVM)r.Context).heroId == heroId));
     }
 
     // The shown items of a pool, in order.
@@ -36,16 +38,17 @@ public class HeroTests
     }
 
     [Fact]
-    public void TheHeroesScreenOpensWithoutARequest()
+    public void TheHeroesScreenListsThePlayersHeroesWithoutARequest()
     {
-        game.LogIn("{\"recordName\": \"Li\"}");
+        game.LogIn("{\"heroMap\": {\"hero01\": {\"level\": 4}, \"hero02\": {\"level\": 7}}}");
         int sent = game.Server.Received.Count;
 
         Assert.True(GameFixture.Enter(GameStateEnum.Heroes));
 
-        Assert.True(CommonObjects.Inst.heroes.Inst.activeInHierarchy);
         Assert.Null(CommonObjects.Inst.homeUI.instance);
         Assert.Equal(sent, game.Server.Received.Count);
+        IEnumerable<HeroVM> cards = Shown(Heroes.heroAlloter).Select(c => (HeroVM)c.GetComponent<M4uContextRoot>().Context);
+        Assert.Equal(new[] { ("赵云", 4), ("关羽", 7) }, cards.Select(h => (h.Name, h.Level)));
     }
 
     [Fact]
@@ -65,19 +68,36 @@ public class HeroTests
     }
 
     [Fact]
-    public void ACollegeReplyHandsOnExpGainsNotTotals()
+    public void TheCollegeSendsItsSeatActionsAndAddsTheStudyExp()
     {
         game.LogIn("{" + Hero01 + "}");
+        game.Reply("college", 1000, "{}");
+        Assert.True(GameFixture.Enter(GameStateEnum.College));
+        CollegeVC college = CommonObjects.Inst.college.Component;
+        List<string> bodies = new List<string>();
+        void Sent(System.Action act)
+        {
+            int before = game.Server.Received.Count(r => r.Route == "college");
+            act();
+            GameFixture.RunUntil(() => game.Server.Received.Count(r => r.Route == "college") > before);
+            bodies.Add(game.Server.Received.Last(r => r.Route == "college").Body);
+        }
+
+        Sent(college.OnClick_Add);
+        college.OnClick_Study(2);
+        Sent(() => Shown(college.heroList.alloter).Single().GetComponent<UnityEngine.UI.Button>().onClick.Invoke());
+        Assert.False(college.heroList.gameObject.activeSelf);
         game.Reply("college", 1000, "{\"reward\": {\"hero01\": {\"skillExp\": 130, \"bookExp\": 80}}}");
-        CollegeHandler.RetBody reply = null;
+        Sent(() => college.OnClick_Complete(2));
+        GameFixture.RunUntil(() => RecordManager.rec.heroMap["hero01"].skillExp == 130);
+        Sent(college.OnClick_OneKey);
 
-        new CollegeHandler(CollegeHandler.Module.complete, 2, "hero01", (ok, ret) => reply = ret).func_Send_hx();
-        GameFixture.RunUntil(() => reply != null);
-
-        Assert.Equal(30, reply.reward["hero01"].skillExp);
-        Assert.Equal(30, reply.reward["hero01"].bookExp);
         Assert.Equal(80, RecordManager.rec.heroMap["hero01"].bookExp);
-        Assert.Contains("\"hero_id\":\"hero01\"", game.Server.Received.Last(r => r.Route == "college").Body);
+        Assert.Equal(new[] {
+            "{\"module\":\"add\",\"extension\":{\"site_id\":0,\"hero_id\":\"\"}}",
+            "{\"module\":\"study\",\"extension\":{\"site_id\":2,\"hero_id\":\"hero01\"}}",
+            "{\"module\":\"complete\",\"extension\":{\"site_id\":2,\"hero_id\":\"\"}}",
+            "{\"module\":\"onekey\",\"extension\":{\"site_id\":0,\"hero_id\":\"\"}}" }, bodies);
     }
 
     [Fact]
@@ -101,32 +121,31 @@ public class HeroTests
     }
 
     [Fact]
-    public void TheSkillCardShowsTheLevelEffectAndPriceOfTheChosenSkill()
+    public void AHeroCardShowsTheLevelEffectAndPriceOfBothSkills()
     {
         game.LogIn("{" + Hero01 + "}");
-        SkillCardVC card = HeroesPart<SkillCardVC>();
 
-        card.Init("hero01", HeroSkillType.learn);
-        Assert.Equal("Lv5", card.levelText.text);
-        Assert.Equal(2.0f.ToString("P0"), card.currentValueText.text);
-        Assert.Equal(2.1f.ToString("P0"), card.nextValueText.text);
-        Assert.Equal("600", card.upgradePriceText.text);
+        OpenHero("hero01");
 
-        card.Init("hero01", HeroSkillType.debate);
-        Assert.Equal("Lv10", card.levelText.text);
-        Assert.Equal(0.15f.ToString("P2"), card.currentValueText.text);
-        Assert.Equal("--", card.nextValueText.text);
-        Assert.Equal("1100", card.upgradePriceText.text);
+        SkillCardVC learn = Heroes.learnCard, debate = Heroes.debateCard;
+        Assert.Equal("Lv5", learn.levelText.text);
+        Assert.Equal(2.0f.ToString("P0"), learn.currentValueText.text);
+        Assert.Equal(2.1f.ToString("P0"), learn.nextValueText.text);
+        Assert.Equal("600", learn.upgradePriceText.text);
+        Assert.Equal("Lv10", debate.levelText.text);
+        Assert.Equal(0.15f.ToString("P2"), debate.currentValueText.text);
+        Assert.Equal("--", debate.nextValueText.text);
+        Assert.Equal("1100", debate.upgradePriceText.text);
     }
 
     [Fact]
-    public void TheBookPanelShowsOneCardPerBookOfTheHero()
+    public void AHeroCardOpensTheBookPanelWithOneCardPerBookOfTheHero()
     {
         game.LogIn("{" + Hero01 + "}");
-        UnlockHeroVC panel = HeroesPart<UnlockHeroVC>();
 
-        panel.SetData("hero01");
+        OpenHero("hero01");
 
+        UnlockHeroVC panel = Heroes.heroDetail;
         Assert.Equal("赵云", panel.Hero.Name);
         List<BookVM> books = Shown(panel.bookCardAlloter).Select(c => (BookVM)c.GetComponent<M4uContextRoot>().Context).ToList();
         Assert.Equal(new[] { "兵法", "谋略" }, books.Select(b => b.BookName));
