@@ -333,21 +333,26 @@ public class InventoryTests
     }
 
     [Fact]
-    public void AMergeUseAddsOneMadeItemAndTakesTheMaterials()
+    public void TheMergePageMakesOneItemFromItsMaterials()
     {
         game.LogIn("{\"propsMap\": {\"dj017\": 3, \"dj018\": 1}}");
+        game.Reply("props_sync", 1000, "{\"props\": {\"dj017\": 3, \"dj018\": 1}}");
+        Assert.True(GameFixture.Enter(GameStateEnum.Inventory));
+        InventoryVC inventory = CommonObjects.Inst.inventory.Component;
+        Assert.Equal(new[] { "dj018" }, CellIds(inventory.merge.itemList));
+
+        Tap(inventory.merge.itemList, "dj018");
+        Assert.True(inventory.mergeDetail.gameObject.activeSelf);
+        ItemVM material = Shown(inventory.mergeDetail.materialAlloter).Single().GetComponent<ItemVC>().Item;
+        Assert.Equal(("dj017", 3L, 3), (material.itemId, material.Number, material.InventoryNumber));
+
         game.Reply("props_use", 1000, "{\"props\": {\"dj017\": 0}}");
-        object reply = null;
-        PropsUseHandler handler = new PropsUseHandler("dj018", 1, (ok, ret) => reply = ret, "");
-        handler.SetIsMaterial();
+        inventory.mergeDetail.OnClick_Merge();
+        GameFixture.RunUntil(() => RecordManager.rec.propsMap["dj017"] == 0);
 
-        handler.func_Send_hx();
-        GameFixture.RunUntil(() => reply != null);
-
-        Assert.IsType<PropsUseHandler.RetBody_Merge>(reply);
         Assert.Equal(2, RecordManager.rec.propsMap["dj018"]);
-        Assert.Equal(0, RecordManager.rec.propsMap["dj017"]);
         Assert.Contains("\"exc\":\"material\"", LastBody("props_use"));
+        Assert.False(inventory.ShowNotice);
     }
 
     [Fact]
