@@ -42,7 +42,10 @@ public class GSHome : GameState
     {
         HomeInfoHandler request = new HomeInfoHandler(obj => {
             if (obj)
+            {
+                IAPManager.Inst.Init();
                 onRequestDone(true);
+            }
             else
                 onRequestDone(false);
         });
@@ -152,7 +155,6 @@ public class GSHome : GameState
                     if (success)
                     {
                         ActivityHandler.RetBody_Enter retBody = (ActivityHandler.RetBody_Enter)ret;
-                        // IAPManager is initialised only after activity enter succeeds.
                         IAPManager.Inst.Init();
                         string cb_id = retBody.GetEndingActivityId();
                         // With an empty or null id, rankinfo is skipped and the chain ends with

@@ -42,63 +42,66 @@ public class IapTests
         Application.logMessageReceived -= end;
     }
 
+    // Opens the top-up screen and taps the card of a product, as its button would.
+    static void Buy(string productId)
+    {
+        Assert.True(GameFixture.Enter(GameStateEnum.IAP));
+        UI.iap.Component.OnClick_Buy(UI.iap.Component.alloter.GetAvailableItems().Select(c => c.GetComponent<IAPItemVC>()).Single(c => c.productId == productId));
+    }
+
     [Fact]
-    public void IapScreenOpens()
+    public void IapScreenListsTheProductsOfTheTable()
     {
         game.LogIn(U1);
         int sent = game.Server.Received.Count;
         Assert.True(GameFixture.Enter(GameStateEnum.IAP));
-        Assert.True(UI.iap.Inst.activeInHierarchy);
+        IEnumerable<IAPItemVC> cards = UI.iap.Component.alloter.GetAvailableItems().Select(c => c.GetComponent<IAPItemVC>());
+        Assert.Equal(new[] { ("gold_60", 60, 6), ("gold_300", 300, 30), ("gold_980", 980, 98) }, cards.Select(c => (c.productId, c.Gold, c.Price)));
         Assert.Equal(sent, game.Server.Received.Count);
     }
 
     [Fact]
-    public void BootstrapWiresStorePurchasesToTheVerifier()
+    public void HomeWiresStorePurchasesToTheVerifier()
     {
         game.LogIn(U1);
-        Iap.Init();
         game.Reply("ios_check_pay", 11);
         Verify(() => AppStoreIAP.Inst.AppStoreIAP_TransactionStatePurchased("pay.gold.300;tx2;a;b"));
         Assert.Contains("\"product_id\":\"gold_300\",\"transaction_id\":\"tx2\",\"receipt\":\"a;b\"", Last("ios_check_pay"));
     }
 
     [Fact]
-    public void ChannelBuyCreditsAConfirmedPayment()
+    public void ABoughtProductIsCreditedOnceTheStoreAndTheServerConfirmIt()
     {
         game.LogIn("{\"uid\": \"u1\", \"gold\": 10}");
-        bool bought = false;
-        Iap.eatMethod = IAPManager.EatMethod.Quick;
-        game.Reply("check_pay", 1000, "{\"resource\": {\"gold\": 70}}");
-        Iap.func_BuyProduct_hx("gold_60", ok => bought = ok);
-        GameFixture.RunUntil(() => bought);
+        Iap.eatMethod = IAPManager.EatMethod.Apple;
+        Assert.Contains("APPStoreIAP:BuyProduct(pay.gold.60)", Logs(() => Buy("gold_60")));
+        Assert.True(Loading.activeSelf);
 
-        Assert.Equal((70L, "购买成功"), (RecordManager.rec.gold, Message));
-        Assert.Contains("\"transaction_id\":\"SYNC\"", Last("check_pay"));
+        game.Reply("ios_check_pay", 1000);
+        game.Reply("check_pay", 1000, "{\"resource\": {\"gold\": 70}}");
+        AppStoreIAP.Inst.AppStoreIAP_TransactionStatePurchased("pay.gold.60;tx1;r");
+        GameFixture.RunUntil(() => RecordManager.rec.gold == 70);
+        Assert.False(Loading.activeSelf);
+        Assert.Contains("\"transaction_id\":\"tx1\"", Last("check_pay"));
     }
 
     [Fact]
     public void UnconfirmedPaymentCreditsNothing()
     {
         game.LogIn("{\"uid\": \"u1\", \"gold\": 10}");
-        bool called = false;
         Iap.eatMethod = IAPManager.EatMethod.BT;
         int sent = Sent("check_pay");
-        Iap.func_BuyProduct_hx("gold_60", ok => called = true);
+        Buy("gold_60");
         GameFixture.RunUntil(() => Sent("check_pay") > sent);
         EngineLoop.Run(5);
-        Assert.Equal((false, 10L), (called, RecordManager.rec.gold));
-
-        Iap.eatMethod = IAPManager.EatMethod.Apple;
-        Loading.SetActive(false);
-        Iap.func_BuyProduct_hx("gold_60", ok => called = true);
-        Assert.True(Loading.activeSelf);
+        Assert.Equal(10L, RecordManager.rec.gold);
+        Assert.Contains("\"transaction_id\":\"SYNC\"", Last("check_pay"));
     }
 
     [Fact]
     public void StoreCallbacksHideLoadingUnlessMalformed()
     {
         game.LogIn(U1);
-        Iap.Init();
         Loading.SetActive(true);
         AppStoreIAP.Inst.AppStoreIAP_TransactionStateFailed("pay.gold.60;tx3;no;money;2");
         Assert.True(Loading.activeSelf);
@@ -114,7 +117,6 @@ public class IapTests
     public void VerifiedReceiptIsConfirmedWithTheServer()
     {
         game.LogIn(U1);
-        Iap.Init();
         game.Reply("ios_check_pay", 1000);
         int sent = Sent("check_pay");
         Verify(() => Iap.TransactionStatePurchased("gold_60", "tx5", "r"));
@@ -126,7 +128,6 @@ public class IapTests
     public void ReceiptRetriedSixTimesOrDroppedWhenInvalid()
     {
         game.LogIn(U1);
-        Iap.Init();
         game.Reply("ios_check_pay", 10);
         int sent = Sent("ios_check_pay");
         Verify(() => Iap.TransactionStatePurchased("gold_60", "tx6", "r"));
