@@ -27,14 +27,18 @@ public class HomeTests
         return done;
     }
 
-    static int Collect(ProduceType type, out ExcProduceHandler.RetBody reply)
+    // Opens management on the given production record and taps a collect button answered with the given reply.
+    ManageVC Collect(string produce, ProduceType type, int status, string reply)
     {
-        int status = 0;
-        ExcProduceHandler.RetBody got = null;
-        new ExcProduceHandler(type, (code, ret) => { status = code; got = ret; }).func_Send_hx();
-        GameFixture.RunUntil(() => status != 0);
-        reply = got;
-        return status;
+        game.Reply("enter_produce", 1000, produce);
+        Assert.True(GameFixture.Enter(GameStateEnum.Manage));
+        game.Reply("exc_produce", status, reply);
+        int sent = game.Server.Received.Count(r => r.Route == "exc_produce");
+        ManageVC manage = CommonObjects.Inst.manageVC.Component;
+        manage.OnClick_Collect((int)type);
+        GameFixture.RunUntil(() => game.Server.Received.Count(r => r.Route == "exc_produce") > sent);
+        EngineLoop.Run(3);
+        return manage;
     }
 
     [Fact]
@@ -123,12 +127,12 @@ public class HomeTests
     [Fact]
     public void CollectingSoldiersReplacesTheSlotAndPaysFood()
     {
-        game.LogIn("{\"food\": 100, \"produceMap\": {\"soldiers\": {\"times\": 3}}}");
-        game.Reply("exc_produce", 1000, "{\"soldiers\": {\"sum\": 40, \"times\": 2}, \"resource\": {\"soldier\": 40}, \"extension\": {\"add\": 30}}");
-        ExcProduceHandler.RetBody reply;
-        Assert.Equal(1000, Collect(ProduceType.soldiers, out reply));
+        game.LogIn("{\"food\": 100}");
+        ManageVC manage = Collect("{\"soldiers\": {\"times\": 3}, \"refresh\": 60}", ProduceType.soldiers, 1000,
+            "{\"soldiers\": {\"sum\": 40, \"times\": 2}, \"resource\": {\"soldier\": 40}, \"extension\": {\"add\": 30}}");
 
-        Assert.Equal(2, RecordManager.rec.produceMap.soldiers.times);
+        GameFixture.RunUntil(() => manage.Soldiers.Times == 2);
+        Assert.Equal(40, manage.Soldiers.Sum);
         Assert.Equal(70, RecordManager.rec.food);
         Assert.Equal(40, RecordManager.rec.soldier);
         Assert.Equal("soldiers", game.Server.Received.Last(r => r.Route == "exc_produce").Module);
@@ -137,33 +141,35 @@ public class HomeTests
     [Fact]
     public void OneKeyCollectsEverySlotAndARefusalChangesNothing()
     {
-        game.LogIn("{\"produceMap\": {\"business\": {\"times\": 3}, \"agriculture\": {\"times\": 1}}}");
-        game.Reply("exc_produce", 1001, "{}");
-        ExcProduceHandler.RetBody reply;
-        Assert.Equal(1001, Collect(ProduceType.onekey, out reply));
-        Assert.Null(reply);
+        game.LogIn("{}");
+        ManageVC manage = Collect("{\"business\": {\"times\": 3}, \"agriculture\": {\"times\": 1}, \"up\": 5, \"refresh\": 60}",
+            ProduceType.onekey, 1001, "{}");
+        Assert.Equal(3, manage.Business.Times);
         Assert.Equal(3, RecordManager.rec.produceMap.business.times);
 
         game.Reply("exc_produce", 1000, "{}");
-        Assert.Equal(1000, Collect(ProduceType.onekey, out reply));
-        Assert.Equal(0, RecordManager.rec.produceMap.business.times);
+        manage.OnClick_Collect((int)ProduceType.onekey);
+        GameFixture.RunUntil(() => manage.Business.Times == 0);
+        Assert.Equal(0, manage.Agriculture.Times);
         Assert.Equal(0, RecordManager.rec.produceMap.agriculture.times);
+        Assert.Equal("onekey", game.Server.Received.Last(r => r.Route == "exc_produce").Module);
     }
 
     [Fact]
     public void TheProductionCounterCountsDownThenRefillsUses()
     {
         long now = NetConfigManager.Inst.SimServerTime;
-        game.LogIn("{\"produceMap\": {\"up\": 3, \"refresh\": 1000, \"business\": {\"times\": 0, \"time\": " + (now - 500) + "}}}");
-        ProductVM counter = new ProductVM(ProduceType.business);
-        counter.Update();
+        game.LogIn("{}");
+        game.Reply("enter_produce", 1000, "{\"up\": 3, \"refresh\": 1000, \"business\": {\"times\": 0, \"time\": " + (now - 500) + "}}");
+        Assert.True(GameFixture.Enter(GameStateEnum.Manage));
+        ProductVM counter = CommonObjects.Inst.manageVC.Component.Business;
+        EngineLoop.Step();
         Assert.Equal(0, counter.Times);
         Assert.StartsWith("00:08:", counter.CountDown);
 
         NetConfigManager.Inst.SetServerTime(now + 1600);
-        counter.Update();
+        EngineLoop.Step();
         NetConfigManager.Inst.SetServerTime(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
-        RecordManager.Inst.onRecordChange -= counter.OnChange;
         Assert.Equal(2, counter.Times);
         Assert.Equal(2, RecordManager.rec.produceMap.business.times);
     }
@@ -224,13 +230,12 @@ public class HomeTests
     public void CollectingAffairsSetsResourcesPropsAndTheAchievementCount()
     {
         game.LogIn("{\"gold\": 5, \"taskMap\": {\"SnCountData\": [0, 2]}}");
+        game.Reply("enter_master", 1000, "{}");
         game.Reply("exc_master", 1000, "{\"resource\": {\"gold\": 300}, \"props\": {\"item01\": 4}, \"record\": {}}");
-        bool? ok = null;
-        new ExcMasterHandler(ExcMasterHandler.MasterModule.resource, s => ok = s).func_Send_hx();
-        GameFixture.RunUntil(() => ok != null);
+        Assert.True(GameFixture.Enter(GameStateEnum.Affair));
+        CommonObjects.Inst.affair.Component.OnClick_Collect((int)ExcMasterHandler.MasterModule.resource);
+        GameFixture.RunUntil(() => RecordManager.rec.gold == 300);
 
-        Assert.True(ok);
-        Assert.Equal(300, RecordManager.rec.gold);
         Assert.Equal(4, RecordManager.rec.propsMap["item01"]);
         Assert.Equal(3, RecordManager.rec.taskMap.SnCountData[1]);
         Assert.Contains("\"module\":\"resource\"", game.Server.Received.Last(r => r.Route == "exc_master").Body);
