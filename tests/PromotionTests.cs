@@ -31,15 +31,8 @@ public class PromotionTests
         return promotion;
     }
 
-    static object Rank(RankHandler.Module module, string exc)
-    {
-        bool? ok = null;
-        object body = null;
-        new RankHandler(module, exc, (success, retBody) => { ok = success; body = retBody; }).func_Send_hx();
-        GameFixture.RunUntil(() => ok != null);
-        Assert.Equal(ok.Value, body != null);
-        return body;
-    }
+    static string[] Rows(UIItemAlloter alloter) =>
+        alloter.GetAvailableItems().Select(go => go.GetComponent<RankEntryVC>()).Select(e => e.Name + " " + e.Idc).ToArray();
 
     [Fact]
     public void ThePromotionPanelShowsTheBonusesOfThisAndTheNextTitle()
@@ -102,6 +95,8 @@ public class PromotionTests
         game.LogIn(Record);
         Assert.True(GameFixture.Enter(GameStateEnum.PlayerInfo));
         Assert.True(CommonObjects.Inst.playerInfoVC.Inst.activeInHierarchy);
+        PlayerVM player = CommonObjects.Inst.playerInfoVC.Component.Player;
+        Assert.Equal(("八品县丞", 100L), (player.LevelName, player.Gold));
         RecordManager.Inst.newUnlockHero.Add("hero02");
 
         GameFixture.ToState(GameStateEnum.Home);
@@ -154,31 +149,25 @@ public class PromotionTests
     }
 
     [Fact]
-    public void TheRankScreenOpensWithoutARequest()
-    {
-        game.LogIn(Record);
-        int sent = game.Server.Received.Count;
-
-        Assert.True(GameFixture.Enter(GameStateEnum.Rank));
-
-        Assert.True(CommonObjects.Inst.rank.Inst.activeInHierarchy);
-        Assert.DoesNotContain(game.Server.Received.Skip(sent), r => r.Route == "rank");
-    }
-
-    [Fact]
-    public void RankingsArePassedOnAndTheRankRewardSetsTheGold()
+    public void TheRankScreenShowsARankingWithThePlayersPlaceAndClaimsItsReward()
     {
         game.LogIn(Record);
         game.Reply("rank.power", 1000, "{\"msg\": 1, \"extension\": {\"score\": 50, \"rank\": 2}, \"rank\": [{\"recordName\": \"Li\", \"kingIdc\": \"king001\"}, {\"recordName\": \"Wu\", \"guanzhiLevel\": 3}]}");
 
-        RankHandler.RetBody_Get rank = (RankHandler.RetBody_Get)Rank(RankHandler.Module.power, RankHandler.EXC_GET);
-        Assert.Equal(2, rank.extension.rank);
-        Assert.Equal(new[] { "皇帝", "七品知县" }, rank.rank.Select(e => e.idcText));
+        Assert.True(GameFixture.Enter(GameStateEnum.Rank));
+        RankVC rank = CommonObjects.Inst.rank.Component;
+        GameFixture.RunUntil(() => rank.myInfo.Rank == "3");
+        Assert.Equal(50, rank.myInfo.Score);
+        Assert.Equal(new[] { "Li 皇帝", "Wu 七品知县" }, Rows(rank.alloter));
         Assert.Equal("{\"module\":\"power\",\"exc\":\"get\"}", game.Server.Received.Last(r => r.Route == "rank").Body);
 
-        game.Reply("rank.intimacy", 1000, "{\"LuckReward\": 1, \"add\": {\"gold\": 20}, \"resource\": {\"gold\": 120}}");
-        Assert.NotNull(Rank(RankHandler.Module.intimacy, RankHandler.EXC_REWARD));
-        Assert.Equal(120, RecordManager.rec.gold);
+        game.Reply("rank.intimacy", 1000, "{\"extension\": {\"rank\": 0}, \"rank\": [{\"recordName\": \"Zhou\", \"guanzhiLevel\": 2}], \"add\": {\"gold\": 20}, \"resource\": {\"gold\": 120}}");
+        rank.OnClick_Tab((int)RankHandler.Module.intimacy);
+        GameFixture.RunUntil(() => rank.myInfo.Rank == "1");
+        Assert.Equal(new[] { "Zhou 八品县丞" }, Rows(rank.alloter));
+        rank.OnClick_Reward();
+        GameFixture.RunUntil(() => RecordManager.rec.gold == 120);
+        Assert.Equal("{\"module\":\"intimacy\",\"exc\":\"reward\"}", game.Server.Received.Last(r => r.Route == "rank").Body);
     }
 
     [Fact]
@@ -190,7 +179,8 @@ public class PromotionTests
         Assert.True(GameFixture.Enter(GameStateEnum.Palace));
 
         PalaceVC palace = CommonObjects.Inst.palace.Component;
-        Assert.Equal("皇帝", palace.kingList.Single().idcText);
+        GameFixture.RunUntil(() => palace.alloter.GetAvailableItems().Count > 0);
+        Assert.Equal(new[] { "Li 皇帝" }, Rows(palace.alloter));
         Assert.True(palace.SalaryAvailable);
         Assert.True(palace.gameObject.activeInHierarchy);
     }
@@ -199,10 +189,12 @@ public class PromotionTests
     public void FailedRankAndPalaceRequestsReportFalseAndLeaveTheRecord()
     {
         game.LogIn(Record);
-        game.Reply("rank.strage", 1001, "{\"resource\": {\"gold\": 5}}");
+        game.Reply("rank.power", 1001, "{\"resource\": {\"gold\": 5}}");
         game.Reply("palace.list", 1001);
 
-        Assert.Null(Rank(RankHandler.Module.strage, RankHandler.EXC_REWARD));
+        Assert.True(GameFixture.Enter(GameStateEnum.Rank));
+        CommonObjects.Inst.rank.Component.OnClick_Reward();
+        GameFixture.RunUntil(() => game.Server.Received.Last().Body.Contains("reward"));
         Assert.False(GameFixture.Enter(GameStateEnum.Palace));
 
         Assert.Equal(100, RecordManager.rec.gold);
