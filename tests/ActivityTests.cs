@@ -210,5 +210,21 @@ public class ActivityTests
     }
 
     [Fact]
-    public void FuliScreenOpens() => OpensWithoutRequest(GameStateEnum.Fuli, () => UI.fuli.Inst);
+    public void TheWelfareScreenSignsInOnceADay()
+    {
+        LocalSaveManager.Inst.SetInt("DailySignLastDay", -1); // this device never signed in
+        game.LogIn("{\"gold\": 5}");
+        game.Reply("fuli.sign", 1000, "{\"resource\": {\"gold\": 50}}");
+        Assert.True(GameFixture.Enter(GameStateEnum.Fuli));
+        DailySignItemVC sign = UI.fuli.Inst.GetComponentInChildren<DailySignItemVC>();
+        sign.OnClick_Sign();
+        GameFixture.RunUntil(() => RecordManager.rec.gold == 50);
+        Assert.Equal(("签到成功", false), (UI.message.Component.Message, sign.CanSign));
+
+        game.Reply("fuli.sign", (int)SERVER_RET.RET_REPEAT_SIGN_DAY, "{\"resource\": {\"gold\": 90}}");
+        sign.OnClick_Sign();
+        GameFixture.RunUntil(() => UI.message.Component.Message == "今日已签到");
+        Assert.Equal(50, RecordManager.rec.gold);
+        Assert.Equal("sign", game.Server.Received.Last().Module);
+    }
 }

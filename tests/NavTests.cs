@@ -90,10 +90,26 @@ public class NavTests
     [Fact]
     public void TakenRewardsRaiseNoBadge()
     {
-        game.LogIn("{\"taskMap\": {\"DayCountMap\": {\"data\": [0, 0, 0], \"point\": 20, \"active\": [1]}, \"SnCountData\": [1, 0, 0, 0], \"SnCountReward\": [1, 0, 0, 0]}}");
+        LocalSaveManager.Inst.SetInt("DailySignLastDay", -1); // this device never signed in
+        game.LogIn("{\"vipLevel\": 1, \"VipMap\": {\"firstPay\": 1}, \"taskMap\": {\"DayCountMap\": {\"data\": [0, 0, 0], \"point\": 20, \"active\": [1]}, \"SnCountData\": [1, 0, 0, 0], \"SnCountReward\": [1, 0, 0, 0]}}");
+        Assert.True(CommonObjects.Inst.bottomNavBarVC.Component.FuliNotice);
+        game.Reply("fuli.sign", 1000, "{}");
+        game.Reply("fuli.firstpay", 1000, "{\"VipMap\": {\"firstPay\": 2}}");
+        game.Reply("fuli.vip", 1000, "{\"VipMap\": {\"firstPay\": 2, \"reward\": [1]}}");
+        Assert.True(GameFixture.Enter(GameStateEnum.Fuli));
+        FuliVC fuli = CommonObjects.Inst.fuli.Component;
+        DailySignItemVC sign = fuli.GetComponentInChildren<DailySignItemVC>();
+        sign.OnClick_Sign();
+        fuli.OnClick_FirstPay();
+        GameFixture.RunUntil(() => !fuli.FirstPayAvailable && !sign.CanSign);
+        fuli.OnClick_Vip();
+        GameFixture.RunUntil(() => !fuli.VipAvailable);
+
+        GameFixture.ToState(GameStateEnum.Home);
         BottomNavBarVC bar = CommonObjects.Inst.bottomNavBarVC.Component;
         Assert.False(bar.DailyTaskNotice);
         Assert.False(bar.AcvNotice);
+        Assert.False(bar.FuliNotice);
     }
 
     [Fact]
