@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using XLua;
 
 /// <summary>
 /// Fetches the whole player record before the home and city screens open. No body is posted; the
-/// reply replaces RecordManager.Inst.playerRecord.
+/// reply replaces RecordManager.Inst.playerRecord, and the running XGSR events it lists (by event_id)
+/// replace RecordManager.Inst.xgsrEventMap.
 /// </summary>
 [Hotfix]
 public class HomeInfoHandler : class_HttpRequestHandler_hx
@@ -38,6 +40,10 @@ public class HomeInfoHandler : class_HttpRequestHandler_hx
             if (retBody != null && retBody.record != null)
             {
                 RecordManager.Inst.playerRecord = retBody.record;
+                if (retBody.xgsrEventMap != null)
+                {
+                    RecordManager.Inst.xgsrEventMap = retBody.xgsrEventMap;
+                }
                 // Stamped like PromotionHandler, so local timers count from this reply.
                 RecordManager.rec.lastUpdateTime = NetConfigManager.Inst.SimServerTime;
                 RecordManager.Inst.func_UpdateRecord_hx();
@@ -58,5 +64,6 @@ public class HomeInfoHandler : class_HttpRequestHandler_hx
     public class RetBody
     {
         public class_PlayerRecord_Main_hx record;
+        public Dictionary<string, class_Record_XgsrEvent_hx> xgsrEventMap;
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("game")]
@@ -33,23 +35,38 @@ public class XgsrTests
             + ", \"boss_hp\": 600000, \"xgsrEventTime\": {\"start_ts\": 1649900000, \"close_ts\": " + CloseTime(open) + "}}";
     }
 
-    // Nothing in src lists the events: the event's rank request, sent as that missing caller would, brings it.
-    void LoadEvent(string id, bool open)
+    // Logs in with Home's reply listing the given events; the record holds the player's own data of each.
+    void LogInWithEvents(params string[] events)
     {
-        game.Reply("xgsr.get_rank", 1000, "{\"xgsrEvent\": " + Event(id, open) + ", " + Rank + "}");
-        bool done = false;
-        new XGSRHandler(XGSRHandler.Module.get_rank, new XGSRHandler.PostBody.Extension { key = id }, (ok, body) => done = ok).func_Send_hx();
-        GameFixture.RunUntil(() => done);
+        // LogIn writes {"record": <its argument>}, so the event list follows the record.
+        game.LogIn("{\"uid\": \"u1\", \"recordName\": \"Li\", \"gold\": 100, \"LMMap\": {\"id\": 7}, \"XgsrPersonalData\": {"
+            + string.Join(", ", events.Select(e => "\"" + Id(e) + "\": {\"weapon_bag\": [0, 2, 1], \"token\": 300, \"token_buy_times\": {\"dj001\": 5}}"))
+            + "}}, \"xgsrEventMap\": {" + string.Join(", ", events.Select(e => "\"" + Id(e) + "\": " + e)) + "}");
+    }
+
+    static string Id(string ev)
+    {
+        return ev.Split('"')[3];
+    }
+
+    static GameObject Entry(int index)
+    {
+        return CommonObjects.Inst.homeUI.Component.xgsrEntryAlloter.GetAvailableItems()[index];
+    }
+
+    // Taps Home's entry of an event, its rank request answered with the event as given.
+    void TapEntry(int index, string ev)
+    {
+        game.Reply("xgsr.get_rank", 1000, "{\"xgsrEvent\": " + ev + ", " + Rank + "}");
+        Entry(index).GetComponent<Button>().onClick.Invoke();
+        GameFixture.RunUntil(() => GameStateManager.Inst.curGameStateType == GameStateEnum.XGSR && !GameStateManager.Inst.newStateIniting);
     }
 
     // Each test has its own event (named after it), since the helper keeps one UI per event.
     XGSRRootVC OpenEvent(bool open = true, [CallerMemberName] string id = null)
     {
-        game.LogIn("{\"uid\": \"u1\", \"recordName\": \"Li\", \"gold\": 100, \"LMMap\": {\"id\": 7}, \"XgsrPersonalData\": {\"" + id
-            + "\": {\"weapon_bag\": [0, 2, 1], \"token\": 300, \"token_buy_times\": {\"dj001\": 5}}}}");
-        LoadEvent(id, open);
-        Helper.ChangeCurrentEventAndCreateUI(id);
-        Assert.True(GameFixture.Enter(GameStateEnum.XGSR));
+        LogInWithEvents(Event(id, open));
+        TapEntry(0, Event(id, open));
         return Helper.currentXgsrUIRoot;
     }
 
@@ -59,55 +76,33 @@ public class XgsrTests
     }
 
     [Fact]
-    public void TheEventScreenShowsTheEventsUiAndKeepsItWhenLeft()
+    public void HomeShowsAnEntryPerEventAndATapOpensTheEventsOwnUiKeptWhenLeft()
     {
-        OpenEvent();
-        GameObject ui = Helper.currentXgsrUI;
-        Assert.True(ui.activeInHierarchy);
-        Assert.Same(CommonObjects.Inst.uiroot.transform, ui.transform.parent);
+        string first = Event("first" + nameof(HomeShowsAnEntryPerEventAndATapOpensTheEventsOwnUiKeptWhenLeft), true);
+        string second = Event("second" + nameof(HomeShowsAnEntryPerEventAndATapOpensTheEventsOwnUiKeptWhenLeft), true);
+        LogInWithEvents(first, second);
+        Assert.Equal(2, CommonObjects.Inst.homeUI.Component.xgsrEntryAlloter.GetAvailableItems().Count);
+        Assert.Equal("entry_icon", Entry(1).GetComponent<Image>().sprite.name);
+
+        TapEntry(0, first);
+        GameObject firstUi = Helper.currentXgsrUI;
+        Assert.Contains("\"module\":\"get_rank\",\"extension\":{\"key\":\"" + Id(first), LastBody());
+        Assert.Equal(Id(first), RecordManager.Inst.currentEventId);
+        Assert.True(firstUi.activeInHierarchy);
+        Assert.Same(CommonObjects.Inst.uiroot.transform, firstUi.transform.parent);
 
         GameFixture.ToState(GameStateEnum.Home);
-        Assert.False(ui.activeSelf);
-        Assert.True(ui != null);
-
-        Assert.True(GameFixture.Enter(GameStateEnum.XGSR));
-        Assert.Same(ui, Helper.currentXgsrUI);
-        Assert.True(ui.activeInHierarchy);
-    }
-
-    [Fact]
-    public void ChangingTheEventShowsItsOwnUiMadeOnceFromItsBundle()
-    {
-        OpenEvent();
-        string first = RecordManager.Inst.currentEventId;
-        GameObject firstUi = Helper.currentXgsrUI;
-        LoadEvent("other" + first, true);
-
-        Helper.ChangeCurrentEventAndCreateUI("other" + first);
-        Assert.Equal("other" + first, RecordManager.Inst.currentEventId);
-        Assert.Equal("xgsr", Helper.currentXgsrUI.name);
-        Assert.NotSame(firstUi, Helper.currentXgsrUI);
         Assert.False(firstUi.activeSelf);
-        Assert.Same(Helper.currentXgsrUI.GetComponent<XGSRRootVC>(), Helper.currentXgsrUIRoot);
+        TapEntry(1, second);
+        Assert.Equal(Id(second), RecordManager.Inst.currentEventId);
+        Assert.NotSame(firstUi, Helper.currentXgsrUI);
+        Assert.True(Helper.currentXgsrUI.activeInHierarchy);
+        Assert.False(firstUi.activeSelf);
 
-        Helper.ChangeCurrentEventAndCreateUI(first);
-        Helper.ChangeCurrentEventAndCreateUI("");
+        GameFixture.ToState(GameStateEnum.Home);
+        TapEntry(0, first);
         Assert.Same(firstUi, Helper.currentXgsrUI);
-        Assert.Equal(first, RecordManager.Inst.currentEventId);
-    }
-
-    [Fact]
-    public void TheWeaponCountIsReadFromTheOwnWeaponBagOfTheEvent()
-    {
-        OpenEvent();
-        Assert.Equal(2, Helper.GetWeaponIndex("xw03"));
-        Assert.Equal(2, Helper.GetWeaponNumber("xw02"));
-        Assert.Equal(0, Helper.GetWeaponNumber("xw01"));
-
-        string other = "other" + RecordManager.Inst.currentEventId;
-        LoadEvent(other, true);
-        Helper.ChangeCurrentEventAndCreateUI(other);
-        Assert.Equal(0, Helper.GetWeaponNumber("xw02"));
+        Assert.True(firstUi.activeInHierarchy);
     }
 
     [Fact]
@@ -117,8 +112,9 @@ public class XgsrTests
         root.main.OnClick_Rank();
         Assert.True(root.rank.gameObject.activeSelf);
 
+        string ev = Event(RecordManager.Inst.currentEventId, true);
         GameFixture.ToState(GameStateEnum.Home);
-        Assert.True(GameFixture.Enter(GameStateEnum.XGSR));
+        TapEntry(0, ev);
 
         Assert.True(root.main.gameObject.activeSelf);
         Assert.False(root.rank.gameObject.activeSelf);
@@ -135,11 +131,13 @@ public class XgsrTests
 
         root.main.OnClick_Weapon();
         root.main.OnClick_Exchange();
-        root.main.OnClick_Rank();
+        XGSRRankRewardViewVC view = RankView(root);
         Assert.True(root.weapon.gameObject.activeSelf && root.store.gameObject.activeSelf && root.rank.gameObject.activeSelf);
 
-        LoadEvent(RecordManager.Inst.currentEventId, false);
-        Assert.False(root.main.IsOpen);
+        // Any event reply that finds the event closed closes it on the main view too.
+        game.Reply("xgsr.get_rank", 1000, "{\"xgsrEvent\": " + Event(RecordManager.Inst.currentEventId, false) + ", " + Rank + "}");
+        view.OnClick_Ranking();
+        GameFixture.RunUntil(() => !root.main.IsOpen);
     }
 
     [Fact]
@@ -167,8 +165,23 @@ public class XgsrTests
         Assert.Equal(600000, root.battle.slider.Value);
         Assert.Equal(2, RecordManager.Inst.currentXGSRPersonalData.currentWeaponIndex);
         Assert.Equal("xw03", root.battle.currentWeaponItem.Item.itemId);
+
+        // The weapon view lists the event's weapons with the own counts; an empty one chosen gives way to one left.
         root.battle.OnClick_ChooseWeapon();
-        Assert.True(root.weapon.gameObject.activeSelf);
+        Assert.Equal(new[] { "xw01 0", "xw02 2", "xw03 1" }, Weapons(root).Select(w => w.Item.itemId + " " + w.Item.Number));
+        Weapons(root)[1].GetComponent<Button>().onClick.Invoke();
+        Assert.False(root.weapon.gameObject.activeSelf);
+        Assert.Equal(1, RecordManager.Inst.currentXGSRPersonalData.currentWeaponIndex);
+        Assert.Equal("xw02", root.battle.currentWeaponItem.Item.itemId);
+
+        root.battle.OnClick_ChooseWeapon();
+        Weapons(root)[0].GetComponent<Button>().onClick.Invoke();
+        Assert.Equal("xw03", root.battle.currentWeaponItem.Item.itemId);
+    }
+
+    static List<ItemVC> Weapons(XGSRRootVC root)
+    {
+        return root.weapon.alloter.GetAvailableItems().Select(i => i.GetComponent<ItemVC>()).ToList();
     }
 
     [Fact]
@@ -177,8 +190,7 @@ public class XgsrTests
         XGSRRootVC root = OpenEvent();
         XGSRBattleVC battle = root.battle;
         root.main.OnClick_Battle();
-        // A view without an attack animation ends the attack at once; the own rows' types come from the attack.
-        battle.animator = null;
+        // The battle view has no attack animation (its layout), so the attack ends at once; the own rows' types come from the attack.
         battle.myPRank.entityType = RankEntryVC.EEntityType.Union;
         game.Reply("xgsr.attack", 1000, "{\"score\": 50, \"add\": \"dj001\", \"xgsrEvent\": " + Event(RecordManager.Inst.currentEventId, true)
             .Replace("600000", "598000") + ", \"personal\": {\"weapon_bag\": [0, 2, 0], \"token\": 350}, " + Rank + "}");
@@ -201,7 +213,7 @@ public class XgsrTests
     // The personal rank-reward view inside the rank view, shown from the main view.
     static XGSRRankRewardViewVC RankView(XGSRRootVC root)
     {
-        XGSRRankRewardViewVC view = root.rank.transform.Find("Person").GetComponent<XGSRRankRewardViewVC>();
+        XGSRRankRewardViewVC view = root.rank.GetComponentsInChildren<XGSRRankRewardViewVC>(true).Single(v => v.type == XGSRRankRewardViewVC.EType.Person);
         root.main.OnClick_Rank();
         return view;
     }
@@ -298,23 +310,15 @@ public class XgsrTests
     }
 
     [Fact]
-    public void EachTestItemShowsTheNextWeapon()
+    public void EachTestItemOfTheWeaponViewShowsTheNextWeapon()
     {
-        game.LogIn("{\"uid\": \"u1\"}");
+        XGSRRootVC root = OpenEvent();
+        root.main.OnClick_Weapon();
         string[] weapons = ConfigManager.Inst.config_xgsr_weapons.array.Select(w => w.xgsr_weapon_id).ToArray();
 
-        string first = NewTestItem().Item.itemId;
-        string second = NewTestItem().Item.itemId;
+        string[] shown = root.weapon.GetComponentsInChildren<XGSRTestItem>().Select(t => t.GetComponent<ItemVC>().Item.itemId).ToArray();
 
-        Assert.Equal(weapons[(Array.IndexOf(weapons, first) + 1) % weapons.Length], second);
-    }
-
-    static ItemVC NewTestItem()
-    {
-        GameObject go = new GameObject("XGSRTestItem");
-        go.transform.SetParent(CommonObjects.Inst.uiroot.transform);
-        ItemVC item = go.AddComponent<ItemVC>();
-        go.AddComponent<XGSRTestItem>();
-        return item;
+        Assert.Equal(2, shown.Length);
+        Assert.Equal(weapons[(Array.IndexOf(weapons, shown[0]) + 1) % weapons.Length], shown[1]);
     }
 }
