@@ -76,7 +76,7 @@ public class YamenRuleVC : M4uContextMonoBehaviour
 
     public void On_ClickReward()
     {
-        CommonObjects.Inst.yamen.Component.rank.gameObject.SetActive(true);
+        CommonObjects.Inst.yamen.Component.Rank.gameObject.SetActive(true);
     }
 
     public void On_ClickRank()

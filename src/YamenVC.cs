@@ -19,6 +19,8 @@ public class YamenVC : MonoBehaviour
 	public YamenMsgVC message;
 	// 排行面板
 	public YamenRankVC rank;
+	// cross-server rank reward panel (the rule panel's reward button)
+	public YamenKFRankVC Rank;
 	// 出使结束面板
 	public YamenBattleEndVC battleEnd;
 

@@ -45,10 +45,10 @@ public class YamenTests
         return yamen;
     }
 
-    // A panel of the prefab under the given one.
-    static T Panel<T>(Component parent, string name = null)
+    // The panel of the prefab under the given one.
+    static T Panel<T>(Component parent)
     {
-        return parent.transform.Find(name ?? typeof(T).Name).GetComponent<T>();
+        return parent.GetComponentsInChildren<T>(true).Single();
     }
 
     static T[] Rows<T>(UIItemAlloter alloter)
@@ -61,9 +61,10 @@ public class YamenTests
         return game.Server.Received.Where(r => r.Route == "yamen").Select(r => r.Module).ToArray();
     }
 
-    string LastBody()
+    // The body of the last yamen request, or of the last one of the module.
+    string LastBody(string module = null)
     {
-        return game.Server.Received.Last(r => r.Route == "yamen").Body;
+        return game.Server.Received.Last(r => r.Route == "yamen" && (module == null || r.Module == module)).Body;
     }
 
     static string Message()
@@ -197,25 +198,16 @@ public class YamenTests
     [Fact]
     public void TheRewardButtonListsTheRankBracketsAndThePlayersBracket()
     {
-        GameObject button = new GameObject("RewardButton");
-        button.AddComponent<Button>();
-        try
-        {
-            YamenVC yamen = EnterYamen("{}");
+        YamenVC yamen = EnterYamen("{}");
 
-            button.GetComponent<Button>().onClick.Invoke();
+        GameObject.Find("RewardButton").GetComponent<Button>().onClick.Invoke();
 
-            YamenDetail detail = yamen.main.YamenRecor;
-            Assert.True(detail.gameObject.activeSelf);
-            YamenRewardVC[] rows = Rows<YamenRewardVC>(detail.alloter);
-            Assert.Equal(new[] { "第1名", "第2名", "第3名", "第4~10名", "第11~100名", "第101~1000名" }, rows.Select(r => r.RankTitle));
-            Assert.Equal(rows[0].rank1Color, rows[0].RankColor);
-            Assert.Equal("4~10", detail.Rank);
-        }
-        finally
-        {
-            Object.Destroy(button);
-        }
+        YamenDetail detail = yamen.main.YamenRecor;
+        Assert.True(detail.gameObject.activeSelf);
+        YamenRewardVC[] rows = Rows<YamenRewardVC>(detail.alloter);
+        Assert.Equal(new[] { "第1名", "第2名", "第3名", "第4~10名", "第11~100名", "第101~1000名" }, rows.Select(r => r.RankTitle));
+        Assert.Equal(rows[0].rank1Color, rows[0].RankColor);
+        Assert.Equal("4~10", detail.Rank);
     }
 
     [Fact]
@@ -224,7 +216,7 @@ public class YamenTests
         YamenVC yamen = EnterYamen("{}");
         game.Reply("yamen.reward", 1000, "{\"reward\": {\"gold\": 50}, \"resource\": {\"gold\": 150}}");
         YamenDetail detail = yamen.main.YamenRecor;
-        detail.gameObject.SetActive(true);
+        GameObject.Find("RewardButton").GetComponent<Button>().onClick.Invoke();
 
         detail.OnClick_YamenGetReward();
         GameFixture.RunUntil(() => detail.YMStatus == YamenStatus.RewardReceived);
@@ -307,7 +299,6 @@ public class YamenTests
     {
         YamenVC yamen = EnterYamen(FightMap(2));
         YamenStreakRewardVC streak = yamen.battle.streakReward;
-        streak.cards = new[] { 0, 1, 2 }.Select(i => Panel<YamenCardVC>(streak, "card" + i)).ToArray();
         game.Reply("yamen.successive", 1000, "{\"reward\": \"card02\", \"hero\": {\"hero01\": {\"level\": 60, \"bookExp\": 50}}}");
         yamen.main.OnClick_Hero();
         yamen.battle.ShowStreakReward();
@@ -356,7 +347,7 @@ public class YamenTests
         Choose(yamen, "hero02");
         GameFixture.RunUntil(() => yamen.battle.gameObject.activeSelf);
 
-        Assert.Contains("\"hero_id\":\"hero02\",\"user_id\":\"100200099\"", LastBody());
+        Assert.Contains("\"hero_id\":\"hero02\",\"user_id\":\"100200099\"", LastBody("fuchou"));
         Assert.False(yamen.message.gameObject.activeSelf || yamen.main.gameObject.activeSelf);
     }
 
@@ -393,14 +384,14 @@ public class YamenTests
         hunt.uidIF.text = "37";
         hunt.OnClick_Search();
         GameFixture.RunUntil(() => hunt.ShowPlayer);
-        Assert.Contains("\"user_id\":\"100200037\"", LastBody());
+        Assert.Contains("\"user_id\":\"100200037\"", LastBody("search"));
         Assert.Equal(new object[] { "Zhao", 900L, 4 }, new object[] { hunt.PlayerName, hunt.Power, hunt.Rank });
         hunt.OnClick_Hunt();
         Assert.Equal("追杀", yamen.heroList.ModeName);
         Choose(yamen, "hero01");
         GameFixture.RunUntil(() => yamen.battle.gameObject.activeSelf);
 
-        Assert.Contains("\"hero_id\":\"hero01\",\"user_id\":\"100200037\"", LastBody());
+        Assert.Contains("\"hero_id\":\"hero01\",\"user_id\":\"100200037\"", LastBody("zhuisha"));
     }
 
     [Fact]
@@ -421,7 +412,7 @@ public class YamenTests
         Choose(yamen, "hero01");
         GameFixture.RunUntil(() => yamen.battle.gameObject.activeSelf);
 
-        Assert.Contains("\"hero_id\":\"hero01\",\"user_id\":\"100200099\"", LastBody());
+        Assert.Contains("\"hero_id\":\"hero01\",\"user_id\":\"100200099\"", LastBody("tiaozhan"));
     }
 
     [Fact]
@@ -431,7 +422,7 @@ public class YamenTests
         game.Reply("yamen.rank", 1000, "{\"rank\": [{\"recordName\": \"Zhao\", \"rank\": 0, \"score\": 90}, {\"recordName\": \"Li\", \"rank\": 1, \"score\": 80}],"
             + " \"extension\": {\"rank\": 1, \"score\": 80}}");
 
-        yamen.rank.gameObject.SetActive(true);
+        yamen.main.OnClick_Rank();
         GameFixture.RunUntil(() => yamen.rank.myEntry.Name == "Li");
 
         Assert.Equal(new[] { "Zhao", "Li" }, Rows<RankEntryVC>(yamen.rank.alloter).Select(r => r.Name));
@@ -444,16 +435,16 @@ public class YamenTests
     {
         YamenVC yamen = EnterYamen("{}", more: Gvg);
         game.Reply("yamen.personreward", 1000, "{\"reward\": {\"gold\": 1000}, \"resource\": {\"gold\": 1100}}");
-        GameObject panel = yamen.transform.Find("kfRank").gameObject;
-        panel.SetActive(false);
-        YamenKFRankVC kf = panel.GetComponent<YamenKFRankVC>();
-        // Each reward card of the prefab holds one reward list.
-        ActivityDetailRewardCardVC card = kf.alloter.itemPrefab.GetComponent<ActivityDetailRewardCardVC>();
-        card.alloters = new[] { Panel<UIItemAlloter>(card, "rewards") };
-        panel.SetActive(true);
+        yamen.main.kfRuleButton.onClick.Invoke();
+        Assert.False(yamen.Rank.gameObject.activeSelf);
 
+        yamen.main.rule.On_ClickReward();
+
+        YamenKFRankVC kf = yamen.Rank;
         Assert.Equal(YamenKFRankVC.KFType.Noget, kf.Kftype);
-        Assert.Equal(new[] { "第1名", "第2~10名" }, Rows<ActivityDetailRewardCardVC>(kf.alloter).Select(c => c.RankTitle));
+        ActivityDetailRewardCardVC[] cards = Rows<ActivityDetailRewardCardVC>(kf.alloter);
+        Assert.Equal(new[] { "第1名", "第2~10名" }, cards.Select(c => c.RankTitle));
+        Assert.Single(cards[1].alloters[0].GetAvailableItems());
         kf.OnClick_GetReward();
         GameFixture.RunUntil(() => RecordManager.rec.gold == 1100);
 
