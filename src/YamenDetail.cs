@@ -33,10 +33,10 @@ public class YamenDetail : M4uContextMonoBehaviour
 
     void OnEnable()
     {
-        // A player with no id gets the fixed text "1000+" and no config lookup is made.
-        if (RecordManager.Inst.playerRecord.id != null)
+        // A player with no id, or with one in no bracket, gets the fixed text "1000+".
+        class_Config_Yamen_hx.class_Entry_hx originRank = ConfigManager.Inst.config_YamenReward.FindYamenId(RecordManager.Inst.playerRecord.id);
+        if (originRank != null)
         {
-            class_Config_Yamen_hx.class_Entry_hx originRank = ConfigManager.Inst.config_YamenReward.FindYamenId(RecordManager.Inst.playerRecord.id);
             this.SetRank(originRank);
         }
         else

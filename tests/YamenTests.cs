@@ -208,6 +208,11 @@ public class YamenTests
         Assert.Equal(new[] { "第1名", "第2名", "第3名", "第4~10名", "第11~100名", "第101~1000名" }, rows.Select(r => r.RankTitle));
         Assert.Equal(rows[0].rank1Color, rows[0].RankColor);
         Assert.Equal("4~10", detail.Rank);
+
+        // A player id in no bracket (as the shipped home reply's 1000001) shows past the last one.
+        yamen = EnterYamen("{}", more: ", \"id\": \"1000001\"");
+        GameObject.Find("RewardButton").GetComponent<Button>().onClick.Invoke();
+        Assert.Equal("1000+", yamen.main.YamenRecor.Rank);
     }
 
     [Fact]
