@@ -7,4 +7,6 @@ using XLua;
 [Hotfix(HotfixFlag.Stateless)]
 public class ChargeRewardVC : M4uContextMonoBehaviour
 {
+	// the daily-charge rewards of the current loop (refreshes itself on enable and record change)
+	public YamenPRankViewVC dailyCharge;
 }

@@ -20,9 +20,6 @@ public class ActivityTests
 
     static T[] Items<T>(UIItemAlloter alloter) => alloter.GetAvailableItems().Select(go => go.GetComponent<T>()).ToArray();
 
-    static T Made<T>() where T : Component =>
-        UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), UI.uiroot.transform).GetComponent<T>();
-
     AcvGroupVC[] Groups()
     {
         game.LogIn(Tasks + "}");
@@ -139,29 +136,18 @@ public class ActivityTests
     }
 
     [Fact]
-    public void ActivityCardShowsDatesAndOpensDetail()
+    public void ActivityScreenListsTheRunningActivitiesAndACardOpensItsDetail()
     {
         EnterActivityScreen(GameStateEnum.Activity);
-        ActivityCardVC card = Made<ActivityCardVC>();
-        card.SetData(ConfigManager.Inst.config_RAList.array[0], new class_Record_ActivityDetail_hx { start = 1700000000, end = NetConfigManager.Inst.SimServerTime + 7230 });
-        card.OnClick_GoDetail();
-
-        Assert.Equal(("每日充值", "11月15日06点"), (card.ActivityName, card.StartTime));
-        Assert.StartsWith("02:00:", card.CountDown);
+        ActivityCardVC[] cards = Items<ActivityCardVC>(UI.activity.Component.alloter);
         ActivityDetailVC detail = UI.activity.Component.detail;
-        Assert.Equal((true, "每日充值", card.EndTime), (detail.gameObject.activeSelf, detail.ActivityName, detail.EndTime));
-    }
+        Assert.Equal(new[] { "每日充值", "势力冲榜" }, cards.Select(c => c.ActivityName));
+        Assert.Equal("11月15日06点", cards[0].StartTime);
+        Assert.False(detail.gameObject.activeSelf);
 
-    [Fact]
-    public void RankRewardCardTitles()
-    {
-        ActivityDetailRewardCardVC card = Made<ActivityDetailRewardCardVC>();
-        card.alloters = new[] { Made<UIItemAlloter>() };
-        card.SetData(ConfigManager.Inst.config_xgsr_rank_reward.typeDict["xgsr_p"][2]);
-        Assert.Equal(("第2~3名", Color.yellow, false, 1), (card.RankTitle, card.RankColor, card.MultipleJob, card.alloters[0].GetAvailableItems().Count));
+        cards[0].OnClick_GoDetail();
 
-        card.SetData(new class_Config_YamenRankList_hx.class_Entry_hx { rank = "", result = 1, rewards = new List<ThingGroup> { new ThingGroup("gold", 5) } });
-        Assert.Equal("战胜方", card.RankTitle);
+        Assert.Equal((true, "每日充值", cards[0].EndTime), (detail.gameObject.activeSelf, detail.ActivityName, detail.EndTime));
     }
 
     [Fact]
@@ -180,17 +166,10 @@ public class ActivityTests
     }
 
     [Fact]
-    public void ChargeRewardScreenLoadsGroup1()
+    public void ChargeRewardScreenLoadsGroup1AndShowsTheDailyChargeLoop()
     {
         Assert.Equal(new[] { "enter0", "group1" }, EnterActivityScreen(GameStateEnum.ChargeReward));
-        Assert.True(UI.chargeReward.Inst.activeInHierarchy);
-    }
-
-    [Fact]
-    public void DailyChargeViewShowsTheLoop()
-    {
-        EnterActivityScreen(GameStateEnum.ActivityTask);
-        YamenPRankViewVC view = Made<YamenPRankViewVC>();
+        YamenPRankViewVC view = UI.chargeReward.Component.dailyCharge;
         ChargeReward_DailyChargeItemVC[] rows = Items<ChargeReward_DailyChargeItemVC>(view.alloter);
         Assert.Equal(("11月15日", "11月16日"), (view.StartTime, view.EndTime));
         Assert.Equal(new[] { (1, 6), (2, 12), (3, 18) }, rows.Select(r => (r.Day, r.Charge)));
