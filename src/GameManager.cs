@@ -2,8 +2,8 @@ using UnityEngine;
 using XLua;
 
 /// <summary>
-/// Game-wide settings, on an object of the start scene. When the game starts it opens the first
-/// screen, Login.
+/// Game-wide settings, on an object of the start scene. When the game starts it loads the word
+/// filter and opens the first screen, Login.
 /// </summary>
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
 public class GameManager : MonoBehaviour
@@ -52,6 +52,7 @@ public class GameManager : MonoBehaviour
 
     void Start()
     {
+        IllegalWordsHelper.instance.Init();
         GameStateManager.Inst.ToState(GameStateEnum.Login);
     }
 }

@@ -58,7 +58,6 @@ public class ChatTests
     public void SentMessageIsMaskedAndReplacesTheList()
     {
         ChatWindowVC chat = Open("{\"uid\": \"u1\", \"guanzhiLevel\": 3}");
-        IllegalWordsHelper.instance.Init();
         game.Reply("chat", 1000, "[{\"time\": 1800, \"text\": \"hi\", \"roleBaseInfo\": {\"record_name\": \"Me\"}}]");
         chat.inputField.text = "hi 笨蛋";
         Updated(() =>

@@ -175,11 +175,11 @@ public class InventoryTests
         Assert.True(page.throneInfo.gameObject.activeSelf);
 
         game.Reply("props_use", 1000, "{\"record\": {\"playerIdc\": \"dj014\"}, \"props\": {\"dj014\": 0}}");
-        page.throneInfo.speakInput.text = "天下太平";
+        page.throneInfo.speakInput.text = "坏蛋退散";
         page.throneInfo.OnClick_Yes();
         GameFixture.RunUntil(() => RecordManager.rec.playerIdc == "dj014");
 
-        Assert.Contains("\"speak\":\"天下太平\"", LastBody("props_use"));
+        Assert.Contains("\"speak\":\"**退散\"", LastBody("props_use"));
         Assert.Contains("\"exc\":\"\"", LastBody("props_use"));
         Assert.Equal("使用成功", CommonObjects.Inst.message.Component.Message);
     }
@@ -192,6 +192,11 @@ public class InventoryTests
         page.OnClick_Use();
         NameWindowVC window = CommonObjects.Inst.nameWindow.Component;
         Assert.True(window.gameObject.activeSelf);
+
+        int sent = Count("props_use");
+        window.nameInput.text = "Zhao坏蛋";
+        window.OnClick_Yes();
+        Assert.Equal(("名字中含有非法字符", true, sent), (CommonObjects.Inst.message.Component.Message, window.gameObject.activeSelf, Count("props_use")));
 
         game.Reply("props_use", 1000, "{\"record\": {\"recordName\": \"Zhao\"}, \"props\": {\"dj009\": 0}}");
         window.nameInput.text = "Zhao";

@@ -54,14 +54,6 @@ public class UtilTests
     }
 
     [Fact]
-    public void IllegalWordsAreFoundAndMasked()
-    {
-        IllegalWordsHelper.instance.Init();
-        Assert.Equal((true, false), (IllegalWordsHelper.instance.CheckIllegalWords("你这个坏蛋"), IllegalWordsHelper.instance.CheckIllegalWords("你好")));
-        Assert.Equal("你这个**", IllegalWordsHelper.instance.ReplaceIllegalWords("你这个坏蛋"));
-    }
-
-    [Fact]
     public void BundleOperationsEndLoadedOrFailed()
     {
         GameFixture.ToState(GameStateEnum.Login);
