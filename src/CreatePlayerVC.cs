@@ -57,7 +57,8 @@ public class CreatePlayerVC : M4uContextMonoBehaviour
 	}
 
 	/// <summary>
-	/// Create style: makes the role with the name, sex and head chosen, then enters Home. ChangeIcon
+	/// Create style: makes the role with the name, sex and head chosen, then enters Home with the
+	/// tutorial started. ChangeIcon
 	/// style: uses the avatar item with the head chosen, then goes back to the inventory.
 	/// </summary>
 	public void OnClick_Yes()
@@ -83,7 +84,12 @@ public class CreatePlayerVC : M4uContextMonoBehaviour
 		new CreateRoleHandler(name, Sex, IconId, (success) =>
 		{
 			if (success)
+			{
+				// The new role starts the tutorial; the state change runs its first step at Home.
+				TutorialMgr.instance.InitTutorial();
+				TutorialMgr.instance.doTutorial = true;
 				LoginVC.EnterGame();
+			}
 			else
 				MessageVC.Show("创建角色失败");
 		}).func_Send_hx();

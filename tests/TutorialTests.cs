@@ -17,7 +17,7 @@ public class TutorialTests
     static GameObject Find(string path) => UI.uiroot.transform.Find(path).gameObject;
     static bool Focus => UI.tutorialFocus.Inst.activeSelf;
 
-    // The tutorial's starter has no caller in src: it is run at Home, as the missing caller would.
+    // Jumps to a step at Home (DuanTi runs it at once).
     void StartAt(string step)
     {
         game.LogIn("{}");
@@ -25,12 +25,21 @@ public class TutorialTests
     }
 
     [Fact]
-    public void StartHidesOldHintsAndShowsTheFirst()
+    public void ANewRoleStartsTheTutorialAtHomeWithOldHintsHidden()
     {
-        game.LogIn("{}");
+        game.ClearReplies();
+        game.Reply("loginQuickSdk", 1000, GameFixture.Servers);
+        game.Reply("home_info", (int)SERVER_RET.RET_RECORD_NOT_EXIST);
+        GameFixture.ToState(GameStateEnum.Login);
         UI.tutorial.Inst.transform.Find("T6").gameObject.SetActive(true);
+        UI.loginVC.Component.OnClick_Login();
+        GameFixture.RunUntil(() => GameStateManager.Inst.curGameStateType == GameStateEnum.CreatePlayer);
 
-        TutorialMgr.instance.DuanTi("T101");
+        game.Reply("creat_role", 1000);
+        game.Reply("home_info", 1000, "{\"record\": {}}");
+        UI.createPlayer.Component.nameInput.text = "Wang";
+        UI.createPlayer.Component.OnClick_Yes();
+        GameFixture.RunUntil(() => GameStateManager.Inst.curGameStateType == GameStateEnum.Home);
 
         Assert.Equal((true, true, true, false), (TutorialMgr.instance.doTutorial, Find("Tutorial").activeSelf, Find("Tutorial/T1").activeSelf, Find("Tutorial/T6").activeSelf));
     }
