@@ -16,6 +16,8 @@ public class HeroVM : M4uContext
     private M4uProperty<Sprite> iconTexture = new M4uProperty<Sprite>();
     private M4uProperty<int> level = new M4uProperty<int>();
     private M4uProperty<long> power = new M4uProperty<long>();
+    private M4uProperty<long> force = new M4uProperty<long>();
+    private M4uProperty<long> intelligence = new M4uProperty<long>();
     private M4uProperty<int> bookExp = new M4uProperty<int>();
     private M4uProperty<int> skillExp = new M4uProperty<int>();
 
@@ -47,6 +49,18 @@ public class HeroVM : M4uContext
     {
         get { return power.Value; }
         set { power.Value = value; }
+    }
+
+    public long Force
+    {
+        get { return force.Value; }
+        set { force.Value = value; }
+    }
+
+    public long Intelligence
+    {
+        get { return intelligence.Value; }
+        set { intelligence.Value = value; }
     }
 
     public int BookExp
@@ -84,6 +98,8 @@ public class HeroVM : M4uContext
         class_Record_Hero_hx rec = RecordManager.Inst.func_FindHeroRecord_hx(heroId);
         Level = rec != null ? rec.level : 0;
         Power = rec != null ? rec.fightPower : 0;
+        Force = rec != null ? rec.force : 0;
+        Intelligence = rec != null ? rec.intelligence : 0;
         BookExp = rec != null ? rec.bookExp : 0;
         SkillExp = rec != null ? rec.skillExp : 0;
     }

@@ -136,6 +136,7 @@ public class InventoryTests
         Assert.True(page.heroList.gameObject.activeSelf);
         List<HeroListCardVC> cards = Shown(page.heroList.alloter).Select(c => c.GetComponent<HeroListCardVC>()).ToList();
         Assert.Equal(new[] { "hero02", "hero01" }, cards.Select(c => c.heroId));
+        Assert.Equal(new[] { "等级：5", "武力: 80" }, Shown(cards[0].propAlloter).Select(r => r.GetComponent<Text>().text));
 
         game.Reply("props_use", 1000, "{\"record\": {\"hero01\": {\"level\": 3, \"force\": 60}}, \"add\": {\"hero01\": {\"force\": {\"elixir\": 10}}}, \"property\": {}, \"props\": {\"dj004\": 0}}");
         cards[1].GetComponent<Button>().onClick.Invoke();
