@@ -148,7 +148,7 @@ public class HeroTests
         Assert.Equal("赵云", welcome.dialogue.SpeakerName);
         Assert.Equal("赵云愿为大人效力。", welcome.dialogue.Content);
         welcome.dialogue.OnClick_Next();
-        Assert.Equal("欢迎！", welcome.dialogue.Content);
+        Assert.Equal(("大人", "欢迎！", "ro002"), (welcome.dialogue.SpeakerName, welcome.dialogue.Content, welcome.dialogue.SpeakerTexture?.name));
         welcome.dialogue.OnClick_Next();
         Assert.False(welcome.gameObject.activeSelf);
     }
