@@ -32,13 +32,17 @@ public class OtherPlayerInfoVC : M4uContextMonoBehaviour
 	public string IdcName { get { return idcName.Value; } set { idcName.Value = value; } }
 
 	/// <summary>
-	/// The panel shows the uid at once and the rest once the reply arrives; a failed lookup leaves
-	/// the rest as it was.
+	/// The panel shows the uid at once and the rest once the reply arrives; until then, and after a
+	/// failed lookup, the rest is blank.
 	/// </summary>
 	public void SetData(string _uid, string _serverId)
 	{
 		Uid = _uid;
 		ServerId = _serverId ?? string.Empty;
+		PlayerName = string.Empty;
+		VipLevel = 0;
+		GuanzhiLevel = 0;
+		IdcName = string.Empty;
 
 		WorldRoleHandler handler = new WorldRoleHandler(_uid, (success, retBody) =>
 		{

@@ -33,10 +33,10 @@ public class ChatTests
     }
 
     // Opens the chat window (its opener is not in src) on a channel, answered with the recent messages.
-    ChatWindowVC Open(string record, ChatManager.ChatChannel channel = ChatManager.ChatChannel.ServerChannel)
+    ChatWindowVC Open(string record, ChatManager.ChatChannel channel = ChatManager.ChatChannel.ServerChannel, string msgs = Msgs)
     {
         game.LogIn(record);
-        game.Reply("chat_history", 1000, Msgs);
+        game.Reply("chat_history", 1000, msgs);
         GameObject window = UI.chat.Inst;
         window.SetActive(false);
         ChatWindowVC chat = UI.chat.Component;
@@ -118,16 +118,12 @@ public class ChatTests
     [Fact]
     public void ChatRowShowsSenderAndTitle()
     {
-        game.LogIn(U1);
-        ChatWindowItemVC row = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ChatItem"), UI.uiroot.transform).GetComponent<ChatWindowItemVC>();
-        ChatManager.ChatMsg msg = new ChatManager.ChatMsg { time = NetConfigManager.Inst.SimServerTime - 300, text = "yo",
-            roleBaseInfo = new ChatHandler.RoleBaseInfo { record_name = "Zhao", server_id = "3", idc = "3", vip = 2, uid = "u9" } };
+        long time = NetConfigManager.Inst.SimServerTime - 300;
+        ChatWindowVC chat = Open(U1, msgs: "[{\"time\": " + time + ", \"text\": \"yo\", \"roleBaseInfo\": {\"record_name\": \"Zhao\", \"server_id\": \"3\", \"idc\": \"3\", \"vip\": 2}}, " +
+            "{\"time\": " + time + ", \"roleBaseInfo\": {\"vip\": 2}}]");
+        ChatWindowItemVC[] rows = Rows(chat);
 
-        row.SetData(msg, true);
-        Assert.Equal(("Zhao: ", "yo", "5分钟前", "3", "郡王"), (row.RoleName, row.Content, row.Time, row.Server, row.Vip));
-        row.SetData(msg, false);
-        Assert.Equal("VIP2", row.Vip);
-        row.OnClick_Name();
-        Assert.Equal((true, "u9"), (UI.otherPlayer.Inst.activeSelf, UI.otherPlayer.Component.Uid));
+        Assert.Equal(("Zhao: ", "yo", "5分钟前", "3", "郡王"), (rows[1].RoleName, rows[1].Content, rows[1].Time, rows[1].Server, rows[1].Vip));
+        Assert.Equal("VIP2", rows[0].Vip);
     }
 }

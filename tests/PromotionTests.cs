@@ -136,14 +136,17 @@ public class PromotionTests
     }
 
     [Fact]
-    public void TheSendersNameInChatOpensTheirProfile()
+    public void TheSendersNameInChatOpensTheirProfileAndARefusedLookupShowsNoEarlierPlayer()
     {
         game.LogIn(Record);
+        game.Reply("chat_history", 1000, "[{\"text\": \"hi\", \"roleBaseInfo\": {\"uid\": \"u7\", \"server_id\": \"4\"}}, {\"text\": \"yo\", \"roleBaseInfo\": {\"uid\": \"u8\"}}]");
         game.Reply("player_base_info_internal", 1000, "{\"uid\": \"u7\", \"recordName\": \"Zhou\", \"guanzhiLevel\": 3, \"playerIdc\": \"king002\", \"iconId\": \"h1\"}");
-        ChatWindowItemVC row = new GameObject("Row").AddComponent<ChatWindowItemVC>();
-        row.SetData(new ChatManager.ChatMsg { text = "hi", roleBaseInfo = new ChatHandler.RoleBaseInfo { uid = "u7", server_id = "4", record_name = "Zhou" } }, false);
+        ChatWindowVC chat = CommonObjects.Inst.chat.Component;
+        chat.gameObject.SetActive(true);
+        GameFixture.RunUntil(() => chat.alloter.GetAvailableItems().Count == 2);
+        ChatWindowItemVC[] rows = chat.alloter.GetAvailableItems().Select(r => r.GetComponent<ChatWindowItemVC>()).ToArray();
 
-        row.OnClick_Name();
+        rows[1].OnClick_Name();
 
         OtherPlayerInfoVC profile = CommonObjects.Inst.otherPlayer.Component;
         Assert.True(profile.gameObject.activeInHierarchy);
@@ -151,6 +154,12 @@ public class PromotionTests
         GameFixture.RunUntil(() => profile.PlayerName == "Zhou");
         Assert.Equal("亲王", profile.IdcName);
         Assert.Equal("h1", profile.bust.HeadTexture.name);
+
+        game.Reply("player_base_info_internal", 1001);
+        rows[0].OnClick_Name();
+        GameFixture.RunUntil(() => game.Server.Received.Last().Body == "{\"uid\":\"u8\"}");
+        EngineLoop.Run(5);
+        Assert.Equal(("u8", "", ""), (profile.Uid, profile.PlayerName, profile.IdcName));
     }
 
     [Fact]
