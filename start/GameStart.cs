@@ -10,7 +10,7 @@ public static class GameStart
 {
     /// <summary>
     /// The objects of the start scene: GameStateManager with one inactive child per GameStateEnum
-    /// value, named like it and carrying its GS class; CommonObjects with uiroot and stageroot; the main
+    /// value, named like it and carrying its GS class; CommonObjects with uiroot (and its raycaster) and stageroot; the main
     /// camera with an AudioSource; the GameManager; the UISoundHelper with its audio sources. The game's own
     /// code chooses the first screen.
     /// </summary>
@@ -37,6 +37,8 @@ public static class GameStart
         GameObject common = NewInactive("CommonObjects");
         CommonObjects commonObjects = common.AddComponent<CommonObjects>();
         commonObjects.uiroot = NewInactive("UIRoot");
+        // The UI root's raycaster, which the tutorial's click mask switches (TutorialMgr.SetUIRootRaycasterMask).
+        commonObjects.uiroot.AddComponent<MyGraphicRaycaster>();
         commonObjects.stageroot = NewInactive("StageRoot");
 
         GameObject manager = NewInactive("GameManager");

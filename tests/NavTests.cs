@@ -116,14 +116,12 @@ public class NavTests
     public void ACloseButtonHidesItsPanel()
     {
         game.LogIn("{}");
-        GameObject panel = CommonObjects.Inst.homeUI.Inst;
-        GameObject close = new GameObject("CloseButton");
-        Button button = close.AddComponent<Button>();
-        close.AddComponent<CloseButton>().targetGO = panel;
+        Transform home = CommonObjects.Inst.homeUI.Inst.transform;
+        GameObject panel = home.Find("MainMission/PanelRoot_MainMission").gameObject;
+        Assert.True(panel.activeSelf);
 
-        button.onClick.Invoke();
+        home.Find("MainMission/PanelRoot_MainMission/CloseButton").GetComponent<Button>().onClick.Invoke();
         Assert.False(panel.activeSelf);
-        UnityEngine.Object.Destroy(close);
     }
 
     [Fact]

@@ -92,7 +92,6 @@ public class TutorialTests
     {
         StartAt("T101");
         GameObject hint = Find("Tutorial/T1");
-        hint.AddComponent<TutorialButton>();
         Assert.Equal(8, hint.layer);
         hint.GetComponent<Button>().onClick.Invoke();
         Assert.Equal((false, true), (hint.activeSelf, Find("Tutorial/T31").activeSelf));
@@ -101,26 +100,18 @@ public class TutorialTests
     [Fact]
     public void MaskLetsOnlyTutorialUiBeHit()
     {
-        game.LogIn("{}");
-        GameObject canvas = Object.Instantiate(Resources.Load<GameObject>("Canvas"), UI.uiroot.transform);
-        MyGraphicRaycaster caster = canvas.GetComponent<MyGraphicRaycaster>();
-        string[] layers = { "Tutorial", "Default", "Hide" };
-        foreach (string layer in layers)
-        {
-            GameObject child = canvas.transform.Find(layer).gameObject;
-            child.AddComponent<Image>();
-            child.layer = LayerMask.NameToLayer(layer);
-        }
+        StartAt("T101");
+        MyGraphicRaycaster caster = UI.uiroot.GetComponent<MyGraphicRaycaster>();
         List<RaycastResult> hits = new List<RaycastResult>();
 
         TutorialMgr.instance.SetUIRootRaycasterMask(true);
         caster.Raycast(new PointerEventData(null), hits);
-        Assert.Equal(new[] { "Tutorial" }, hits.Select(h => h.gameObject.name));
+        Assert.Equal(new[] { "T1" }, hits.Select(h => h.gameObject.name));
 
         hits.Clear();
         TutorialMgr.instance.SetUIRootRaycasterMask(false);
         caster.Raycast(new PointerEventData(null), hits);
-        Assert.Equal(new[] { "Default", "Tutorial" }, hits.Select(h => h.gameObject.name));
+        Assert.Equal(new[] { "CloseButton", "T1" }, hits.Select(h => h.gameObject.name).OrderBy(n => n));
     }
 
     [Fact]

@@ -7,8 +7,8 @@
 // "active": false in place of a component leaves the part inactive in the prefab.
 // A field value is read as JSON, except for engine-object fields: a number N on an array field makes the
 // parts <field>0 .. <field>N-1 under the part (carrying the element component), and a string names blank
-// art (Sprite, AudioClip, Texture) or the part at that path under the part. What the file leaves out stays
-// a blank placeholder (see Placeholders).
+// art (Sprite, AudioClip, Texture) or the part at that path under the part ("/<path>": under the prefab's
+// root). What the file leaves out stays a blank placeholder (see Placeholders).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -94,7 +94,8 @@ namespace UnityEngine
             }
         }
 
-        // Blank art named so, or the part at that path under the owner (its component of the given type).
+        // Blank art named so, or the part at that path under the owner or, for "/<path>", under the prefab's root
+        // (its component of the given type).
         private static Object Reference(GameObject owner, Type type, string name)
         {
             if (type == typeof(Sprite))
@@ -109,7 +110,12 @@ namespace UnityEngine
             {
                 return new Texture2D { name = name };
             }
-            var part = owner.transform.Find(name);
+            var from = owner.transform;
+            while (name.StartsWith("/") && from.m_Parent != null)
+            {
+                from = from.m_Parent;
+            }
+            var part = from.Find(name);
             if (type == typeof(GameObject))
             {
                 return part.gameObject;
