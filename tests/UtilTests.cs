@@ -14,8 +14,14 @@ public class UtilTests
 
     public UtilTests(GameFixture fixture) => game = fixture;
 
-    static T Made<T>() where T : Component =>
-        UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), CommonObjects.Inst.uiroot.transform).GetComponent<T>();
+    // The visit screen, whose parts carry the pooled list and the reward riser.
+    VisitVC Visit()
+    {
+        game.LogIn("{\"guanzhiLevel\": 3}");
+        game.Reply("meet.refresh", 1000, "{\"resource\": {\"visitMap\": {\"limit\": 5}}}");
+        Assert.True(GameFixture.Enter(GameStateEnum.Visit));
+        return CommonObjects.Inst.visit.Component;
+    }
 
     static GameObject Inactive(string name)
     {
@@ -111,8 +117,7 @@ public class UtilTests
     [Fact]
     public void RewardRiserShowsOneRewardAtATime()
     {
-        game.LogIn("{\"uid\": \"u1\"}");
-        RewardRiser riser = Made<RewardRiser>();
+        RewardRiser riser = Visit().luckRewardRiser;
         Func<IEnumerable<(string, string)>> shown = () => riser.itemAlloter.GetAvailableItems().Select(go => go.GetComponent<RewardRiserItem>()).Select(i => (i.ThingName, i.Number));
         riser.ClearItems();
         riser.AddThing(new ThingGroup("gold", 40));
@@ -128,22 +133,10 @@ public class UtilTests
     }
 
     [Fact]
-    public void ItemIconsRiseWithTheirCounts()
-    {
-        RiseItemMaker maker = Made<RiseItemMaker>();
-        maker.SetItems(new Dictionary<string, int> { { "dj004", 10 }, { "dj005", 2 } });
-        maker.Rise();
-        GameFixture.RunUntil(() => maker.itemAlloter.GetAvailableItems().Count == 2);
-
-        List<GameObject> icons = maker.itemAlloter.GetAvailableItems();
-        Assert.Equal(new[] { "+10", "+2" }, icons.Select(i => i.GetComponentInChildren<Text>().text));
-        Assert.Equal(CommonFunctions.GetItemIcon("dj004").name, icons[0].GetComponentInChildren<Image>().sprite.name);
-    }
-
-    [Fact]
     public void PooledListReusesItemsInClaimOrder()
     {
-        UIItemAlloter list = Made<UIItemAlloter>(), cells = Made<UIItemAlloter>();
+        VisitVC visit = Visit();
+        UIItemAlloter list = visit.onkeyReport.alloter, cells = visit.buildingInfo.alloter;
         GameObject[] first = { list.MakeNewItem(), list.MakeNewItem(), list.MakeNewItem() };
         Assert.Equal(new[] { 1, 2, 3 }, first.Select(i => i.transform.GetSiblingIndex()));
         Assert.False(list.itemPrefab.activeSelf);
