@@ -136,6 +136,7 @@ public class InventoryTests
         Assert.True(page.heroList.gameObject.activeSelf);
         List<HeroListCardVC> cards = Shown(page.heroList.alloter).Select(c => c.GetComponent<HeroListCardVC>()).ToList();
         Assert.Equal(new[] { "hero02", "hero01" }, cards.Select(c => c.heroId));
+        Assert.Equal(new[] { "等级：5", "武力: 80" }, Shown(cards[0].propAlloter).Select(r => r.GetComponent<Text>().text));
 
         game.Reply("props_use", 1000, "{\"record\": {\"hero01\": {\"level\": 3, \"force\": 60}}, \"add\": {\"hero01\": {\"force\": {\"elixir\": 10}}}, \"property\": {}, \"props\": {\"dj004\": 0}}");
         cards[1].GetComponent<Button>().onClick.Invoke();
@@ -175,11 +176,11 @@ public class InventoryTests
         Assert.True(page.throneInfo.gameObject.activeSelf);
 
         game.Reply("props_use", 1000, "{\"record\": {\"playerIdc\": \"dj014\"}, \"props\": {\"dj014\": 0}}");
-        page.throneInfo.speakInput.text = "天下太平";
+        page.throneInfo.speakInput.text = "坏蛋退散";
         page.throneInfo.OnClick_Yes();
         GameFixture.RunUntil(() => RecordManager.rec.playerIdc == "dj014");
 
-        Assert.Contains("\"speak\":\"天下太平\"", LastBody("props_use"));
+        Assert.Contains("\"speak\":\"**退散\"", LastBody("props_use"));
         Assert.Contains("\"exc\":\"\"", LastBody("props_use"));
         Assert.Equal("使用成功", CommonObjects.Inst.message.Component.Message);
     }
@@ -192,6 +193,11 @@ public class InventoryTests
         page.OnClick_Use();
         NameWindowVC window = CommonObjects.Inst.nameWindow.Component;
         Assert.True(window.gameObject.activeSelf);
+
+        int sent = Count("props_use");
+        window.nameInput.text = "Zhao坏蛋";
+        window.OnClick_Yes();
+        Assert.Equal(("名字中含有非法字符", true, sent), (CommonObjects.Inst.message.Component.Message, window.gameObject.activeSelf, Count("props_use")));
 
         game.Reply("props_use", 1000, "{\"record\": {\"recordName\": \"Zhao\"}, \"props\": {\"dj009\": 0}}");
         window.nameInput.text = "Zhao";

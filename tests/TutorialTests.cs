@@ -17,7 +17,7 @@ public class TutorialTests
     static GameObject Find(string path) => UI.uiroot.transform.Find(path).gameObject;
     static bool Focus => UI.tutorialFocus.Inst.activeSelf;
 
-    // The tutorial's starter has no caller in src: it is run at Home, as the missing caller would.
+    // Jumps to a step at Home (DuanTi runs it at once).
     void StartAt(string step)
     {
         game.LogIn("{}");
@@ -25,12 +25,21 @@ public class TutorialTests
     }
 
     [Fact]
-    public void StartHidesOldHintsAndShowsTheFirst()
+    public void ANewRoleStartsTheTutorialAtHomeWithOldHintsHidden()
     {
-        game.LogIn("{}");
+        game.ClearReplies();
+        game.Reply("loginQuickSdk", 1000, GameFixture.Servers);
+        game.Reply("home_info", (int)SERVER_RET.RET_RECORD_NOT_EXIST);
+        GameFixture.ToState(GameStateEnum.Login);
         UI.tutorial.Inst.transform.Find("T6").gameObject.SetActive(true);
+        UI.loginVC.Component.OnClick_Login();
+        GameFixture.RunUntil(() => GameStateManager.Inst.curGameStateType == GameStateEnum.CreatePlayer);
 
-        TutorialMgr.instance.DuanTi("T101");
+        game.Reply("creat_role", 1000);
+        game.Reply("home_info", 1000, "{\"record\": {}}");
+        UI.createPlayer.Component.nameInput.text = "Wang";
+        UI.createPlayer.Component.OnClick_Yes();
+        GameFixture.RunUntil(() => GameStateManager.Inst.curGameStateType == GameStateEnum.Home);
 
         Assert.Equal((true, true, true, false), (TutorialMgr.instance.doTutorial, Find("Tutorial").activeSelf, Find("Tutorial/T1").activeSelf, Find("Tutorial/T6").activeSelf));
     }
@@ -83,7 +92,6 @@ public class TutorialTests
     {
         StartAt("T101");
         GameObject hint = Find("Tutorial/T1");
-        hint.AddComponent<TutorialButton>();
         Assert.Equal(8, hint.layer);
         hint.GetComponent<Button>().onClick.Invoke();
         Assert.Equal((false, true), (hint.activeSelf, Find("Tutorial/T31").activeSelf));
@@ -92,26 +100,18 @@ public class TutorialTests
     [Fact]
     public void MaskLetsOnlyTutorialUiBeHit()
     {
-        game.LogIn("{}");
-        GameObject canvas = Object.Instantiate(Resources.Load<GameObject>("Canvas"), UI.uiroot.transform);
-        MyGraphicRaycaster caster = canvas.GetComponent<MyGraphicRaycaster>();
-        string[] layers = { "Tutorial", "Default", "Hide" };
-        foreach (string layer in layers)
-        {
-            GameObject child = canvas.transform.Find(layer).gameObject;
-            child.AddComponent<Image>();
-            child.layer = LayerMask.NameToLayer(layer);
-        }
+        StartAt("T101");
+        MyGraphicRaycaster caster = UI.uiroot.GetComponent<MyGraphicRaycaster>();
         List<RaycastResult> hits = new List<RaycastResult>();
 
         TutorialMgr.instance.SetUIRootRaycasterMask(true);
         caster.Raycast(new PointerEventData(null), hits);
-        Assert.Equal(new[] { "Tutorial" }, hits.Select(h => h.gameObject.name));
+        Assert.Equal(new[] { "T1" }, hits.Select(h => h.gameObject.name));
 
         hits.Clear();
         TutorialMgr.instance.SetUIRootRaycasterMask(false);
         caster.Raycast(new PointerEventData(null), hits);
-        Assert.Equal(new[] { "Default", "Tutorial" }, hits.Select(h => h.gameObject.name));
+        Assert.Equal(new[] { "CloseButton", "T1" }, hits.Select(h => h.gameObject.name).OrderBy(n => n));
     }
 
     [Fact]

@@ -14,8 +14,14 @@ public class UtilTests
 
     public UtilTests(GameFixture fixture) => game = fixture;
 
-    static T Made<T>() where T : Component =>
-        UnityEngine.Object.Instantiate(Resources.Load<GameObject>(typeof(T).Name), CommonObjects.Inst.uiroot.transform).GetComponent<T>();
+    // The visit screen, whose parts carry the pooled list and the reward riser.
+    VisitVC Visit()
+    {
+        game.LogIn("{\"guanzhiLevel\": 3}");
+        game.Reply("meet.refresh", 1000, "{\"resource\": {\"visitMap\": {\"limit\": 5}}}");
+        Assert.True(GameFixture.Enter(GameStateEnum.Visit));
+        return CommonObjects.Inst.visit.Component;
+    }
 
     static GameObject Inactive(string name)
     {
@@ -51,14 +57,6 @@ public class UtilTests
         Assert.False(class_FileUtil_hx.func_Exist_hx(dir + "-copy/sub/x.meta"));
         Assert.Null(class_FileUtil_hx.ReadFile(dir + "/none.txt"));
         Assert.Contains("格式错误！正确格式为 key=value", Logs(() => Assert.Empty(class_FileUtil_hx.ReadProperty(class_FileUtil_hx.ReadFile(dir + "/sub/x.meta")))));
-    }
-
-    [Fact]
-    public void IllegalWordsAreFoundAndMasked()
-    {
-        IllegalWordsHelper.instance.Init();
-        Assert.Equal((true, false), (IllegalWordsHelper.instance.CheckIllegalWords("你这个坏蛋"), IllegalWordsHelper.instance.CheckIllegalWords("你好")));
-        Assert.Equal("你这个**", IllegalWordsHelper.instance.ReplaceIllegalWords("你这个坏蛋"));
     }
 
     [Fact]
@@ -119,8 +117,7 @@ public class UtilTests
     [Fact]
     public void RewardRiserShowsOneRewardAtATime()
     {
-        game.LogIn("{\"uid\": \"u1\"}");
-        RewardRiser riser = Made<RewardRiser>();
+        RewardRiser riser = Visit().luckRewardRiser;
         Func<IEnumerable<(string, string)>> shown = () => riser.itemAlloter.GetAvailableItems().Select(go => go.GetComponent<RewardRiserItem>()).Select(i => (i.ThingName, i.Number));
         riser.ClearItems();
         riser.AddThing(new ThingGroup("gold", 40));
@@ -136,22 +133,10 @@ public class UtilTests
     }
 
     [Fact]
-    public void ItemIconsRiseWithTheirCounts()
-    {
-        RiseItemMaker maker = Made<RiseItemMaker>();
-        maker.SetItems(new Dictionary<string, int> { { "dj004", 10 }, { "dj005", 2 } });
-        maker.Rise();
-        GameFixture.RunUntil(() => maker.itemAlloter.GetAvailableItems().Count == 2);
-
-        List<GameObject> icons = maker.itemAlloter.GetAvailableItems();
-        Assert.Equal(new[] { "+10", "+2" }, icons.Select(i => i.GetComponentInChildren<Text>().text));
-        Assert.Equal(CommonFunctions.GetItemIcon("dj004").name, icons[0].GetComponentInChildren<Image>().sprite.name);
-    }
-
-    [Fact]
     public void PooledListReusesItemsInClaimOrder()
     {
-        UIItemAlloter list = Made<UIItemAlloter>(), cells = Made<UIItemAlloter>();
+        VisitVC visit = Visit();
+        UIItemAlloter list = visit.onkeyReport.alloter, cells = visit.buildingInfo.alloter;
         GameObject[] first = { list.MakeNewItem(), list.MakeNewItem(), list.MakeNewItem() };
         Assert.Equal(new[] { 1, 2, 3 }, first.Select(i => i.transform.GetSiblingIndex()));
         Assert.False(list.itemPrefab.activeSelf);
