@@ -1,21 +1,25 @@
 using System.Collections.Generic;
-using M4u;
 using UnityEngine;
 using XLua;
 
 /// <summary>
-/// List of the player's heroes for a battle (prefab BattleHeroList), strongest first; each cell's
-/// context is the hero's HeroVM.
+/// List of the player's heroes for a battle (prefab BattleHeroList), strongest first; the boss
+/// screen (BossFightInterface) tells which heroes may fight and which may only be restored.
 /// </summary>
 [Hotfix(HotfixFlag.Stateless)]
 public class BattleHeroListVC : MonoBehaviour
 {
-	// one cell (with an M4uContextRoot) per hero
+	public delegate void Delegate(string heroId);
+
+	// one BattleHeroListItemVC per hero
 	public UIItemAlloter alloter;
+
+	BossFightInterface fightInterface;
+	Delegate del;
 
 	void OnEnable()
 	{
-		if (RecordManager.rec == null)
+		if (RecordManager.rec == null || fightInterface == null)
 		{
 			return;
 		}
@@ -23,8 +27,17 @@ public class BattleHeroListVC : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Rebuilds the cells from the hero map, e.g. after a hero was restored. Cells keep their HeroVM
-	/// when reused.
+	/// The boss screen asking and the callback that gets the chosen hero; the list is drawn when it
+	/// shows.
+	/// </summary>
+	public void SetData(BossFightInterface _fightInterface, Delegate _del)
+	{
+		fightInterface = _fightInterface;
+		del = _del;
+	}
+
+	/// <summary>
+	/// Rebuilds the rows from the hero map, e.g. after a hero was restored.
 	/// </summary>
 	public void RefreshList()
 	{
@@ -35,13 +48,22 @@ public class BattleHeroListVC : MonoBehaviour
 		alloter.ResetAllItems();
 		for (int i = 0; i < heroIds.Count; i++)
 		{
-			GameObject cell = alloter.MakeNewItem();
-			M4uContextRoot root = cell.GetComponent<M4uContextRoot>();
-			if (root.Context == null)
-			{
-				root.Context = new HeroVM();
-			}
-			((HeroVM)root.Context).SetData(heroIds[i]);
+			BattleHeroListItemVC item = alloter.MakeNewItemAndGetComponent<BattleHeroListItemVC>();
+			item.SetData(heroIds[i], fightInterface.checkHeroUsable(heroIds[i]), fightInterface.checkHeroRestorable(heroIds[i]));
 		}
+	}
+
+	/// <summary>
+	/// The list closes and the screen gets the hero.
+	/// </summary>
+	public void OnClick_ChooseHero(string _heroId)
+	{
+		CommonFunctions.Hide(gameObject);
+		del(_heroId);
+	}
+
+	public void OnClick_RestoreHero(string _heroId)
+	{
+		fightInterface.restoreHero(_heroId);
 	}
 }

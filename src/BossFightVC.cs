@@ -5,9 +5,9 @@ using XLua;
 
 /// <summary>
 /// Boss fight panel shared by the boss screens (e.g. MongoliaVC), which drive it through
-/// BossFightInterface: InitFight shows the boss and the hero to send, the fight button asks the
-/// screen to fight, and handleFightResult plays the boss's hp going down before telling the screen
-/// that the animation has ended.
+/// BossFightInterface: InitFight shows the boss and the hero to send, the hero button opens the
+/// hero list, the fight button asks the screen to fight, and handleFightResult plays the boss's hp
+/// going down before telling the screen that the animation has ended.
 /// </summary>
 [Hotfix(HotfixFlag.Stateless)]
 public class BossFightVC : M4uContextMonoBehaviour
@@ -98,6 +98,23 @@ public class BossFightVC : M4uContextMonoBehaviour
 	public void OnClick_Fight()
 	{
 		fightInterface.OnClick_Fight(Hero.heroId);
+	}
+
+	/// <summary>
+	/// The hero button: the shared hero list opens for choosing the hero to send or restoring a
+	/// fallen one.
+	/// </summary>
+	public void OnClick_ChooseHero()
+	{
+		BattleHeroListVC list = CommonObjects.Inst.battleHerolist.Component;
+		list.SetData(fightInterface, ChooseHero);
+		CommonFunctions.Show(list.gameObject);
+	}
+
+	void ChooseHero(string _heroId)
+	{
+		Hero.SetData(_heroId);
+		HasHero = true;
 	}
 
 	public void handleFightResult(FightResult _result)

@@ -193,6 +193,7 @@ public class PlotVC : M4u.M4uContextMonoBehaviour
         {
             if (success)
             {
+                    this.monglia.SetLog((PlotHandler.RetBody_Mongolia_Log)retBody);
                     this.DoEnterMongolia();
             }
         });

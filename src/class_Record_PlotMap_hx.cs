@@ -12,6 +12,10 @@ public class class_Record_PlotMap_hx
     public int wave;
     public long hp;
     /// <summary>
+    /// Hp left of the 葛二蛋 boss (the Boss requests).
+    /// </summary>
+    public long bosshp;
+    /// <summary>
     /// Status of the heroes that have fought, by hero id.
     /// </summary>
     public Dictionary<string, int> battleOut = new Dictionary<string, int>();

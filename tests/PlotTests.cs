@@ -59,6 +59,12 @@ public class PlotTests : IClassFixture<PlotTests.ServerClock>
         return Screen.monglia;
     }
 
+    // The one part of that type under the plot screen, as its layout ships it.
+    static T Part<T>()
+    {
+        return Screen.GetComponentsInChildren<T>(true).Single();
+    }
+
     string LastBody()
     {
         return game.Server.Received.Last(r => r.Route == "plot").Body;
@@ -67,13 +73,16 @@ public class PlotTests : IClassFixture<PlotTests.ServerClock>
     [Fact]
     public void ThePlotScreenOpensWithThePlotRecordAndTheLastRoundsReport()
     {
-        OpenPlot("{\"PlotMap\": {\"wave\": 2, \"hp\": 500, \"integral\": 70}, \"gourdinRankReward\": {}}");
+        OpenPlot("{\"PlotMap\": {\"wave\": 2, \"hp\": 500, \"integral\": 70}, \"gourdinRankReward\": {\"rank\": 2, \"props\": {\"dj001\": 3}}}");
 
         Assert.Equal(2, RecordManager.rec.PlotMap.wave);
         Assert.Equal(70, RecordManager.rec.PlotMap.integral);
         Assert.True(CommonObjects.Inst.plot.Inst.activeInHierarchy);
         Assert.True(Screen.idle.activeSelf);
         Assert.True(Screen.gourdinRankReport.gameObject.activeSelf);
+        Assert.Equal(3, Screen.gourdinRankReport.Rank);
+        Assert.Equal(new[] { "dj001 3" }, Screen.gourdinRankReport.rewardAlloter.GetAvailableItems().Select(i => i.GetComponent<ItemVC>())
+            .Select(i => i.Item.itemId + " " + i.Item.Number));
         Assert.Contains("{\"module\":\"enter\",\"extension\":{\"exc\":\"log\"", LastBody());
     }
 
@@ -131,9 +140,11 @@ public class PlotTests : IClassFixture<PlotTests.ServerClock>
         GameFixture.RunUntil(() => game.Server.Received.Count > sent);
 
         At(21, PlotVC.PlotStatus.Gourdin);
-        game.Reply("plot.Boss", 1000, Plot);
+        game.Reply("plot.Boss", 1000, "{\"PlotMap\": {\"bosshp\": 800000, \"integral\": 75}}");
         Screen.OnClick_EnterBattle();
         GameFixture.RunUntil(() => Screen.gourdin.gameObject.activeSelf);
+        Assert.Equal(800000, Screen.gourdin.BossHP);
+        Assert.Equal(75, Screen.gourdin.Integral);
 
         Assert.False(Screen.monglia.gameObject.activeSelf);
         Assert.False(Screen.idle.activeSelf);
@@ -142,38 +153,24 @@ public class PlotTests : IClassFixture<PlotTests.ServerClock>
     }
 
     [Fact]
-    public void TheKillLadderListsTheKillersAndNamesTheFirst()
+    public void TheLadderWindowListsTheKillersAndTheScoresWithTheOwnPlace()
     {
         OpenPlot();
-        PlotKillLadderVC kills = Screen.ladderWindow.transform.Find("Kill").GetComponent<PlotKillLadderVC>();
+        PlotKillLadderVC kills = Part<PlotKillLadderVC>();
+        PlotScoreLadderVC scores = Part<PlotScoreLadderVC>();
         game.Reply("plot.rank", 1000, Ladder);
+        int sent = game.Server.Received.Count;
 
         Screen.OnClick_Ladder();
-        GameFixture.RunUntil(() => kills.LastKiller == "Wang");
+        GameFixture.RunUntil(() => kills.LastKiller == "Wang" && scores.Mine.Rank == 5);
 
-        var rows = kills.alloter.GetAvailableItems().Select(i => i.GetComponent<PlotKillLadderItemVC>()).ToList();
-        Assert.Equal(new[] { "Wang", "Zhao" }, rows.Select(r => r.PlayerName));
-        Assert.Equal(new[] { 1, 2 }, rows.Select(r => r.Rank));
-        Assert.Equal(new[] { "2022-04-15 13:20", "2022-04-15 13:30" }, rows.Select(r => r.KillTime));
-        Assert.Contains("{\"module\":\"rank\",\"extension\":{\"exc\":\"kill\"", LastBody());
-    }
-
-    [Fact]
-    public void TheScoreLadderShowsTheScoresAndTheOwnPlace()
-    {
-        OpenPlot();
-        PlotScoreLadderVC scores = Screen.ladderWindow.transform.Find("Score").GetComponent<PlotScoreLadderVC>();
-        game.Reply("plot.rank", 1000, Ladder);
-
-        Screen.OnClick_Ladder();
-        GameFixture.RunUntil(() => scores.Mine.Rank == 5);
-
-        Assert.Equal("Li", scores.Mine.PlayerName);
-        Assert.Equal(900, scores.Mine.Score);
+        var killers = kills.alloter.GetAvailableItems().Select(i => i.GetComponent<PlotKillLadderItemVC>()).ToList();
+        Assert.Equal(new[] { "1 Wang 2022-04-15 13:20", "2 Zhao 2022-04-15 13:30" }, killers.Select(r => r.Rank + " " + r.PlayerName + " " + r.KillTime));
+        Assert.Equal("Li 900", scores.Mine.PlayerName + " " + scores.Mine.Score);
         var rows = scores.alloter.GetAvailableItems().Select(i => i.GetComponent<PlotScoreLadderItemVC>()).ToList();
-        Assert.Equal(new[] { 1, 2 }, rows.Select(r => r.Rank));
-        Assert.Equal(new long[] { 1650000000, 1650000600 }, rows.Select(r => r.Score));
-        Assert.Contains("\"exc\":\"socre\"", LastBody());
+        Assert.Equal(new[] { "1 1650000000", "2 1650000600" }, rows.Select(r => r.Rank + " " + r.Score));
+        Assert.Equal(new[] { "rank kill", "rank socre" },
+            game.Server.Received.Skip(sent).Select(r => r.Module + " " + JObject.Parse(r.Body)["extension"]["exc"]).OrderBy(r => r));
     }
 
     [Fact]
@@ -244,32 +241,33 @@ public class PlotTests : IClassFixture<PlotTests.ServerClock>
     }
 
     [Fact]
-    public void AFallenHeroCanOnlyBeRestoredAndARestoreBringsItBack()
+    public void TheHeroListOffersUsableHeroesAndRestoresAFallenOne()
     {
         MongoliaVC raid = OpenRaid();
-        Assert.False(raid.checkHeroUsable("hero03"));
-        Assert.True(raid.checkHeroRestorable("hero03"));
-        Assert.True(raid.checkHeroUsable("hero01"));
+        BattleHeroListVC list = CommonObjects.Inst.battleHerolist.Component;
+        raid.fight.OnClick_ChooseHero();
+        Assert.True(list.gameObject.activeSelf);
+        BattleHeroListItemVC[] rows = list.alloter.GetAvailableItems().Select(i => i.GetComponent<BattleHeroListItemVC>()).ToArray();
+        Assert.Equal(new[] { "hero03 False True", "hero02 True False", "hero01 True False" }, rows.Select(r => r.Hero.heroId + " " + r.Usable + " " + r.Restorable));
 
         game.Reply("plot.MGJ", 1000, "{\"battleOut\": {\"hero03\": 2}, \"props\": {\"dj010\": 4}}");
-        raid.restoreHero("hero03");
-        GameFixture.RunUntil(() => raid.checkHeroUsable("hero03"));
-
-        Assert.False(raid.checkHeroRestorable("hero03"));
+        rows[0].OnClick_Restore();
+        GameFixture.RunUntil(() => rows[0].Usable);
+        Assert.False(rows[0].Restorable);
         Assert.Equal(4, RecordManager.Inst.func_GetPropsNumber_hx("dj010"));
         Assert.Contains("\"exc\":\"restore\",\"id\":\"hero03\"", LastBody());
+
+        rows[0].OnClick_Choose();
+        Assert.False(list.gameObject.activeSelf);
+        Assert.Equal("hero03", raid.fight.Hero.heroId);
     }
 
     [Fact]
     public void TheRaidLogWindowShowsTheLoggedWave()
     {
-        OpenPlot();
-        MongoliaVC raid = Screen.monglia;
-        game.Reply("plot.MGJ", 1000, "{\"PlotMap\": {\"wave\": 3, \"hp\": 4000, \"integral\": 80}}");
+        MongoliaVC raid = OpenRaid("{\"PlotMap\": {\"wave\": 3, \"hp\": 4000, \"integral\": 80}}");
 
-        new PlotHandler(PlotHandler.Module.MGJ, PlotHandler.Exc.log, "", "", (ok, body) => raid.SetLog((PlotHandler.RetBody_Mongolia_Log)body)).func_Send_hx();
-        GameFixture.RunUntil(() => raid.logWindow.Wave == 3);
-
+        Assert.Equal(3, raid.logWindow.Wave);
         Assert.Equal("可汗", raid.logWindow.BossName);
         Assert.Equal(4000, raid.logWindow.BossHP);
         Assert.Equal(80, raid.logWindow.Integral);
