@@ -37,6 +37,7 @@ public class UnionHandler : class_HttpRequestHandler_hx
         rank,
         store,
         storeup,
+        build,
     }
 
     public delegate void Delegate(bool success, object retBody);
@@ -279,6 +280,13 @@ public class UnionHandler : class_HttpRequestHandler_hx
     public class Extension_StoreId : Extension_Base
     {
         public string store_id;
+    }
+
+    [Serializable]
+    [Hotfix]
+    public class Extension_BuildId : Extension_Base
+    {
+        public string build_id;
     }
 
     [Serializable]

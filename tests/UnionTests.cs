@@ -161,6 +161,23 @@ public class UnionTests
     }
 
     [Fact]
+    public void TheBuildPanelOffersTheTableBuildsAndBuildsTheChosenOne()
+    {
+        InUnionMainVC main = Open(Admin).inUnion;
+        Assert.True(main.BuildAvailable);
+        main.OnClick_Build();
+        UnionBuildItemVC[] rows = Rows<UnionBuildItemVC>(main.buildUnion.alloter);
+        Assert.Equal(new[] { "初级建设 10", "中级建设 30", "高级建设 100" }, rows.Select(r => r.Name + " " + r.Score));
+        game.Reply("union.build", 1000, "{\"LMMap\": {\"id\": 7, \"group\": 1, \"gx\": 410, \"build\": \"ub02\"}}");
+
+        rows[1].OnClick_Build();
+        GameFixture.RunUntil(() => Message == "建设成功");
+        Assert.False(main.BuildAvailable);
+        Assert.Equal(410, main.GxFirst);
+        Assert.Contains("\"build_id\":\"ub02\"", Body("build"));
+    }
+
+    [Fact]
     public void MemberListShowsMembersAndLetsTheAdminMoveOthers()
     {
         Open(Admin);
@@ -419,7 +436,8 @@ public class UnionTests
     public void RankingShowsAlliancesAndOwnPlace()
     {
         Open(Admin);
-        UnionRankMainVC ranking = Root.rank.GetComponent<UnionRankMainVC>();
+        // The ranking on the rank panel, as the layout ships it.
+        UnionRankMainVC ranking = Root.rank.GetComponentsInChildren<UnionRankMainVC>(true).Single();
         game.Reply("union.rank", 1000, "{\"rank\": [{\"id\": \"3\", \"rank\": 0, \"name\": \"Han\", \"up\": 20}, {\"id\": \"7\", \"rank\": 1, \"name\": \"Tang\"}]}");
 
         Root.inUnion.OnClick_Rank();
