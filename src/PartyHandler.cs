@@ -6,7 +6,8 @@ using XLua;
 
 /// <summary>
 /// Feast requests go to "party". Each reply carries the parts of rec.PartyMap that its action
-/// changed; they are written into the record, and onRecordChange fired, before the callback.
+/// changed (find and report bring a feast or the report of an ended one); they are written into
+/// the record, and onRecordChange fired, before the callback.
 /// </summary>
 [Hotfix]
 public class PartyHandler : class_HttpRequestHandler_hx
@@ -20,6 +21,9 @@ public class PartyHandler : class_HttpRequestHandler_hx
         _join,
         buy,
         Rstore,
+        find,
+        create,
+        report,
     }
 
     public delegate void Delegate(bool success, object retBody);
@@ -92,6 +96,19 @@ public class PartyHandler : class_HttpRequestHandler_hx
                 }
                 retBody = a;
             }
+            else if (module == Module.find || module == Module.create)
+            {
+                RetBody_Open a = JsonConvert.DeserializeObject<RetBody_Open>(jsonStr);
+                if (a != null && a.open != null)
+                {
+                    a.func_Set_hx(module);
+                    retBody = a;
+                }
+            }
+            else if (module == Module.report)
+            {
+                retBody = JsonConvert.DeserializeObject<class_Record_PartyEnd_hx>(jsonStr);
+            }
 
             if (retBody != null)
             {
@@ -116,8 +133,8 @@ public class PartyHandler : class_HttpRequestHandler_hx
         public Extension extension = new Extension();
 
         /// <summary>
-        /// user_id is the feast's host, key the gift item id and index the seat (join) or the
-        /// store slot (buy).
+        /// user_id is the feast's host, key the gift item id and index the seat (join), the
+        /// store slot (buy) or the feast size (create).
         /// </summary>
         [Serializable]
         [Hotfix]
@@ -191,6 +208,30 @@ public class PartyHandler : class_HttpRequestHandler_hx
             if (props != null)
             {
                 RecordManager.Inst.func_SetProps_hx(props);
+            }
+            if (resource != null)
+            {
+                RecordManager.Inst.func_SetRes_hx(resource);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A feast found by its host (find) or just held by the player (create, which adds it to the
+    /// player's own feasts): open is the feast as it stands, resource the totals after paying.
+    /// </summary>
+    [Serializable]
+    [Hotfix]
+    public class RetBody_Open
+    {
+        public class_Record_PartyInst_hx open;
+        public Dictionary<string, long> resource;
+
+        public void func_Set_hx(Module _module)
+        {
+            if (_module == Module.create)
+            {
+                RecordManager.rec.PartyMap.myparty.Add(open);
             }
             if (resource != null)
             {

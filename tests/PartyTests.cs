@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -57,10 +56,16 @@ public class PartyTests
         LogIn(more);
         game.Reply("party.enter", 1000, "{\"PartyMap\": " + partyMap + "}");
         Assert.True(GameFixture.Enter(GameStateEnum.Party));
-        // The popups the prefab keeps hidden.
-        CommonFunctions.Hide(Root.partyGift);
-        CommonFunctions.Hide(Root.joinReward);
+        // The guest ranking's own request on opening is answered.
+        Party_GuestRankVC rank = Part<Party_GuestRankVC>();
+        GameFixture.RunUntil(() => rank.ShowEmptyTip || Rows<RankEntryVC>(rank.alloter).Length > 0);
         return Root;
+    }
+
+    // The one part of that type under the feast screen, as its layout ships it.
+    static T Part<T>() where T : Component
+    {
+        return Root.GetComponentsInChildren<T>(true).Single();
     }
 
     static T[] Rows<T>(UIItemAlloter alloter) where T : Component
@@ -68,10 +73,28 @@ public class PartyTests
         return alloter.GetAvailableItems().Select(g => g.GetComponent<T>()).ToArray();
     }
 
-    static InPartyVC ShowFeast()
+    // Opens Host's feast by the id entered.
+    InPartyVC OpenFeast()
     {
-        Root.inParty.SetData(JsonConvert.DeserializeObject<class_Record_PartyInst_hx>(Feast));
+        game.Reply("party.find", 1000, "{\"open\": " + Feast + "}");
+        Root.uidInput.text = "h1";
+        Root.OnClick_Search();
+        GameFixture.RunUntil(() => Root.inParty.gameObject.activeSelf);
         return Root.inParty;
+    }
+
+    // Takes seat 1 of Host's feast with the first gift, until the seat reward shows.
+    Party_JoinRewardVC TakeSeat()
+    {
+        Open(Map(), ", \"propsMap\": {\"dj019\": 1}");
+        Rows<InParty_SeatVC>(OpenFeast().alloter)[1].OnCilck_TakeSeat();
+        Assert.True(Root.partyGift.gameObject.activeSelf);
+        string open = Feast.Replace("\"joins\": 1", "\"joins\": 2");
+        game.Reply("party.join", 1000, "{\"record\": {\"open\": " + open + ", \"host_info\": {\"iconId\": \"i1\"}, \"times\": 2, \"integral\": 260}, \"reward\": \"dj001\", \"add\": 10}");
+
+        Rows<PartyGiftCardVC>(Root.partyGift.alloter)[0].OnClick_Go();
+        GameFixture.RunUntil(() => Root.joinReward.gameObject.activeSelf);
+        return Root.joinReward;
     }
 
     [Fact]
@@ -99,7 +122,9 @@ public class PartyTests
     public void TheFeastWindowShowsHostSeatsLogAndTimeLeft()
     {
         Open(Map());
-        InPartyVC feast = ShowFeast();
+        InPartyVC feast = OpenFeast();
+        Assert.False(Root.main.gameObject.activeSelf);
+        Assert.Contains("\"user_id\":\"h1\"", Body("find"));
 
         Assert.Equal(new object[] { "家宴", "Host", 1, 10, 30 }, new object[] { feast.Title, feast.HostName, feast.MemberNow, feast.MaxMember, feast.Score });
         InParty_SeatVC[] seats = Rows<InParty_SeatVC>(feast.alloter);
@@ -116,16 +141,9 @@ public class PartyTests
     [Fact]
     public void TakingASeatWithAGiftJoinsTheFeastAndShowsTheReward()
     {
-        Open(Map(), ", \"propsMap\": {\"dj019\": 1}");
-        InPartyVC feast = ShowFeast();
-        Rows<InParty_SeatVC>(feast.alloter)[1].OnCilck_TakeSeat();
-        Assert.True(Root.partyGift.gameObject.activeSelf);
-        string open = Feast.Replace("\"joins\": 1", "\"joins\": 2");
-        game.Reply("party.join", 1000, "{\"record\": {\"open\": " + open + ", \"host_info\": {\"iconId\": \"i1\"}, \"times\": 2, \"integral\": 260}, \"reward\": \"dj001\", \"add\": 10}");
+        TakeSeat();
 
-        Rows<PartyGiftCardVC>(Root.partyGift.alloter)[0].OnClick_Go();
-        GameFixture.RunUntil(() => Root.joinReward.gameObject.activeSelf);
-        Assert.Equal(2, feast.MemberNow);
+        Assert.Equal(2, Root.inParty.MemberNow);
         Assert.Equal(2, RecordManager.rec.PartyMap.times);
         Assert.Equal("Host", Root.joinReward.Name);
         Assert.Contains("\"user_id\":\"h1\",\"key\":\"gift01\",\"index\":1", Body("join"));
@@ -134,10 +152,9 @@ public class PartyTests
     [Fact]
     public void TheGiftPickerListsTheGiftsAndChecksTheirPrice()
     {
-        PartyGiftVC picker = Open(Map()).partyGift;
-        string chosen = null;
-        picker.SetData(id => chosen = id);
-        CommonFunctions.Show(picker.gameObject);
+        Open(Map());
+        Rows<InParty_SeatVC>(OpenFeast().alloter)[2].OnCilck_TakeSeat();
+        PartyGiftVC picker = Root.partyGift;
         PartyGiftCardVC[] cards = Rows<PartyGiftCardVC>(picker.alloter);
         Assert.Equal(new[] { "薄礼", "厚礼" }, cards.Select(c => c.Name));
         Assert.Equal(new[] { true, false }, cards.Select(c => c.IsCostItem));
@@ -148,16 +165,15 @@ public class PartyTests
         Assert.Equal("仙玉不足，是否前往充值", CommonObjects.Inst.confirm.Component.Text);
         RecordManager.rec.gold = 100;
         cards[1].OnClick_Go();
-        Assert.Equal("gift02", chosen);
         Assert.False(picker.gameObject.activeSelf);
+        GameFixture.RunUntil(() => game.Server.Received.Skip(start).Any(r => r.Module == "join"));
+        Assert.Contains("\"key\":\"gift02\",\"index\":2", Body("join"));
     }
 
     [Fact]
     public void TheSeatRewardRisesAndClosesOnlyASecondAfterEachStep()
     {
-        Party_JoinRewardVC reward = Open(Map()).joinReward;
-        reward.SetData(JsonConvert.DeserializeObject<PartyHandler.RetBody_Join>("{\"record\": {\"open\": " + Feast + ", \"host_info\": {}}, \"reward\": \"dj001\", \"add\": 10}"));
-        CommonFunctions.Show(reward.gameObject);
+        Party_JoinRewardVC reward = TakeSeat();
         Assert.Equal(10, reward.riser.items[1].number);
 
         reward.OnClick();
@@ -173,56 +189,59 @@ public class PartyTests
     }
 
     [Fact]
-    public void TheGuestRankingSortsVisitorsByScoreAndNotesAnEndedFeast()
+    public void TheGuestRankingSortsVisitorsByScore()
     {
-        PartyRootVC root = Open(Map(", \"myparty\": [{\"up\": 10, \"time\": " + (Now - 60) + "}]"));
-        string ended = Map(", \"myparty\": [{\"up\": 10, \"time\": " + (Now - 90000) + "}], \"visitor\": {\"a\": {\"recordName\": \"A\", \"score\": 5},"
-            + " \"b\": {\"recordName\": \"B\", \"score\": 9}}").Replace("\"times\": 3", "\"times\": 1");
-        game.Reply("party.enter", 1000, "{\"PartyMap\": " + ended + "}");
+        Open(Map(", \"visitor\": {\"a\": {\"recordName\": \"A\", \"score\": 5}, \"b\": {\"recordName\": \"B\", \"score\": 9}}"));
 
-        Party_GuestRankVC rank = root.GetComponent<Party_GuestRankVC>();
-        GameFixture.RunUntil(() => Rows<RankEntryVC>(rank.alloter).Length == 2);
-        Assert.Equal(new[] { "1 B", "2 A" }, Rows<RankEntryVC>(rank.alloter).Select(r => r.Rank + " " + r.Name));
-        Assert.False(root.main.HasParty);
-        Assert.Equal(1, root.main.Times);
+        Assert.Equal(new[] { "1 B", "2 A" }, Rows<RankEntryVC>(Part<Party_GuestRankVC>().alloter).Select(r => r.Rank + " " + r.Name));
     }
 
     [Fact]
     public void TheHistoryListsOwnFeastsOldestFirst()
     {
-        PartyRootVC root = Open(Map(", \"myparty\": [{\"up\": 10, \"time\": 200, \"joins\": 4, \"foes\": 1}, {\"up\": 30, \"time\": 100}]"));
+        Open(Map(", \"myparty\": [{\"up\": 10, \"time\": 200, \"joins\": 4, \"foes\": 1}, {\"up\": 30, \"time\": 100}]"));
 
-        Party_MyPartyHistoryItemVC[] rows = Rows<Party_MyPartyHistoryItemVC>(root.GetComponent<Party_MyPartyHistoryVC>().alloter);
+        Party_MyPartyHistoryItemVC[] rows = Rows<Party_MyPartyHistoryItemVC>(Part<Party_MyPartyHistoryVC>().alloter);
         Assert.Equal(new[] { "神秘数据", "家宴" }, rows.Select(r => r.PartyName));
         Assert.Equal(new[] { 1, 2 }, rows.Select(r => r.Index));
         Assert.Equal(new[] { 4, 1 }, new[] { rows[1].GuestNumber, rows[1].FoeNumber });
     }
 
     [Fact]
-    public void TheFeastReportRanksTheGuestsWhoScored()
+    public void AnEndedFeastIsReportedWithTheGuestsWhoScored()
     {
-        Party_PartyReportVC report = Open(Map()).GetComponent<Party_PartyReportVC>();
+        LogIn();
+        game.Reply("party.enter", 1000, "{\"PartyMap\": " + Map(", \"myparty\": [{\"up\": 50, \"time\": " + (Now - 90000) + "}]") + "}");
+        game.Reply("party.report", 1000, "{\"up\": 50, \"joins\": 3, \"score\": 8, \"integral\": 4,"
+            + " \"joinMap\": [{\"recordName\": \"A\", \"score\": 5}, {\"recordName\": \"B\", \"score\": 0}, {\"recordName\": \"C\", \"score\": 3}]}");
+        Assert.True(GameFixture.Enter(GameStateEnum.Party));
+        Party_PartyReportVC report = Root.partyReport;
 
-        report.SetData(JsonConvert.DeserializeObject<class_Record_PartyEnd_hx>("{\"up\": 50, \"joins\": 3, \"score\": 8, \"integral\": 4,"
-            + " \"joinMap\": [{\"recordName\": \"A\", \"score\": 5}, {\"recordName\": \"B\", \"score\": 0}, {\"recordName\": \"C\", \"score\": 3}]}"));
+        GameFixture.RunUntil(() => report.gameObject.activeSelf);
         Assert.Equal(new object[] { "官宴", 3, 8, 4 }, new object[] { report.PartyName, report.MemberNumber, report.ScoreChange, report.IntegralChange });
         Assert.Equal(new[] { "1 A", "2 C" }, Rows<RankEntryVC>(report.alloter).Select(r => r.Rank + " " + r.Name));
     }
 
     [Fact]
-    public void TheCreatedNoticeNamesTheFeastAndItsHost()
+    public void HoldingAFeastShowsItsNoticeAndTheRunningFeast()
     {
-        Party_CreateSuccessVC notice = Open(Map()).GetComponent<Party_CreateSuccessVC>();
+        Open(Map());
+        Assert.False(Root.createSuccess.gameObject.activeSelf);
+        game.Reply("party.create", 1000, "{\"open\": {\"up\": 10, \"uid\": \"u1\", \"time\": " + Now + "}, \"resource\": {\"gold\": 20}}");
 
-        notice.SetData(JsonConvert.DeserializeObject<class_Record_PartyInst_hx>(Feast));
-        Assert.Equal("家宴", notice.PartyName);
-        Assert.Equal("h1", notice.Uid);
+        Root.OnClick_Create(10);
+        GameFixture.RunUntil(() => Root.createSuccess.gameObject.activeSelf);
+        Assert.Equal("家宴 u1", Root.createSuccess.PartyName + " " + Root.createSuccess.Uid);
+        Assert.True(Root.main.HasParty);
+        Assert.Equal(20, RecordManager.rec.gold);
+        Assert.Contains("\"index\":10", Body("create"));
     }
 
     [Fact]
     public void ThePointsStoreShowsItsSlotsPointsAndRefreshes()
     {
-        Party_StoreVC store = Open(Map()).GetComponent<Party_StoreVC>();
+        Open(Map());
+        Party_StoreVC store = Part<Party_StoreVC>();
 
         Party_StoreItemVC[] rows = Rows<Party_StoreItemVC>(store.alloter);
         Assert.Equal(new[] { 100, 200 }, rows.Select(r => r.Cost));
@@ -235,7 +254,8 @@ public class PartyTests
     [Fact]
     public void BuyingInThePointsStoreMarksTheSlotSold()
     {
-        Party_StoreVC store = Open(Map()).GetComponent<Party_StoreVC>();
+        Open(Map());
+        Party_StoreVC store = Part<Party_StoreVC>();
         game.Reply("party.buy", 1000, "{\"integral\": 150, \"props\": {\"dj001\": 1}}");
 
         Rows<Party_StoreItemVC>(store.alloter)[0].OnClick_Buy();
@@ -249,7 +269,8 @@ public class PartyTests
     [Fact]
     public void RefreshingThePointsStoreCostsMoreForEachRefreshUsed()
     {
-        Party_StoreVC store = Open(Map()).GetComponent<Party_StoreVC>();
+        Open(Map());
+        Party_StoreVC store = Part<Party_StoreVC>();
         game.Reply("party.Rstore", 1000, "{\"store\": [{\"id\": \"store03\", \"per\": 100}], \"rtimes\": 2, \"refresh\": " + Now + ", \"resource\": {\"gold\": 20}}");
 
         store.OnClick_Refresh();
@@ -265,12 +286,11 @@ public class PartyTests
     public void NoJoinsLeftASoldSlotAndTooFewPointsAreRefused()
     {
         PartyRootVC root = Open(Map().Replace("\"times\": 3", "\"times\": 0"));
-        ShowFeast();
-        Rows<InParty_SeatVC>(root.inParty.alloter)[1].OnCilck_TakeSeat();
+        Rows<InParty_SeatVC>(OpenFeast().alloter)[1].OnCilck_TakeSeat();
         Assert.Equal("今日次数已经用完", Message);
         Assert.False(root.partyGift.gameObject.activeSelf);
 
-        Party_StoreItemVC[] rows = Rows<Party_StoreItemVC>(root.GetComponent<Party_StoreVC>().alloter);
+        Party_StoreItemVC[] rows = Rows<Party_StoreItemVC>(Part<Party_StoreVC>().alloter);
         rows[1].OnClick_Buy();
         Assert.Equal("兑换次数已经用完", Message);
         RecordManager.rec.PartyMap.integral = 50;
