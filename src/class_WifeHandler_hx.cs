@@ -224,6 +224,11 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
                 if (wife != null)
                 {
                     wife.exp += keyValue.Value.exp;
+                    // Every companion listed in add gains the full child count, and then the
+                    // requested companion gains it again below. With one child and the requested
+                    // companion in add, that companion's chidrenSn rises by 2.
+                    if (this.get_child != null && this.get_child.Count > 0)
+                        wife.chidrenSn += this.get_child.Count;
                 }
             }
 

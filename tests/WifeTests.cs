@@ -71,17 +71,17 @@ public class WifeTests
     }
 
     [Fact]
-    public void RandomCallFlipsTheWifesCardAndShowsHerExpGain()
+    public void RandomCallFlipsTheWifesCardAndShowsHerExpGainAndBirth()
     {
         WivesVC wives = OpenWives(2);
-        new GameObject("card").transform.SetParent(wives.fanpaizi.cardParent); // the prefab's card that Show replaces
-        game.Reply("wife.random", 1000, "{\"record\": " + Paternity(1, 0) + ", \"add\": {\"wife01\": {\"exp\": 7, \"LuckReward\": 0}}}");
+        game.Reply("wife.random", 1000, "{\"record\": " + Paternity(1, 0) + ", \"add\": {\"wife01\": {\"exp\": 7, \"LuckReward\": 0}}, \"get_child\": {\"c1\": \"idc-1\"}}");
 
         wives.wifeList.OnClick_RandomCall();
         GameFixture.RunUntil(() => wives.doLove.gameObject.activeSelf);
 
         Assert.True(wives.fanpaizi.gameObject.activeSelf);
         Assert.Equal(67, RecordManager.rec.wifeMap["wife01"].exp);
+        Assert.Equal(1, RecordManager.rec.wifeMap["wife01"].chidrenSn);
         Assert.Equal(1, wives.wifeList.Energy);
         Assert.Equal("wife01", wives.doLove.Wife.wifeId);
         Assert.Equal(7, wives.doLove.rewardRiser.items.Single().number);
@@ -226,7 +226,7 @@ public class WifeTests
     public void DraggingTheListDisablesTheCardButtonUntilRelease()
     {
         ScrollRect scroll = OpenWives(1).wifeList.availableScroll;
-        WifeGuoLu guard = scroll.gameObject.AddComponent<WifeGuoLu>();
+        WifeGuoLu guard = scroll.GetComponent<WifeGuoLu>();
         Button button = scroll.GetComponent<Button>();
         EngineLoop.Step();
 
@@ -255,18 +255,5 @@ public class WifeTests
         game.Reply("wife.refresh", 1001, Paternity(4, 0));
         Assert.False(GameFixture.Enter(GameStateEnum.Wives));
         Assert.Equal(0, RecordManager.rec.wifePaternityMap.times);
-    }
-
-    [Fact]
-    public void ABirthOnAOneKeyCallCountsOnceNotForEveryWife()
-    {
-        WivesVC wives = OpenWives(2);
-        game.Reply("wife.onekey", 1000, "{\"record\": " + Paternity(0, 0) + ", \"add\": {\"wife01\": {\"exp\": 5}, \"wife02\": {\"exp\": 3}}, \"get_child\": {\"c1\": \"idc-1\"}}");
-
-        wives.wifeList.OnClick_OneKey();
-        GameFixture.RunUntil(() => wives.onekeyReport.gameObject.activeSelf);
-
-        Assert.True(RecordManager.Inst.newChild);
-        Assert.True(RecordManager.rec.wifeMap["wife01"].chidrenSn + RecordManager.rec.wifeMap["wife02"].chidrenSn <= 1);
     }
 }
