@@ -19,21 +19,14 @@ public class VisitTests
         return "{\"times\": " + times + ", \"limit\": 5, \"luck\": " + luck + ", \"time\": " + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - secondsAgo) + "}";
     }
 
-    // Logs in at guanzhi level 3 (VIP 2, wife01 known) and opens the visit screen, whose buildings are
-    // images named after their config bg, as in the prefab.
+    // Logs in at guanzhi level 3 (VIP 2, wife01 known) and opens the visit screen.
     VisitVC OpenVisit(int times, int luck, int secondsAgo = 0, string extra = "")
     {
         game.LogIn("{\"guanzhiLevel\": 3, \"vipLevel\": 2, \"copper\": 1000, \"food\": 100, \"gold\": 1000, \"wifeMap\": {\"wife01\": {\"islock\": 1, \"meet\": 1, \"intimacy\": 5}}" + extra + "}");
         game.Reply("meet.refresh", 1000, "{\"resource\": {\"visitMap\": " + VisitMap(times, luck, secondsAgo) + ", \"cost\": 120}}");
         Assert.True(GameFixture.Enter(GameStateEnum.Visit));
-        VisitVC visit = CommonObjects.Inst.visit.Component;
-        foreach (string bg in new[] { "build01", "build02", "build03" })
-        {
-            GameObject building = new GameObject(bg);
-            building.AddComponent<Image>().sprite = new Sprite { name = bg };
-            building.transform.SetParent(visit.buildingParent);
-        }
-        return visit;
+        EngineLoop.Step();
+        return CommonObjects.Inst.visit.Component;
     }
 
     static string Meet(string wife, string record, string unlock)
@@ -51,6 +44,8 @@ public class VisitTests
         Assert.Equal(5, visit.MaxTimes);
         Assert.Equal(7, visit.LuckIconNumber);
         Assert.Equal(120, visit.Cost);
+        Assert.Equal(120, visit.RelieveCopperNumber);
+        Assert.Equal(120, visit.RelieveFoodNumber);
         Assert.Equal(30, visit.RelieveGoldNumber);
         Assert.Equal(10, visit.CopperRelieveLuck);
         Assert.Equal(2, visit.FreeLuckPerDay);
@@ -140,11 +135,7 @@ public class VisitTests
     public void ABuildingButtonListsTheRolesAndWivesOfItsBuilding()
     {
         VisitVC visit = OpenVisit(3, 50);
-        GameObject go = new GameObject("BuildingButton");
-        Button button = go.AddComponent<Button>();
-        go.AddComponent<BuildingButton>().buildingId = "build01";
-
-        button.onClick.Invoke();
+        visit.buildingParent.GetChild(0).GetComponent<Button>().onClick.Invoke();
 
         Assert.True(visit.buildingInfo.gameObject.activeSelf);
         Assert.Equal("集市", visit.buildingInfo.BuildingName);
@@ -160,8 +151,9 @@ public class VisitTests
         VisitVC visit = OpenVisit(3, 50);
         game.Reply("meet.meet", 1000, Meet("", "", ""));
         LocalSaveManager.Inst.SetInt(LocalSaveManager.AUTO_RELIEVE_VALUE, 90);
-        GameObject panel = new GameObject("AutoRelieve");
-        AutoRelieveVC auto = panel.AddComponent<AutoRelieveVC>();
+        AutoRelieveVC auto = visit.GetComponentInChildren<AutoRelieveVC>(true);
+        GameObject panel = auto.gameObject;
+        panel.SetActive(true);
 
         auto.OnClick_Add();
         auto.OnClick_Sub();
@@ -177,7 +169,6 @@ public class VisitTests
         Assert.Equal(88, auto.TargetValue);
         Assert.True(auto.CopperRelieve);
         panel.SetActive(false);
-        UnityEngine.Object.Destroy(panel);
         LocalSaveManager.Inst.SetInt(LocalSaveManager.AUTO_RELIEVE_VALUE, 90);
         LocalSaveManager.Inst.SetBool(LocalSaveManager.AUTO_RELIEVE_COPPER, false);
     }
@@ -219,8 +210,13 @@ public class VisitTests
     [Fact]
     public void ReliefIsRefusedByLuckAndShortResources()
     {
-        VisitVC visit = OpenVisit(3, 95);
+        VisitVC visit = OpenVisit(3, 50);
         int sent = game.Server.Received.Count;
+        visit.OnClick_ManualRelieve_Food();
+        Assert.Equal("粮食不足", CommonObjects.Inst.message.Component.Message);
+
+        RecordManager.rec.visitMap.luck = 95;
+        RecordManager.Inst.func_UpdateRecord_hx();
         visit.OnClick_ManualRelieve_Copper();
         Assert.Equal("运势大于90，无法赈灾", CommonObjects.Inst.message.Component.Message);
 
@@ -232,8 +228,6 @@ public class VisitTests
         RecordManager.rec.visitMap.luck = 50;
         RecordManager.rec.copper = 50;
         RecordManager.Inst.func_UpdateRecord_hx();
-        visit.OnClick_ManualRelieve_Food();
-        Assert.Equal("粮食不足", CommonObjects.Inst.message.Component.Message);
         visit.OnClick_ManualRelieve_Copper();
         Assert.Equal("银两不足，是否到商城购买？", CommonObjects.Inst.confirm.Component.Text);
         EngineLoop.Run(5);
