@@ -63,8 +63,8 @@ public class GSMarry : GameState
     }
     
     /// <summary>
-    /// Sends one dealsuc request for each key in marrySuc. Each success adds a celebration entry
-    /// for that key and checks again. True is reported only when marrySuc is empty.
+    /// Sends one dealsuc request, for the first key in marrySuc. Each success adds a celebration
+    /// entry for that key and checks again. True is reported only when marrySuc is empty.
     /// </summary>
     void CheckMarrySuc()
     {
@@ -87,6 +87,7 @@ public class GSMarry : GameState
                     }
                 );
                 request.func_Send_hx();
+                break;
             }
         }
         else

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 [Collection("game")]
@@ -11,25 +13,29 @@ public class ChildTests
         game = fixture;
     }
 
-    const string Record = "{\"uid\": \"u1\", \"gold\": 100, \"propsMap\": {\"dj023\": 5}, " +
-        "\"chidrenMap\": {\"c1\": {\"name\": \"A\"}, \"c2\": {\"name\": \"B\"}}, " +
-        "\"chidrenSeatMap\": {\"sn\": 2, \"map\": {\"s1\": {\"lastUpdateTime\": 1}, \"s2\": {\"lastUpdateTime\": 1}}}}";
+    const string Children = "\"chidrenMap\": {\"c1\": {\"name\": \"A\"}, \"c2\": {\"name\": \"B\"}}, " +
+        "\"chidrenSeatMap\": {\"sn\": 2, \"map\": {\"s1\": {\"lastUpdateTime\": 1}, \"s2\": {\"lastUpdateTime\": 1}}}";
 
-    // Sends a child module as the children screen would; returns what the callback got (null for false).
-    static object Send(ChildHandler.Module module, string childId = "", string name = "")
+    // Logs in and opens the children screen with children c1 "A" and c2 "B" on seats s1 and s2.
+    ChildVC OpenChildren()
     {
-        bool? ok = null;
-        object body = null;
-        new ChildHandler(module, (success, retBody) => { ok = success; body = retBody; }, childId, name).func_Send_hx();
-        GameFixture.RunUntil(() => ok != null);
-        Assert.Equal(ok.Value, body != null);
-        return body;
+        game.LogIn("{\"uid\": \"u1\", \"gold\": 100, \"propsMap\": {\"dj023\": 5}}");
+        game.Reply("child.refresh", 1000, "{\"record\": {" + Children + "}}");
+        Assert.True(GameFixture.Enter(GameStateEnum.Child));
+        return CommonObjects.Inst.child.Component;
+    }
+
+    // Clicks a button of the screen and runs until its request is answered.
+    void Click(Action click, Func<bool> done)
+    {
+        click();
+        GameFixture.RunUntil(done);
     }
 
     [Fact]
     public void TheChildrenScreenOpensWithTheChildrenAndSeatsOfTheServer()
     {
-        game.LogIn(Record);
+        game.LogIn("{\"uid\": \"u1\", " + Children + "}");
         game.Reply("child.refresh", 1000, "{\"record\": {\"chidrenMap\": {\"c9\": {\"name\": \"N\"}}, \"chidrenSeatMap\": {\"sn\": 3, \"map\": {\"s7\": {}}}}}");
 
         Assert.True(GameFixture.Enter(GameStateEnum.Child));
@@ -43,68 +49,68 @@ public class ChildTests
     }
 
     [Fact]
-    public void RenamingAChildGivesItTheNewName()
+    public void RenamingAChildGivesItTheNameTyped()
     {
-        game.LogIn(Record);
+        ChildVC child = OpenChildren();
         game.Reply("child.renamed", 1000, "{\"name\": \"Bao\"}");
+        child.OnClick_Rename("c2");
+        NameWindowVC window = CommonObjects.Inst.nameWindow.Component;
+        window.nameInput.text = "Bao";
 
-        Assert.NotNull(Send(ChildHandler.Module.renamed, "c2", "Bao"));
+        Click(window.OnClick_Yes, () => RecordManager.Inst.func_FindChild_hx("c2").name == "Bao");
 
-        Assert.Equal("Bao", RecordManager.Inst.func_FindChild_hx("c2").name);
         Assert.Equal("A", RecordManager.Inst.func_FindChild_hx("c1").name);
-        Assert.Contains("\"extension\":{\"child_id\":\"c2\",\"name\":\"Bao\"}", game.Server.Received.Last(r => r.Route == "child").Body);
+        Assert.Contains("\"extension\":{\"child_id\":\"c2\",\"name\":\"Bao\"}", game.Server.Received.Last().Body);
     }
 
     [Fact]
     public void TrainingAChildMergesItsSeatAndSetsTheChildAndPlayerFields()
     {
-        game.LogIn(Record);
+        ChildVC child = OpenChildren();
         game.Reply("child.bringup", 1000, "{\"record\": {\"map\": {\"s1\": {}}, \"property\": {\"c1\": {\"mode\": 1}}}, \"property\": {\"gold\": 60}}");
 
-        Assert.NotNull(Send(ChildHandler.Module.bringup, "c1"));
+        Click(() => child.OnClick_BringUp("c1"), () => RecordManager.rec.gold == 60);
 
+        Assert.Contains("\"module\":\"bringup\",\"extension\":{\"child_id\":\"c1\"", game.Server.Received.Last().Body);
         Assert.True(RecordManager.rec.chidrenSeatMap.map["s1"].lastUpdateTime > 1);
         Assert.Equal(1, RecordManager.rec.chidrenSeatMap.map["s2"].lastUpdateTime);
         Assert.Equal(ChildMode.Single, RecordManager.Inst.func_FindChild_hx("c1").childMode);
-        Assert.Equal(60, RecordManager.rec.gold);
     }
 
     [Fact]
     public void RestoringOneSeatMergesItAndSetsTheItemCounts()
     {
-        game.LogIn(Record);
+        ChildVC child = OpenChildren();
         game.Reply("child.restore", 1000, "{\"map\": {\"s2\": {}}, \"props\": {\"dj023\": 4}}");
 
-        Assert.NotNull(Send(ChildHandler.Module.restore, "c1"));
+        Click(() => child.OnClick_Restore("c1"), () => RecordManager.Inst.func_GetPropsNumber_hx("dj023") == 4);
 
+        Assert.Contains("\"module\":\"restore\",\"extension\":{\"child_id\":\"c1\"", game.Server.Received.Last().Body);
         Assert.True(RecordManager.rec.chidrenSeatMap.map["s2"].lastUpdateTime > 1);
         Assert.Equal(1, RecordManager.rec.chidrenSeatMap.map["s1"].lastUpdateTime);
-        Assert.Equal(4, RecordManager.Inst.func_GetPropsNumber_hx("dj023"));
     }
 
     [Fact]
     public void RestoringAllSeatsReplacesThemAndUsesOneResetItemPerChild()
     {
-        game.LogIn(Record);
+        ChildVC child = OpenChildren();
         game.Reply("child.restoreAll", 1000, "{\"record\": {\"chidrenSeatMap\": {\"sn\": 2, \"map\": {\"s5\": {}}}}, \"child\": [\"c1\", \"c2\"]}");
 
-        Assert.NotNull(Send(ChildHandler.Module.restoreAll));
+        Click(child.OnClick_RestoreAll, () => RecordManager.Inst.func_GetPropsNumber_hx("dj023") == 3);
 
+        Assert.Equal("restoreAll", game.Server.Received.Last().Module);
         Assert.Equal("s5", RecordManager.rec.chidrenSeatMap.map.Single().Key);
-        Assert.Equal(3, RecordManager.Inst.func_GetPropsNumber_hx("dj023"));
     }
 
     [Fact]
     public void TheExamGivesTheChildItsTitleAndStage()
     {
-        game.LogIn(Record);
+        ChildVC child = OpenChildren();
         game.Reply("child.exam", 1000, "{\"record\": {\"extension\": {\"IDC\": \"jinshi\", \"mode\": 1}}}");
 
-        Assert.NotNull(Send(ChildHandler.Module.exam, "c2"));
+        Click(() => child.OnClick_Exam("c2"), () => RecordManager.Inst.func_FindChild_hx("c2").IDC == "jinshi");
 
-        class_Record_Child_hx child = RecordManager.Inst.func_FindChild_hx("c2");
-        Assert.Equal("jinshi", child.IDC);
-        Assert.Equal(ChildMode.Single, child.childMode);
+        Assert.Equal(ChildMode.Single, RecordManager.Inst.func_FindChild_hx("c2").childMode);
         Assert.Null(RecordManager.Inst.func_FindChild_hx("c1").IDC);
         Assert.Equal(2, RecordManager.rec.chidrenSeatMap.map.Count);
     }
@@ -112,69 +118,82 @@ public class ChildTests
     [Fact]
     public void TrainingAllChildrenReplacesChildrenAndSeatsAndSetsThePlayerFields()
     {
-        game.LogIn(Record);
+        ChildVC child = OpenChildren();
         game.Reply("child.onekey", 1000, "{\"record\": {\"chidrenSeatMap\": {\"sn\": 2, \"map\": {}}, \"chidrenMap\": {\"c1\": {\"name\": \"A\", \"mode\": 2}}}, \"property\": {\"gold\": 70}}");
         int changes = 0;
         RecordManager.RecordObserver count = () => changes++;
         RecordManager.Inst.onRecordChange += count;
 
-        Assert.NotNull(Send(ChildHandler.Module.onekey));
+        Click(child.OnClick_OneKey, () => RecordManager.rec.gold == 70);
         RecordManager.Inst.onRecordChange -= count;
 
+        Assert.Equal("onekey", game.Server.Received.Last().Module);
         Assert.Equal(ChildMode.Married, RecordManager.rec.chidrenMap.Single().Value.childMode);
         Assert.Empty(RecordManager.rec.chidrenSeatMap.map);
-        Assert.Equal(70, RecordManager.rec.gold);
         Assert.Equal(1, changes);
     }
 
     [Fact]
     public void ANewSeatSetsTheSeatCountAndGold()
     {
-        game.LogIn(Record);
+        ChildVC child = OpenChildren();
         game.Reply("child.create", 1000, "{\"record\": {\"sn\": 3, \"gold\": 40}}");
 
-        Assert.NotNull(Send(ChildHandler.Module.create));
+        Click(child.OnClick_NewSeat, () => RecordManager.rec.gold == 40);
 
+        Assert.Equal("create", game.Server.Received.Last().Module);
         Assert.Equal(3, RecordManager.rec.chidrenSeatMap.sn);
-        Assert.Equal(40, RecordManager.rec.gold);
     }
 
     [Fact]
-    public void AFailedChildRequestReportsFalseAndLeavesTheRecord()
+    public void AFailedChildRequestLeavesTheRecordAndAFailedRefreshTheScreenClosed()
     {
-        game.LogIn(Record);
+        ChildVC child = OpenChildren();
         game.Reply("child.bringup", 1001);
-        game.Reply("child.refresh", 1001);
+        int sent = game.Server.Received.Count;
 
-        Assert.Null(Send(ChildHandler.Module.bringup, "c1"));
-        Assert.False(GameFixture.Enter(GameStateEnum.Child));
-
+        Click(() => child.OnClick_BringUp("c1"), () => game.Server.Received.Count > sent);
+        EngineLoop.Run(5);
         Assert.Equal(2, RecordManager.rec.chidrenMap.Count);
         Assert.Equal(100, RecordManager.rec.gold);
+
+        game.LogIn("{\"uid\": \"u1\"}");
+        game.Reply("child.refresh", 1001);
+        Assert.False(GameFixture.Enter(GameStateEnum.Child));
         Assert.Null(CommonObjects.Inst.child.instance);
     }
 
     [Fact]
-    public void TheMarriageScreenCelebratesEachSettledMarriageOnce()
+    public void TheMarriageScreenSettlesAndCelebratesEachMarriageOnce()
     {
-        game.LogIn(Record);
-        game.Reply("child.refresh", 1000, "{\"record\": {\"chidrenMap\": {}, \"chidrenSeatMap\": {}}}");
-        game.Reply("marry.enter", 1000, "{\"marryMap\": {\"marrySuc\": {\"c1\": {}}}}");
+        game.LogIn("{\"uid\": \"u1\"}");
+        game.Reply("child.refresh", 1000, "{\"record\": {" + Children + "}}");
+        game.Reply("marry.enter", 1000, "{\"marryMap\": {\"marrySuc\": {\"c1\": {}, \"c2\": {}}}}");
         game.Reply("marry.dealsuc", 1000, "{\"add\": {\"props\": {\"dj001\": 2}}}");
+        int sent = game.Server.Received.Count;
 
         Assert.True(GameFixture.Enter(GameStateEnum.Marry));
+        EngineLoop.Run(5);
 
-        MarryCelebrateVC.CelebrateInfo info = CommonObjects.Inst.marry.Component.needCelebrateChildren.Single();
-        Assert.Equal("c1", info.childKey);
-        Assert.Equal(2, info.props["dj001"]);
+        var settled = game.Server.Received.Skip(sent).Where(r => r.Module == "dealsuc").Select(r => r.Body).ToList();
+        Assert.Equal(2, settled.Count);
+        Assert.Contains("\"key\":\"c1\"", settled[0]);
+        Assert.Contains("\"key\":\"c2\"", settled[1]);
         Assert.Empty(RecordManager.rec.marryMap.marrySuc);
-        Assert.Contains("\"key\":\"c1\"", game.Server.Received.Last(r => r.Route == "marry").Body);
+        MarryCelebrateVC celebrate = CommonObjects.Inst.marry.Component.celebrate;
+        Assert.True(celebrate.gameObject.activeSelf);
+        Assert.Equal("A", celebrate.ChildName);
+        Assert.Equal(2, celebrate.alloter.GetAvailableItems().Single().GetComponent<ItemVC>().Item.Number);
+        celebrate.OnClick_Close();
+        Assert.Equal("B", celebrate.ChildName);
+        celebrate.OnClick_Close();
+        Assert.False(celebrate.gameObject.activeSelf);
     }
 
     [Fact]
     public void AFailedMarriageRecordKeepsTheMarriageScreenClosed()
     {
-        game.LogIn(Record);
+        game.LogIn("{\"uid\": \"u1\"}");
         game.Reply("child.refresh", 1000, "{\"record\": {\"chidrenMap\": {}, \"chidrenSeatMap\": {}}}");
         game.Reply("marry.enter", 1001);
 
