@@ -1,11 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using Newtonsoft.Json;
 using XLua;
 
 /// <summary>
 /// Jail requests go to "jail". refresh brings the jail record, which replaces rec.jailMap, and
-/// the reward of the refresh, which is handed to the callback.
+/// the reward of the refresh, which is handed to the callback and to the jail's item thrower.
 /// </summary>
 [Hotfix]
 public class JailHandler : class_HttpRequestHandler_hx
@@ -73,11 +74,28 @@ public class JailHandler : class_HttpRequestHandler_hx
         public class_Record_JailMap_hx jailMap;
         public Ret_Reward reward;
 
+        /// <summary>
+        /// A prisoner the record does not hold yet is shown in the jail's unlocked popup; the
+        /// reward's items go to the jail's thrower, which throws them when the jail shows.
+        /// </summary>
         public void func_Set_hx()
         {
+            JailVC jail = CommonObjects.Inst.jail.Component;
             if (jailMap != null)
             {
+                foreach (string id in jailMap.List)
+                {
+                    if (!RecordManager.rec.jailMap.List.Contains(id))
+                    {
+                        jail.unlockPrisoner.SetData(id);
+                        jail.unlockPrisoner.gameObject.SetActive(true);
+                    }
+                }
                 RecordManager.rec.jailMap = jailMap;
+            }
+            if (reward != null)
+            {
+                jail.itemThrower.SetItems(new List<KeyValuePair<string, int>>(reward.props));
             }
         }
     }

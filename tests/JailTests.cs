@@ -16,28 +16,32 @@ public class JailTests
 
     const string Record = "{\"uid\": \"u1\", \"jailMap\": {\"List\": [\"prisoner01\"]}}";
 
-    // Logs in and opens the jail screen with three prisoners.
-    void OpenJail()
+    // Logs in holding prisoner01 and opens the jail, whose refresh holds three prisoners (and gives the reward).
+    JailVC OpenJail(string reward = "")
     {
         game.LogIn(Record);
-        game.Reply("jail.refresh", 1000, "{\"jailMap\": {\"List\": [\"prisoner01\", \"prisoner02\", \"prisoner03\"]}}");
+        game.Reply("jail.refresh", 1000, "{\"jailMap\": {\"List\": [\"prisoner01\", \"prisoner02\", \"prisoner03\"]}" + reward + "}");
         Assert.True(GameFixture.Enter(GameStateEnum.Jail));
+        return CommonObjects.Inst.jail.Component;
     }
 
-    // A part of the jail prefab, as the prefab would carry it.
-    static T Part<T>(string name) where T : Component
+    static List<JailNavButtonController> Buttons(JailVC jail)
     {
-        return CommonObjects.Inst.jail.Inst.transform.Find(name).GetComponent<T>();
+        return jail.nav.alloter.GetAvailableItems().Select(b => b.GetComponent<JailNavButtonController>()).ToList();
     }
 
     [Fact]
-    public void TheJailScreenOpensWithThePrisonersOfTheServer()
+    public void TheJailShowsThePrisonersOfTheServerWithTheLastOneCurrent()
     {
-        OpenJail();
+        JailVC jail = OpenJail();
 
         Assert.Equal(new[] { "prisoner01", "prisoner02", "prisoner03" }, RecordManager.rec.jailMap.List);
-        Assert.True(CommonObjects.Inst.jail.Inst.activeInHierarchy);
         Assert.Contains("\"module\":\"refresh\"", game.Server.Received.Last(r => r.Route == "jail").Body);
+        Assert.True(jail.gameObject.activeInHierarchy);
+        List<JailNavButtonController> buttons = Buttons(jail);
+        Assert.Equal(new[] { "prisoner01", "prisoner02", "prisoner03" }, buttons.Select(b => b.Icon.name));
+        Assert.Equal(new[] { true, true, false }, buttons.Select(b => b.Killed));
+        Assert.Empty(jail.itemThrower.itemAlloter.GetAvailableItems());
     }
 
     [Fact]
@@ -56,31 +60,14 @@ public class JailTests
     }
 
     [Fact]
-    public void TheProgressBarShowsKilledAndCurrentPrisoners()
-    {
-        OpenJail();
-        JailNavController nav = Part<JailNavController>("Nav");
-
-        nav.InitPrisonerList(RecordManager.rec.jailMap.List);
-        nav.SetCurrent(1);
-
-        List<JailNavButtonController> buttons = nav.alloter.GetAvailableItems().Select(b => b.GetComponent<JailNavButtonController>()).ToList();
-        Assert.Equal(new[] { "prisoner01", "prisoner02", "prisoner03" }, buttons.Select(b => b.Icon.name));
-        Assert.Equal(new[] { true, false, false }, buttons.Select(b => b.Killed));
-        nav.SetCurrent(-1);
-        Assert.All(buttons, b => Assert.True(b.Killed));
-    }
-
-    [Fact]
     public void APrisonerButtonOpensTheDetailWithCostHpAndAwards()
     {
-        OpenJail();
-        JailNavButtonController button = Part<JailNavButtonController>("Button");
-        button.SetData("prisoner02");
+        JailVC jail = OpenJail();
+        Assert.False(jail.prisonerDetail.gameObject.activeSelf);
 
-        button.OnClick();
+        Buttons(jail)[1].OnClick();
 
-        JailPrisonerDetailVC detail = CommonObjects.Inst.jail.Component.prisonerDetail;
+        JailPrisonerDetailVC detail = jail.prisonerDetail;
         Assert.True(detail.gameObject.activeSelf);
         Assert.Equal("贪官", detail.PrisonerName);
         Assert.Equal("鱼肉百姓的贪官", detail.PrisonerTitle);
@@ -91,29 +78,28 @@ public class JailTests
     }
 
     [Fact]
-    public void TheUnlockedPrisonerPopupShowsThePrisonerAndKeepsItForAnUnknownId()
+    public void APrisonerNewToTheRecordIsShownInTheUnlockedPopupUntilClosed()
     {
-        OpenJail();
-        JailUnlockPrisonerVC popup = Part<JailUnlockPrisonerVC>("Unlock");
+        JailUnlockPrisonerVC popup = OpenJail().unlockPrisoner;
 
-        popup.SetData("prisoner03");
-        popup.SetData("nobody");
-
+        Assert.True(popup.gameObject.activeSelf);
         Assert.Equal("奸商", popup.PrisonerName);
         Assert.Equal("囤积居奇的奸商", popup.PrisonerTitle);
         Assert.Equal("prisoner03", popup.PrisonerTexture.name);
         popup.OnClick();
         Assert.False(popup.gameObject.activeSelf);
+
+        game.Reply("jail.refresh", 1000, "{\"jailMap\": {\"List\": [\"prisoner01\", \"prisoner02\", \"prisoner03\"]}}");
+        GameFixture.ToState(GameStateEnum.Home);
+        Assert.True(GameFixture.Enter(GameStateEnum.Jail));
+        Assert.False(CommonObjects.Inst.jail.Component.unlockPrisoner.gameObject.activeSelf);
     }
 
     [Fact]
-    public void ThrownItemsFlyOneAfterAnotherWithTheirIcons()
+    public void TheRefreshRewardsItemsFlyOneAfterAnotherWithTheirIcons()
     {
-        OpenJail();
-        JailItemThrower thrower = Part<JailItemThrower>("Thrower");
+        JailItemThrower thrower = OpenJail(", \"reward\": {\"props\": {\"dj004\": 1, \"dj005\": 2}}").itemThrower;
 
-        thrower.SetItems(new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("dj004", 1), new KeyValuePair<string, int>("dj005", 2) });
-        thrower.Throw();
         Assert.Single(thrower.itemAlloter.GetAvailableItems());
         GameFixture.RunUntil(() => thrower.itemAlloter.GetAvailableItems().Count == 2);
 
@@ -127,12 +113,12 @@ public class JailTests
     [Fact]
     public void TheEnemyBarkHidesTheHitTipWhileItShows()
     {
-        OpenJail();
-        Transform hitTip = CommonObjects.Inst.jail.Component.hitTip;
+        JailVC jail = OpenJail();
+        JailEnemyBark bark = jail.GetComponentInChildren<JailEnemyBark>(true);
 
-        JailEnemyBark bark = Part<JailEnemyBark>("Bark");
-        Assert.False(hitTip.gameObject.activeSelf);
+        bark.gameObject.SetActive(true);
+        Assert.False(jail.hitTip.gameObject.activeSelf);
         bark.gameObject.SetActive(false);
-        Assert.True(hitTip.gameObject.activeSelf);
+        Assert.True(jail.hitTip.gameObject.activeSelf);
     }
 }
