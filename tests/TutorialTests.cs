@@ -42,6 +42,7 @@ public class TutorialTests
         GameFixture.RunUntil(() => GameStateManager.Inst.curGameStateType == GameStateEnum.Home);
 
         Assert.Equal((true, true, true, false), (TutorialMgr.instance.doTutorial, Find("Tutorial").activeSelf, Find("Tutorial/T1").activeSelf, Find("Tutorial/T6").activeSelf));
+        Assert.False(UI.cityVC.instance.activeSelf); // the city panel the tutorial resets stays hidden at Home
     }
 
     [Fact]
