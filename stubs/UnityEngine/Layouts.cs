@@ -98,29 +98,17 @@ namespace UnityEngine
         // (its component of the given type).
         private static Object Reference(GameObject owner, Type type, string name)
         {
-            if (type == typeof(Sprite))
+            var art = Placeholders.BlankArt(type, name);
+            if (art != null)
             {
-                return new Sprite { name = name };
-            }
-            if (type == typeof(AudioClip))
-            {
-                return new AudioClip { name = name };
-            }
-            if (typeof(Texture).IsAssignableFrom(type))
-            {
-                return new Texture2D { name = name };
+                return art;
             }
             var from = owner.transform;
             while (name.StartsWith("/") && from.m_Parent != null)
             {
                 from = from.m_Parent;
             }
-            var part = from.Find(name);
-            if (type == typeof(GameObject))
-            {
-                return part.gameObject;
-            }
-            return typeof(Transform).IsAssignableFrom(type) ? part : part.gameObject.FindOrPlaceholder(type);
+            return Placeholders.PartAs(from.Find(name), type);
         }
     }
 }

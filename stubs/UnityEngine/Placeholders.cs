@@ -93,7 +93,8 @@ namespace UnityEngine
             return field.StartsWith("m_", StringComparison.Ordinal) && field.Length > 2 ? field.Substring(2) : field;
         }
 
-        private static Object MakeReference(GameObject owner, Type type, string name, List<GameObject> made)
+        // A blank Sprite / AudioClip / Texture named so; null for other types.
+        internal static Object BlankArt(Type type, string name)
         {
             if (type == typeof(Sprite))
             {
@@ -107,6 +108,22 @@ namespace UnityEngine
             {
                 return new Texture2D { name = name };
             }
+            return null;
+        }
+
+        // The part itself, its transform, or its component of that type.
+        internal static Object PartAs(Transform part, Type type)
+        {
+            return type == typeof(GameObject) ? part.m_GameObject : typeof(Transform).IsAssignableFrom(type) ? part : part.m_GameObject.FindOrPlaceholder(type);
+        }
+
+        private static Object MakeReference(GameObject owner, Type type, string name, List<GameObject> made)
+        {
+            var art = BlankArt(type, name);
+            if (art != null)
+            {
+                return art;
+            }
             if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
             {
                 return null;
@@ -116,7 +133,7 @@ namespace UnityEngine
                 if (!child.destroyed && child.name == name)
                 {
                     // A part of the prefab's layout named after the field.
-                    return type == typeof(GameObject) ? child.m_GameObject : typeof(Transform).IsAssignableFrom(type) ? child : child.m_GameObject.FindOrPlaceholder(type);
+                    return PartAs(child, type);
                 }
             }
             bool roomForChild = Depth(owner) + 1 <= MaxDepth;
