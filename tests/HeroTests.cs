@@ -49,6 +49,7 @@ public class HeroTests
         Assert.Equal(sent, game.Server.Received.Count);
         IEnumerable<HeroVM> cards = Shown(Heroes.heroAlloter).Select(c => (HeroVM)c.GetComponent<M4uContextRoot>().Context);
         Assert.Equal(new[] { ("赵云", 4), ("关羽", 7) }, cards.Select(h => (h.Name, h.Level)));
+        Assert.False(Heroes.heroDetail.gameObject.activeSelf);
     }
 
     [Fact]
@@ -146,6 +147,7 @@ public class HeroTests
         OpenHero("hero01");
 
         UnlockHeroVC panel = Heroes.heroDetail;
+        Assert.True(panel.gameObject.activeSelf);
         Assert.Equal("赵云", panel.Hero.Name);
         List<BookVM> books = Shown(panel.bookCardAlloter).Select(c => (BookVM)c.GetComponent<M4uContextRoot>().Context).ToList();
         Assert.Equal(new[] { "兵法", "谋略" }, books.Select(b => b.BookName));
