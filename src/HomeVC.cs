@@ -35,6 +35,14 @@ public class HomeVC : M4uContextMonoBehaviour
 	}
 
 	/// <summary>
+	/// Opens the chat window, its own prefab under the UI root; its close button hides it.
+	/// </summary>
+	public void OnClick_Chat()
+	{
+		CommonObjects.Inst.chat.Inst.SetActive(true);
+	}
+
+	/// <summary>
 	/// The event's rank request brings the event and its rankings as they now stand; then its UI is
 	/// made current and the XGSR screen shows it.
 	/// </summary>

@@ -32,18 +32,16 @@ public class ChatTests
         EngineLoop.Step();
     }
 
-    // Opens the chat window (its opener is not in src) on a channel, answered with the recent messages.
-    ChatWindowVC Open(string record, ChatManager.ChatChannel channel = ChatManager.ChatChannel.ServerChannel, string msgs = Msgs)
+    // Logs in and taps Home's chat button; the window opens answered with the recent messages.
+    ChatWindowVC Open(string record, string msgs = Msgs)
     {
         game.LogIn(record);
         game.Reply("chat_history", 1000, msgs);
-        GameObject window = UI.chat.Inst;
-        window.SetActive(false);
-        ChatWindowVC chat = UI.chat.Component;
-        chat.chatChannel = channel;
-        Updated(() => window.SetActive(true));
-        return chat;
+        Updated(() => UI.homeUI.Component.OnClick_Chat());
+        return UI.chat.Component;
     }
+
+    static void Close(ChatWindowVC chat) => chat.transform.Find("CloseButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
     [Fact]
     public void OpeningShowsRecentMessages()
@@ -52,6 +50,9 @@ public class ChatTests
         Assert.Equal(new[] { "older", "newest" }, Rows(chat).Select(r => r.Content));
         Assert.Contains("\"channel\":1,\"channelID\":\"1000\",\"time\":0", Last("chat_history"));
         Assert.Equal((false, true, "dj128"), (chat.unionChannelToggle.gameObject.activeSelf, chat.historyMsgButton.gameObject.activeSelf, chat.ChatItem.itemId));
+
+        Close(chat);
+        Assert.False(chat.gameObject.activeSelf);
     }
 
     [Fact]
@@ -89,10 +90,21 @@ public class ChatTests
     [Fact]
     public void WorldChannelSpendsTheProp()
     {
-        ChatWindowVC chat = Open("{\"uid\": \"u1\", \"guanzhiLevel\": 3}", ChatManager.ChatChannel.WorldChannel);
+        ChatWindowVC chat = Open("{\"uid\": \"u1\", \"guanzhiLevel\": 3}");
+        Close(chat);
+        // No tap of the window selects the world channel (gvgChannelToggle is read by nothing): the prefab's field does.
+        chat.chatChannel = ChatManager.ChatChannel.WorldChannel;
         game.Reply("world_chat", 1000, "{\"msgs\": [], \"props\": {\"dj128\": 4}}");
-        chat.inputField.text = "all";
-        Updated(() => chat.OnClick_SendMsg());
+        try
+        {
+            Updated(() => UI.homeUI.Component.OnClick_Chat());
+            chat.inputField.text = "all";
+            Updated(() => chat.OnClick_SendMsg());
+        }
+        finally
+        {
+            chat.chatChannel = ChatManager.ChatChannel.ServerChannel;
+        }
 
         Assert.Empty(Rows(chat));
         Assert.Equal(4, RecordManager.rec.propsMap["dj128"]);

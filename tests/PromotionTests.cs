@@ -136,8 +136,8 @@ public class PromotionTests
         game.LogIn(Record);
         game.Reply("chat_history", 1000, "[{\"text\": \"hi\", \"roleBaseInfo\": {\"uid\": \"u7\", \"server_id\": \"4\"}}, {\"text\": \"yo\", \"roleBaseInfo\": {\"uid\": \"u8\"}}]");
         game.Reply("player_base_info_internal", 1000, "{\"uid\": \"u7\", \"recordName\": \"Zhou\", \"guanzhiLevel\": 3, \"playerIdc\": \"king002\", \"iconId\": \"h1\"}");
+        CommonObjects.Inst.homeUI.Component.OnClick_Chat();
         ChatWindowVC chat = CommonObjects.Inst.chat.Component;
-        chat.gameObject.SetActive(true);
         GameFixture.RunUntil(() => chat.alloter.GetAvailableItems().Count == 2);
         ChatWindowItemVC[] rows = chat.alloter.GetAvailableItems().Select(r => r.GetComponent<ChatWindowItemVC>()).ToArray();
 
