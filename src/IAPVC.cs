@@ -11,6 +11,9 @@ public class IAPVC : M4uContextMonoBehaviour
 	// one IAPItemVC per product
 	public UIItemAlloter alloter;
 
+	// the VIP privileges panel, shown by OnClick_VIPInfo; its close button hides it
+	public IAP_VIPInfoVC vipInfo;
+
 	void OnEnable()
 	{
 		alloter.ResetAllItems();
@@ -24,5 +27,10 @@ public class IAPVC : M4uContextMonoBehaviour
 	public void OnClick_Buy(IAPItemVC _card)
 	{
 		IAPManager.Inst.func_BuyProduct_hx(_card.productId);
+	}
+
+	public void OnClick_VIPInfo()
+	{
+		vipInfo.gameObject.SetActive(true);
 	}
 }

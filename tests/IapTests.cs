@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("game")]
@@ -200,13 +201,19 @@ public class IapTests
     public void VipPanelShowsLevelsUpToTheNext()
     {
         game.LogIn("{\"uid\": \"u1\", \"vipLevel\": 2}");
-        IAP_VIPInfoVC info = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("VIPInfo"), UI.uiroot.transform).GetComponent<IAP_VIPInfoVC>();
+        Assert.True(GameFixture.Enter(GameStateEnum.IAP));
+        IAP_VIPInfoVC info = UI.iap.Component.vipInfo;
+        Assert.False(info.gameObject.activeSelf);
+        UI.iap.Component.OnClick_VIPInfo();
 
         IAP_VIPCardVC[] cards = info.alloter.GetAvailableItems().Select(go => go.GetComponent<IAP_VIPCardVC>()).ToArray();
         Assert.Equal(new[] { "VIP1", "VIP2", "VIP3" }, cards.Select(c => c.VipName));
         Assert.Equal((100, 2, 2), (cards[1].Money, cards[1].GetChild, cards[1].Child));
         IEnumerable<IAP_VIPMiracleItemVC> miracles = cards[1].miracleAlloter.GetAvailableItems().Select(go => go.GetComponent<IAP_VIPMiracleItemVC>());
         Assert.Equal(new[] { ("红颜神迹", 2), ("经营神迹", 2), ("书院神迹", 2), ("子嗣神迹", 2) }, miracles.Select(m => (m.MiracleName, m.Times)));
+
+        info.transform.Find("CloseButton").GetComponent<Button>().onClick.Invoke();
+        Assert.False(info.gameObject.activeSelf);
     }
 
     [Fact]
