@@ -2,12 +2,36 @@ using M4u;
 using XLua;
 
 /// <summary>
-/// Children screen (prefab Child), shown by GSChild. Its buttons send the child actions for one
-/// child or for all of them; the replies change the record, which the views follow.
+/// Children screen (prefab Child), shown by GSChild: one item per child of the record, whose buttons
+/// send the child actions for that child; the screen's own buttons act on all of them. The replies
+/// change the record, which the list follows.
 /// </summary>
 [Hotfix(HotfixFlag.Stateless)]
 public class ChildVC : M4uContextMonoBehaviour
 {
+	// one ChildItemVC per child of the record
+	public UIItemAlloter alloter;
+
+	void OnEnable()
+	{
+		Refresh();
+		RecordManager.Inst.onRecordChange += Refresh;
+	}
+
+	void OnDisable()
+	{
+		RecordManager.Inst.onRecordChange -= Refresh;
+	}
+
+	void Refresh()
+	{
+		alloter.ResetAllItems();
+		foreach (System.Collections.Generic.KeyValuePair<string, class_Record_Child_hx> pair in RecordManager.rec.chidrenMap)
+		{
+			alloter.MakeNewItemAndGetComponent<ChildItemVC>().SetData(pair.Key, pair.Value);
+		}
+	}
+
 	public void OnClick_Rename(string childId)
 	{
 		NameWindowVC.Show((yes, name) =>

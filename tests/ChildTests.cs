@@ -25,6 +25,10 @@ public class ChildTests
         return CommonObjects.Inst.child.Component;
     }
 
+    // The shown item of a child on the children screen.
+    static ChildItemVC Item(string childId) =>
+        CommonObjects.Inst.child.Component.alloter.GetAvailableItems().Select(go => go.GetComponent<ChildItemVC>()).Single(c => c.childId == childId);
+
     // Clicks a button of the screen and runs until its request is answered.
     void Click(Action click, Func<bool> done)
     {
@@ -45,45 +49,47 @@ public class ChildTests
         Assert.Equal("s7", RecordManager.rec.chidrenSeatMap.map.Single().Key);
         Assert.True(RecordManager.rec.chidrenSeatMap.lastUpdateTime > 0);
         Assert.True(CommonObjects.Inst.child.Inst.activeInHierarchy);
+        Assert.Equal(("N", ChildMode.Minor), (Item("c9").ChildName, Item("c9").Mode));
+        Assert.Single(CommonObjects.Inst.child.Component.alloter.GetAvailableItems());
         Assert.Contains("\"module\":\"refresh\"", game.Server.Received.Last(r => r.Route == "child").Body);
     }
 
     [Fact]
     public void RenamingAChildGivesItTheNameTyped()
     {
-        ChildVC child = OpenChildren();
+        OpenChildren();
         game.Reply("child.renamed", 1000, "{\"name\": \"Bao\"}");
-        child.OnClick_Rename("c2");
+        Item("c2").OnClick_Rename();
         NameWindowVC window = CommonObjects.Inst.nameWindow.Component;
         window.nameInput.text = "Bao";
 
         Click(window.OnClick_Yes, () => RecordManager.Inst.func_FindChild_hx("c2").name == "Bao");
 
-        Assert.Equal("A", RecordManager.Inst.func_FindChild_hx("c1").name);
+        Assert.Equal(("A", "Bao"), (Item("c1").ChildName, Item("c2").ChildName));
         Assert.Contains("\"extension\":{\"child_id\":\"c2\",\"name\":\"Bao\"}", game.Server.Received.Last().Body);
     }
 
     [Fact]
     public void TrainingAChildMergesItsSeatAndSetsTheChildAndPlayerFields()
     {
-        ChildVC child = OpenChildren();
+        OpenChildren();
         game.Reply("child.bringup", 1000, "{\"record\": {\"map\": {\"s1\": {}}, \"property\": {\"c1\": {\"mode\": 1}}}, \"property\": {\"gold\": 60}}");
 
-        Click(() => child.OnClick_BringUp("c1"), () => RecordManager.rec.gold == 60);
+        Click(() => Item("c1").OnClick_BringUp(), () => RecordManager.rec.gold == 60);
 
         Assert.Contains("\"module\":\"bringup\",\"extension\":{\"child_id\":\"c1\"", game.Server.Received.Last().Body);
         Assert.True(RecordManager.rec.chidrenSeatMap.map["s1"].lastUpdateTime > 1);
         Assert.Equal(1, RecordManager.rec.chidrenSeatMap.map["s2"].lastUpdateTime);
-        Assert.Equal(ChildMode.Single, RecordManager.Inst.func_FindChild_hx("c1").childMode);
+        Assert.Equal(ChildMode.Single, Item("c1").Mode);
     }
 
     [Fact]
     public void RestoringOneSeatMergesItAndSetsTheItemCounts()
     {
-        ChildVC child = OpenChildren();
+        OpenChildren();
         game.Reply("child.restore", 1000, "{\"map\": {\"s2\": {}}, \"props\": {\"dj023\": 4}}");
 
-        Click(() => child.OnClick_Restore("c1"), () => RecordManager.Inst.func_GetPropsNumber_hx("dj023") == 4);
+        Click(() => Item("c1").OnClick_Restore(), () => RecordManager.Inst.func_GetPropsNumber_hx("dj023") == 4);
 
         Assert.Contains("\"module\":\"restore\",\"extension\":{\"child_id\":\"c1\"", game.Server.Received.Last().Body);
         Assert.True(RecordManager.rec.chidrenSeatMap.map["s2"].lastUpdateTime > 1);
@@ -105,10 +111,10 @@ public class ChildTests
     [Fact]
     public void TheExamGivesTheChildItsTitleAndStage()
     {
-        ChildVC child = OpenChildren();
+        OpenChildren();
         game.Reply("child.exam", 1000, "{\"record\": {\"extension\": {\"IDC\": \"jinshi\", \"mode\": 1}}}");
 
-        Click(() => child.OnClick_Exam("c2"), () => RecordManager.Inst.func_FindChild_hx("c2").IDC == "jinshi");
+        Click(() => Item("c2").OnClick_Exam(), () => RecordManager.Inst.func_FindChild_hx("c2").IDC == "jinshi");
 
         Assert.Equal(ChildMode.Single, RecordManager.Inst.func_FindChild_hx("c2").childMode);
         Assert.Null(RecordManager.Inst.func_FindChild_hx("c1").IDC);
@@ -148,11 +154,11 @@ public class ChildTests
     [Fact]
     public void AFailedChildRequestLeavesTheRecordAndAFailedRefreshTheScreenClosed()
     {
-        ChildVC child = OpenChildren();
+        OpenChildren();
         game.Reply("child.bringup", 1001);
         int sent = game.Server.Received.Count;
 
-        Click(() => child.OnClick_BringUp("c1"), () => game.Server.Received.Count > sent);
+        Click(() => Item("c1").OnClick_BringUp(), () => game.Server.Received.Count > sent);
         EngineLoop.Run(5);
         Assert.Equal(2, RecordManager.rec.chidrenMap.Count);
         Assert.Equal(100, RecordManager.rec.gold);
