@@ -178,10 +178,14 @@ public class CommonObjects : MonoBehaviour
 				_sInst = UnityEngine.Object.FindObjectOfType (typeof(CommonObjects)) as CommonObjects;
 			}
 			if (_sInst == null) {
-				// A generated holder has no uiroot or stageroot assigned, so its InitObjects
-				// reaches null references.
+				// A generated holder gets its own uiroot and stageroot before it wakes, so its
+				// InitObjects can parent the screens.
 				GameObject go = new GameObject ("CommonObjects");
+				go.SetActive (false);
 				_sInst = go.AddComponent<CommonObjects> ();
+				_sInst.uiroot = new GameObject ("UIRoot");
+				_sInst.stageroot = new GameObject ("StageRoot");
+				go.SetActive (true);
 				Debug.Log ("Could not locate an CommonObjects object. It was Generated Automaticly.");
 			}
 			if (_sInst != null) {

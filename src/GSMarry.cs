@@ -27,7 +27,8 @@ public class GSMarry : GameState
     }
 
     /// <summary>
-    /// The child refresh runs first, and the marry map is requested only after it succeeds.
+    /// The child refresh runs first, and the marry map is requested only after it succeeds; a failed
+    /// refresh reports false.
     /// </summary>
     public override void SendRequest()
     {
@@ -36,6 +37,10 @@ public class GSMarry : GameState
                 if (success)
                 {
                     RequestMarryMap();
+                }
+                else
+                {
+                    onRequestDone(false);
                 }
             }, string.Empty, string.Empty
         );
@@ -64,7 +69,8 @@ public class GSMarry : GameState
     
     /// <summary>
     /// Sends one dealsuc request, for the first key in marrySuc. Each success adds a celebration
-    /// entry for that key and checks again. True is reported only when marrySuc is empty.
+    /// entry for that key and checks again; a failure reports false. True is reported only when
+    /// marrySuc is empty.
     /// </summary>
     void CheckMarrySuc()
     {
@@ -83,6 +89,10 @@ public class GSMarry : GameState
                                 CommonObjects.Inst.marry.Component.needCelebrateChildren.Add(new MarryCelebrateVC.CelebrateInfo(iter.Key, retBody1.add.props));
                                 CheckMarrySuc();
                             }
+                        }
+                        else
+                        {
+                            onRequestDone(false);
                         }
                     }
                 );

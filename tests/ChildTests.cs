@@ -197,7 +197,7 @@ public class ChildTests
     }
 
     [Fact]
-    public void AFailedMarriageRecordKeepsTheMarriageScreenClosed()
+    public void AFailedMarriageRequestKeepsTheMarriageScreenClosed()
     {
         game.LogIn("{\"uid\": \"u1\"}");
         game.Reply("child.refresh", 1000, "{\"record\": {\"chidrenMap\": {}, \"chidrenSeatMap\": {}}}");
@@ -205,5 +205,12 @@ public class ChildTests
 
         Assert.False(GameFixture.Enter(GameStateEnum.Marry));
         Assert.Null(CommonObjects.Inst.marry.instance);
+
+        game.Reply("marry.enter", 1000, "{\"marryMap\": {\"marrySuc\": {\"c1\": {}}}}");
+        game.Reply("marry.dealsuc", 1001);
+        Assert.False(GameFixture.Enter(GameStateEnum.Marry));
+
+        game.Reply("child.refresh", 1001);
+        Assert.False(GameFixture.Enter(GameStateEnum.Marry));
     }
 }
