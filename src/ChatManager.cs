@@ -129,12 +129,13 @@ public class ChatManager : MonoSingleton<ChatManager>
         // The duplicate scan runs inside the success callback, against the cached list before the
         // response replaces it. Only the first 10 entries are compared. Any later entry leaves
         // isShow false.
-        i = 0;
         ChatHandler handler = new ChatHandler(_channel, _msgText, NetConfigManager.Inst.channelId, (success, obj) =>
         {
             var _history_msg = (List<ChatMsg>)obj;
             if (success)
             {
+                i = 0;
+                isShow = false;
                 foreach (var msg in msgList[_channel])
                 {
                     if (i < 10 && msg.text.Contains(_msgText))
@@ -166,12 +167,13 @@ public class ChatManager : MonoSingleton<ChatManager>
 
     public void SendWorldMsg(string _msgText)
     {
-        i = 0;
         WorldChatHandler handler = new WorldChatHandler(_msgText, NetConfigManager.Inst.channelId, (success, obj) =>
         {
             var response = (WorldChatHandler.RetBody)obj;
             if (success)
             {
+                i = 0;
+                isShow = false;
                 foreach (var msg in msgList[ChatChannel.WorldChannel])
                 {
                     if (i < 10 && msg.text.Contains(_msgText))
@@ -194,6 +196,7 @@ public class ChatManager : MonoSingleton<ChatManager>
             }
             else
             {
+                MessageVC.Show("消息发送失败");
             }
         });
         handler.func_Send_hx();

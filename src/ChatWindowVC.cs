@@ -161,7 +161,7 @@ public class ChatWindowVC : M4uContextMonoBehaviour
         {
             MessageVC.Show("不能为空");
         }
-        else if (RecordManager.rec.guanzhiLevel < Convert.ToInt32(TextRes.Get("PLAYER_LEVEL")))
+        else if (!string.IsNullOrEmpty(TextRes.Get("PLAYER_LEVEL")) && RecordManager.rec.guanzhiLevel < Convert.ToInt32(TextRes.Get("PLAYER_LEVEL")))
         {
             var selfLevel = ConfigManager.Inst.FindPlayerLevel(Convert.ToInt32(TextRes.Get("PLAYER_LEVEL")));
             //你的官职等级不足，水平级的才可发言

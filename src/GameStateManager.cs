@@ -135,7 +135,11 @@ public class GameStateManager : MonoBehaviour
             return;
         }
         
-        // Peek throws when no previous screen was pushed.
+        // Nothing to go back to when no previous screen was pushed.
+        if (stateStack.Count == 0)
+        {
+            return;
+        }
         GameStateEnum prevState = stateStack.Peek();
         if(states.ContainsKey(prevState) && states[prevState] != null)
         {

@@ -52,7 +52,7 @@ public class TutorialDesign
             new TutorialItem("T412", GameStateEnum.Heroes, TutorialActionType.WaitSeconds,"","",0.5f),
 
             new TutorialItem("T413", GameStateEnum.Heroes, TutorialActionType.FocusOnButton, "Heroes/HeroesDetail/Top/Number/Start/StartButton", "Tutorial/T9"),
-             new TutorialItem("T412", GameStateEnum.Heroes, TutorialActionType.CloseMask),
+             new TutorialItem("T414", GameStateEnum.Heroes, TutorialActionType.CloseMask),
 
             new TutorialItem("T501", GameStateEnum.Home, TutorialActionType.ShowObject, "Tutorial/T10"),
             new TutorialItem("T502", GameStateEnum.Home, TutorialActionType.OpenMask),

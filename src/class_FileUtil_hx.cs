@@ -121,13 +121,9 @@ public class class_FileUtil_hx
         {
             for (int i = 0; i < files.Length; i++)
             {
-                // When kicks is null no file is copied at all; only the folder tree is created.
-                if (kicks == null)
-                {
-                    continue;
-                }
-                // Extensions are matched with their dot and case, as in ".meta".
-                if (kicks.Contains(files[i].Extension))
+                // With no kicks every file is copied. Extensions are matched with their dot and
+                // case, as in ".meta".
+                if (kicks != null && kicks.Contains(files[i].Extension))
                 {
                     continue;
                 }
@@ -205,7 +201,7 @@ public class class_FileUtil_hx
         if (File.Exists(filePath))
         {
             string line = null;
-            StreamReader sr = new StreamReader(filePath);
+            using StreamReader sr = new StreamReader(filePath);
             // Unlike ReadProperty, bad lines are dropped here without a log.
             while ((line = sr.ReadLine()) != null)
             {
