@@ -110,11 +110,11 @@ public class PredictCardVC : M4u.M4uContextMonoBehaviour
                 
                 foreach (System.Collections.Generic.KeyValuePair<string, class_Record_Child_hx> _ in RecordManager.rec.chidrenMap)
                 {
-                    // The result follows the last child visited, so an earlier married or single
-                    // child can be overwritten by a later one.
+                    // One married or single child meets the mission, whatever children follow it.
                     if (_.Value.childMode == ChildMode.Married || _.Value.childMode == ChildMode.Single)
                     {
                         Isend = true;
+                        break;
                     }
                     else
                     {

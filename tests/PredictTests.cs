@@ -41,7 +41,7 @@ public class PredictTests
     public void AMissionIsMetByAGrownChildOrFifteenHeroesAndShowsTheProgressOtherwise()
     {
         string heroes = string.Join(", ", Enumerable.Range(1, 15).Select(i => "\"h" + i + "\": {}"));
-        game.LogIn("{\"uid\": \"u1\", \"guanzhiLevel\": 2, \"battleMap\": {\"chapter\": 3}, \"chidrenMap\": {\"c1\": {\"mode\": 2}},"
+        game.LogIn("{\"uid\": \"u1\", \"guanzhiLevel\": 2, \"battleMap\": {\"chapter\": 3}, \"chidrenMap\": {\"c1\": {\"mode\": 2}, \"c2\": {\"mode\": 0}},"
             + " \"heroMap\": {" + heroes + "}}");
 
         Assert.True(GameFixture.Enter(GameStateEnum.Predict));
