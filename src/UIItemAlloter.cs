@@ -152,11 +152,13 @@ public class UIItemAlloter : MonoBehaviour {
 	/// <summary>
 	/// Fills the last row of another alloter's grid with blank cells. For example, 7 items with
 	/// rowSize 3 leave an overflow of 1, so 2 empty cells are added. No cells are added when the
-	/// count divides evenly.
+	/// count divides evenly. Items the other alloter left unclaimed since its reset are hidden first,
+	/// so they are not counted.
 	/// </summary>
 	public void MakeEmptyCellForAnotherAlloter (UIItemAlloter _alloter, int rowSize)
 	{
 		int emptyCellCount = 0;
+		_alloter.ClearInValidItems ();
 		int _overflow = _alloter.GetAvailableItems ().Count % rowSize;
 		if (_overflow != 0) {
 			emptyCellCount = rowSize - _overflow;

@@ -143,7 +143,6 @@ public class UtilTests
 
         list.ResetAllItems();
         GameObject again = list.MakeNewItem();
-        EngineLoop.Step();
         cells.MakeEmptyCellForAnotherAlloter(list, 3);
 
         Assert.Equal(new[] { first[0] }, list.GetAvailableItems());
