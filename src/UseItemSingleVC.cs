@@ -163,9 +163,9 @@ public class UseItemSingleVC : M4uContextMonoBehaviour {
         }
         else
         {
-            // resType is only set by the resource overload, so an item dialog keeps the resType of
-            // the last resource dialog and can also land in this branch.
-            if (resType == ResourceType.gold)
+            // resType is only set by the resource overload, so an item dialog is kept out of the
+            // gold top-up by its type.
+            if (type == UseType.Resource && resType == ResourceType.gold)
             {
                 gameObject.SetActive(false);
 

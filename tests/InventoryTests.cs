@@ -330,6 +330,11 @@ public class InventoryTests
         Assert.True(CommonObjects.Inst.confirm.Inst.activeSelf);
         Assert.Equal("仙玉不足，是否充值", CommonObjects.Inst.confirm.Component.Text);
 
+        UseItemSingleVC.Show("dj001", 2, "", (yes, n) => spent.Add(yes ? n : -1));
+        dialog.OnClick_Yes();
+        Assert.True(dialog.gameObject.activeSelf);
+        Assert.Equal("道具不足", CommonObjects.Inst.message.Component.Message);
+
         UseItemSingleVC.Show(ResourceType.copper, 11, "", (yes, n) => spent.Add(yes ? n : -1));
         dialog.OnClick_Yes();
         Assert.True(dialog.gameObject.activeSelf);
