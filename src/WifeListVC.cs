@@ -377,7 +377,10 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 			GameObject card = FindWifeCard (wifeId);
 			ScrollRect scroll = availableScroll;
 		
+			// A companion without a usable card gets no scroll or flip, only the popup.
 			if (card == null) {
+				CommonObjects.Inst.wives.Component.ShowDoLove (wifeId, _intymacy, _exp, _babyIdc);
+				fanpaiziMask.SetActive (false);
 				yield break;		
 			}
 		

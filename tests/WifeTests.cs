@@ -88,6 +88,19 @@ public class WifeTests
     }
 
     [Fact]
+    public void RandomCallOfAWifeWithoutAUsableCardShowsHerGainsAndFreesTheList()
+    {
+        WivesVC wives = OpenWives(2);
+        game.Reply("wife.random", 1000, "{\"record\": " + Paternity(1, 0) + ", \"add\": {\"wife02\": {\"exp\": 4, \"LuckReward\": 0}}}");
+
+        wives.wifeList.OnClick_RandomCall();
+        GameFixture.RunUntil(() => wives.doLove.gameObject.activeSelf);
+
+        Assert.Equal("wife02", wives.doLove.Wife.wifeId);
+        Assert.False(wives.wifeList.fanpaiziMask.activeSelf);
+    }
+
+    [Fact]
     public void OneKeyCallReportsEveryWifeWithHerExpAndMiracles()
     {
         WivesVC wives = OpenWives(2);
