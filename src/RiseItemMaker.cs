@@ -54,15 +54,15 @@ public class RiseItemMaker : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps the caller's list itself rather than a copy, so later changes by the caller show up
-    /// here. A null list leaves the items empty.
+    /// Copies the caller's list, so clearing the items here leaves the caller's list whole. A null
+    /// list leaves the items empty.
     /// </summary>
     public void SetItems(List<KeyValuePair<string, int>> _items)
     {
         items.Clear();
         if (null != _items)
         {
-            items = _items;
+            items.AddRange(_items);
         }
     }
 

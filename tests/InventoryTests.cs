@@ -127,6 +127,21 @@ public class InventoryTests
     }
 
     [Fact]
+    public void TheRiserCopiesTheListItIsGivenSoItCanBeGivenAgain()
+    {
+        RiseItemMaker riser = OpenPage<InventoryListVC>("{\"dj001\": 2}").riseItemMaker;
+        List<KeyValuePair<string, int>> gains = new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("dj001", 3) };
+
+        riser.SetItems(gains);
+        riser.SetItem("dj002", 1);
+        Assert.Equal("dj001", Assert.Single(gains).Key);
+        riser.SetItems(gains);
+        riser.Rise();
+
+        Assert.Equal(new[] { "+3" }, Shown(riser.itemAlloter).Select(i => i.GetComponentInChildren<Text>().text));
+    }
+
+    [Fact]
     public void AHeroItemIsUsedOnThePickedHeroAndItsGainRisesOverTheCard()
     {
         InventoryListVC page = OpenPage<InventoryListVC>("{\"dj004\": 1}",
