@@ -38,12 +38,13 @@ public class RewardRiser : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops any rise in progress and releases pooled pop-ups; items remaining are kept only when
-    /// autoRise is set, so they rise again on the next enable.
+    /// Stops any rise in progress, so the rise counts as ended, and releases pooled pop-ups; items
+    /// remaining are kept only when autoRise is set, so they rise again on the next enable.
     /// </summary>
     void OnDisable()
     {
         StopAllCoroutines();
+        isRising = false;
         itemAlloter.ReleaseAllItems(true);
         if (!autoRise)
         {
