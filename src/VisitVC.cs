@@ -635,8 +635,9 @@ public class VisitVC : M4uContextMonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides every popup and the animation mask and turns the batch toggle off each time the screen
-	/// opens, so a leftover window or mask from a previous visit cannot block input.
+	/// Hides every popup and the animation mask, lets the buildings scroll again and turns the batch
+	/// toggle off each time the screen opens, so a leftover window, mask or stopped scroll from a
+	/// previous visit cannot block input.
 	/// </summary>
 	void OnEnable()
 	{
@@ -648,12 +649,12 @@ public class VisitVC : M4uContextMonoBehaviour
 
 		OnChange();
 		ShowButtons = true;
-		// The batch toggle is shown from VIP level 2, which is hardcoded here and independent of
-		// VipLimit read from config.
-		ShowOneKey = RecordManager.rec.vipLevel >= 2;
+		// The batch toggle is shown from the VIP level VipLimit that OnChange read from config.
+		ShowOneKey = RecordManager.rec.vipLevel >= VipLimit;
 		onekeyToggle.isOn = false;
 		UsingOneKey = false;
 		buttonMask.SetActive(false);
+		scroll.enabled = true;
 	}
 
 	void OnChange()
@@ -728,9 +729,8 @@ public class VisitVC : M4uContextMonoBehaviour
 		TryInit();
 		var now = NetConfigManager.Inst.SimServerTime;
 		var startTime = this.startRecoverTime;
-		// Seconds left until the first slot after startRecoverTime ends; it is not moved forward
-		// for later slots, so it can go negative.
-		var till = startTime + this.refreshTime - now;
+		// Seconds left until the current slot counted from startRecoverTime ends.
+		var till = this.refreshTime - (now - startTime) % this.refreshTime;
 
 		// Elapsed time is split into refreshTime-sized slots counted from startRecoverTime; each
 		// new slot since the last frame restores one visit. With refreshTime 600, lastUpdateTime
@@ -1127,9 +1127,9 @@ public class VisitVC : M4uContextMonoBehaviour
 		// translate scroll
 		float duration = 0.5f;
 		float t = 0;
-		float startX = scroll.content.position.x;
+		float startX = scroll.content.localPosition.x;
 		// The content is moved to the negative of the card's local x so the card lines up with the
-		// content origin. The start is read as a world position but written back as a local one.
+		// content origin.
 		float targetX = -card.transform.localPosition.x;
 
 		float x = startX;

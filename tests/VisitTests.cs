@@ -49,7 +49,7 @@ public class VisitTests
         Assert.Equal(30, visit.RelieveGoldNumber);
         Assert.Equal(10, visit.CopperRelieveLuck);
         Assert.Equal(2, visit.FreeLuckPerDay);
-        Assert.True(visit.ShowOneKey);
+        Assert.False(visit.ShowOneKey);
         Assert.False(visit.meetingWindow.gameObject.activeSelf);
     }
 
