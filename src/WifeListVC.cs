@@ -121,6 +121,7 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 		RefreshWifelist ();
 		OnChange ();
 		fanpaiziMask.SetActive (false);
+		availableScroll.movementType = ScrollRect.MovementType.Elastic;
 		// One-tap visits are offered from VIP level 3 up. The toggle is reset to off every time
 		// the list is opened.
 		ShowOneKey = RecordManager.rec.vipLevel >= 3;
@@ -159,9 +160,9 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 		TryInit ();
 		long curTime = NetConfigManager.Inst.SimServerTime;
 		long recoverTime = startRecoverTime;//客服端的恢复  
-		// Time left in the first refill step after the start. It is only shown while energy is
-		// zero.
-		long leftTime = recoverTime + refreshDuration - curTime;
+		// Time left in the current refill step counted from the start. It is only shown while
+		// energy is zero.
+		long leftTime = refreshDuration - (curTime - recoverTime) % refreshDuration;
 
 		int lastCount = (int)((lastUpdateTime-startRecoverTime)/refreshDuration);
 		int curcount = (int)((curTime-startRecoverTime)/refreshDuration);
