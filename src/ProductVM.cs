@@ -130,7 +130,7 @@ public class ProductVM : M4uContext
     {
         long tstamp = NetConfigManager.Inst.SimServerTime;
         var nowTime = Time;
-        var nextTime = nowTime + Refresh;
+        var nextTime = tstamp - (tstamp - nowTime) % Refresh + Refresh;
         var timeLeft = nextTime - tstamp;
         // Whole periods since Time at the last check and now; with Refresh 3600, Time 0, last 3500
         // and now 7300, round1 is 0 and round2 is 2, so Times gains 2. Refresh of 0 would divide
@@ -144,8 +144,7 @@ public class ProductVM : M4uContext
         }
         lastUpdateTime = tstamp;
 
-        // timeLeft counts to one period after Time, not to the next period reached after several
-        // refills.
+        // timeLeft counts to the end of the current period counted from Time.
         if (Times <= 0)
         {
             //计算小时、分钟、秒数
