@@ -72,10 +72,10 @@ public class AcvDetailVC : MonoBehaviour
 
     private void AutoScroll(GameObject _go) {
         // Moves the content up by the item's local y so the item lines up with the top of the
-        // content. Only the y value comes from the item.
+        // content. Only the y value comes from the item; x and z stay as they are.
         Vector3 p = scroll.content.localPosition;
-        p.y = _go.transform.localPosition.y;
-        scroll.content.localPosition = -p;
+        p.y = -_go.transform.localPosition.y;
+        scroll.content.localPosition = p;
     }
 
 
