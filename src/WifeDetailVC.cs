@@ -53,7 +53,7 @@ public bool SkillNotice
 #region M4uCommand
 	/// <summary>
 	/// Runs once: creates the view model, caches the reward items and subscribes to record changes.
-	/// The subscription is undone in OnDestroy.
+	/// The subscriptions, the view model's too, are undone in OnDestroy.
 	/// </summary>
 	private void TryInit()
 	{
@@ -68,6 +68,7 @@ if (!inited)
 	private void OnDestroy()
 	{
 		RecordManager.Inst.onRecordChange -= Refresh;
+		RecordManager.Inst.onRecordChange -= Wife.OnChange;
 
 	}
 

@@ -32,6 +32,11 @@ Wife = new WifeVM();
 	{
 		TryInit ();
 	}
+	// WifeVM is no MonoBehaviour, so its own OnDestroy never runs.
+	private void OnDestroy()
+	{
+		RecordManager.Inst.onRecordChange -= Wife.OnChange;
+	}
 	public void SetData(string _wifeId)
 	{
 		wifeId = _wifeId;
