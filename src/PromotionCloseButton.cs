@@ -35,15 +35,14 @@ public class PromotionCloseBUtton : MonoBehaviour {
     {
         foreach (KeyValuePair<string, class_Record_Hero_hx> hero in RecordManager.rec.heroMap)
         {
-            // Only the first new hero found is flagged, then the snapshot is cleared, so a second
-            // call marks any hero as new.
+            // Every hero missing from the snapshot is flagged as new.
             if(!curheroMap.ContainsKey(hero.Key))
             {
                 RecordManager.Inst.newUnlockHero.Add(hero.Key);
-                CommonObjects.Inst.unlockNewHero.Component.TryShow();
-                curheroMap.Clear();
-                break;
             }
         }
+        // The snapshot then holds every hero, so a second call flags none.
+        curheroMap = RecordManager.rec.heroMap;
+        CommonObjects.Inst.unlockNewHero.Component.TryShow();
     }
 }
