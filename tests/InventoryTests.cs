@@ -127,6 +127,21 @@ public class InventoryTests
     }
 
     [Fact]
+    public void TheRiserCopiesTheListItIsGivenSoItCanBeGivenAgain()
+    {
+        RiseItemMaker riser = OpenPage<InventoryListVC>("{\"dj001\": 2}").riseItemMaker;
+        List<KeyValuePair<string, int>> gains = new List<KeyValuePair<string, int>> { new KeyValuePair<string, int>("dj001", 3) };
+
+        riser.SetItems(gains);
+        riser.SetItem("dj002", 1);
+        Assert.Equal("dj001", Assert.Single(gains).Key);
+        riser.SetItems(gains);
+        riser.Rise();
+
+        Assert.Equal(new[] { "+3" }, Shown(riser.itemAlloter).Select(i => i.GetComponentInChildren<Text>().text));
+    }
+
+    [Fact]
     public void AHeroItemIsUsedOnThePickedHeroAndItsGainRisesOverTheCard()
     {
         InventoryListVC page = OpenPage<InventoryListVC>("{\"dj004\": 1}",
@@ -329,6 +344,11 @@ public class InventoryTests
         Assert.False(dialog.gameObject.activeSelf);
         Assert.True(CommonObjects.Inst.confirm.Inst.activeSelf);
         Assert.Equal("仙玉不足，是否充值", CommonObjects.Inst.confirm.Component.Text);
+
+        UseItemSingleVC.Show("dj001", 2, "", (yes, n) => spent.Add(yes ? n : -1));
+        dialog.OnClick_Yes();
+        Assert.True(dialog.gameObject.activeSelf);
+        Assert.Equal("道具不足", CommonObjects.Inst.message.Component.Message);
 
         UseItemSingleVC.Show(ResourceType.copper, 11, "", (yes, n) => spent.Add(yes ? n : -1));
         dialog.OnClick_Yes();
