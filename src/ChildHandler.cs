@@ -59,13 +59,13 @@ public class ChildHandler : class_HttpRequestHandler_hx
         {
             if (module == Module.refresh)
             {
-                // refresh and renamed invoke del without a null check, unlike the other modules.
                 var a = JsonConvert.DeserializeObject<RetBody_refresh>(jsonStr);
                 if (a != null)
                 {
                     a.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
-                    del(true, a);
+                    if (del != null)
+                        del(true, a);
                 }
             }
             else if (module == Module.renamed)
@@ -75,7 +75,8 @@ public class ChildHandler : class_HttpRequestHandler_hx
                 {
                     a.func_Set_hx(postBody);
                     RecordManager.Inst.func_UpdateRecord_hx();
-                    del(true, a);
+                    if (del != null)
+                        del(true, a);
                 }
             }
             else if (module == Module.bringup)
@@ -147,13 +148,15 @@ public class ChildHandler : class_HttpRequestHandler_hx
         }
         else
         {
-            del(false, null);
+            if (del != null)
+                del(false, null);
         }
     }
 
     public override void FakeHandle()
     {
-        del(true, null);
+        if (del != null)
+            del(true, null);
     }
 
     [Serializable]

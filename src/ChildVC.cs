@@ -74,7 +74,7 @@ public class ChildVC : M4uContextMonoBehaviour
 	}
 
 	/// <summary>
-	/// A refused request changes nothing; the handler calls back on every status, so a callback is given.
+	/// A refused request changes nothing.
 	/// </summary>
 	void Send(ChildHandler.Module module, string childId, string name)
 	{

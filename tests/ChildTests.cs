@@ -170,6 +170,20 @@ public class ChildTests
     }
 
     [Fact]
+    public void ChildRequestsSentWithoutACallbackTakeTheirReplies()
+    {
+        game.LogIn("{\"uid\": \"u1\"}");
+        game.Reply("child.refresh", 1000, "{\"record\": {\"chidrenMap\": {\"c9\": {\"name\": \"N\"}}, \"chidrenSeatMap\": {\"map\": {}}}}");
+        game.Reply("child.renamed", 1000, "{\"name\": \"Bao\"}");
+        game.Reply("child.bringup", 1001);
+
+        Assert.Empty(GameFixture.Thrown(new ChildHandler(ChildHandler.Module.refresh),
+            new ChildHandler(ChildHandler.Module.renamed, null, "c9", "Bao"), new ChildHandler(ChildHandler.Module.bringup, null, "c9")));
+
+        Assert.Equal("Bao", RecordManager.Inst.func_FindChild_hx("c9").name);
+    }
+
+    [Fact]
     public void TheMarriageScreenSettlesAndCelebratesEachMarriageOnce()
     {
         game.LogIn("{\"uid\": \"u1\"}");

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using BestHTTP;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -45,6 +47,29 @@ public sealed class GameFixture : IDisposable
     public static void RunUntil(Func<bool> done)
     {
         Assert.True(EngineLoop.RunUntil(done, 20f), "timed out");
+    }
+
+    /// <summary>
+    /// Sends each handler in turn and runs until its reply is handled; gives the exceptions thrown meanwhile.
+    /// </summary>
+    public static List<string> Thrown(params class_HttpRequestHandler_hx[] handlers)
+    {
+        List<string> thrown = new List<string>();
+        Application.LogCallback keep = (text, stack, type) => { if (type == LogType.Exception) thrown.Add(text); };
+        Application.logMessageReceived += keep;
+        try
+        {
+            foreach (class_HttpRequestHandler_hx handler in handlers)
+            {
+                handler.func_Send_hx();
+                RunUntil(() => handler.request.State == HTTPRequestStates.Finished);
+            }
+        }
+        finally
+        {
+            Application.logMessageReceived -= keep;
+        }
+        return thrown;
     }
 
     public static void ToState(GameStateEnum state)
