@@ -35,17 +35,19 @@ public class PropsSyncHandler : class_HttpRequestHandler_hx
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         RetBody retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
-        if (retBody != null)
+        if (statusCode == 1000 && retBody != null)
         {
 
             RecordManager.Inst.playerRecord.propsMap = retBody.props;
         }
-        del(statusCode == 1000);
+        if (del != null)
+            del(statusCode == 1000);
     }
 
     public override void FakeHandle()
     {
-        del(true);
+        if (del != null)
+            del(true);
     }
 
     [Hotfix(HotfixFlag.Stateless)]

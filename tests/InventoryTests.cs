@@ -383,6 +383,17 @@ public class InventoryTests
     }
 
     [Fact]
+    public void APropsSyncSentWithoutACallbackTakesItsReply()
+    {
+        game.LogIn("{\"propsMap\": {\"dj001\": 1}}");
+        game.Reply("props_sync", 1000, "{\"props\": {\"dj001\": 4}}");
+
+        Assert.Empty(GameFixture.Thrown(new PropsSyncHandler()));
+
+        Assert.Equal(4, RecordManager.rec.propsMap["dj001"]);
+    }
+
+    [Fact]
     public void AFailedPropsSyncKeepsTheInventoryClosed()
     {
         game.LogIn("{\"propsMap\": {\"dj001\": 1}}");
