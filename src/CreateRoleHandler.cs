@@ -32,10 +32,12 @@ public class CreateRoleHandler : class_HttpRequestHandler_hx {
     del = _del;
   }
   public override void func_Handle_hx(int statusCode, string jsonStr) {
-    del(statusCode == 1000);
+    if (del != null)
+      del(statusCode == 1000);
   }
   public override void FakeHandle() {
-    del(true);
+    if (del != null)
+      del(true);
   }
 
 }

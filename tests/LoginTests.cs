@@ -59,6 +59,16 @@ public class LoginTests
     }
 
     [Fact]
+    public void ARoleCreationSentWithoutACallbackTakesItsReply()
+    {
+        game.Reply("creat_role", 1000);
+
+        Assert.Empty(GameFixture.Thrown(new CreateRoleHandler("Wang", 1, "icon1")));
+
+        Assert.Contains("\"name\":\"Wang\"", game.Server.Received.Last(r => r.Route == "creat_role").Body);
+    }
+
+    [Fact]
     public void TheServersClockInAReplyBecomesTheGameClock()
     {
         long tomorrow = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400;
