@@ -28,10 +28,12 @@ public class EnterCampaignHandler : class_HttpRequestHandler_hx {
         RecordManager.Inst.func_UpdateRecord_hx();
       }
     }
-    del(statusCode);
+    if (del != null)
+      del(statusCode);
   }
   public override void FakeHandle() {
     Debug.Log("EnterCampaign complete! (fake");
-    del(1000);
+    if (del != null)
+      del(1000);
   }
 }

@@ -24,7 +24,8 @@ public class EnterProduceHandler : class_HttpRequestHandler_hx {
       RecordManager.Inst.playerRecord.produceMap.func_SetLastUpdateTime_hx(NetConfigManager.Inst.SimServerTime);
       RecordManager.Inst.func_UpdateRecord_hx();
     }
-    del(statusCode);
+    if (del != null)
+      del(statusCode);
   }
   public override void FakeHandle() {
   }

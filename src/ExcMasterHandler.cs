@@ -40,10 +40,9 @@ public class ExcMasterHandler : class_HttpRequestHandler_hx {
   }
 
   public override void func_Handle_hx(int statusCode, string jsonStr) {
-    // The reply is applied whatever the status code is. Resources, props and master data are all
-    // overwritten from it.
+    // A success reply is applied: resources, props and master data are all overwritten from it.
     RetBody ret = JsonConvert.DeserializeObject<RetBody>(jsonStr);
-    if (ret != null) {
+    if (statusCode == 1000 && ret != null) {
       RecordManager.Inst.func_SetRes_hx(ret.resource);
       RecordManager.Inst.func_SetProps_hx(ret.props);
       RecordManager.Inst.playerRecord.masterMap = ret.record;
@@ -57,12 +56,14 @@ public class ExcMasterHandler : class_HttpRequestHandler_hx {
       RecordManager.Inst.func_UpdateRecord_hx();
 
     }
-    del(statusCode == 1000);
+    if (del != null)
+      del(statusCode == 1000);
   }
 
 
   public override void FakeHandle() {
-    del(true);
+    if (del != null)
+      del(true);
   }
 
 }

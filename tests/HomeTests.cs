@@ -205,6 +205,23 @@ public class HomeTests
     }
 
     [Fact]
+    public void RequestsSentWithoutACallbackTakeTheirRepliesAndARefusedCollectionKeepsTheRecord()
+    {
+        game.LogIn("{\"gold\": 5, \"soldier\": 10, \"masterMap\": {}}");
+        Record_Master master = RecordManager.rec.masterMap;
+        game.Reply("exc_master", (int)SERVER_RET.RET_SAVE_DATA_ERROR, "{\"resource\": {\"gold\": 300}}");
+        game.Reply("enter_stage", 1000, "{\"soldier\": 500}");
+        game.Reply("enter_produce", 1000, "{\"up\": 5}");
+
+        Assert.Empty(GameFixture.Thrown(new ExcMasterHandler(ExcMasterHandler.MasterModule.resource), new EnterCampaignHandler(), new EnterProduceHandler()));
+
+        Assert.Same(master, RecordManager.rec.masterMap);
+        Assert.Equal(5, RecordManager.rec.gold);
+        Assert.Equal(500, RecordManager.rec.soldier);
+        Assert.Equal(5, RecordManager.rec.produceMap.up);
+    }
+
+    [Fact]
     public void TheBossScreenShowsItsPanel()
     {
         game.LogIn("{}");
