@@ -40,7 +40,7 @@ public class PromotionHandler : class_HttpRequestHandler_hx
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         RetBody retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
-        if (retBody != null)
+        if (statusCode == 1000 && retBody != null)
         {
             CommonObjects.Inst.promotion.Component.celebrate.GetComponent<PromotionCloseBUtton>().setheros(RecordManager.rec.heroMap);
 
@@ -53,12 +53,14 @@ public class PromotionHandler : class_HttpRequestHandler_hx
 
 
         }
-        del(statusCode == 1000);
+        if (del != null)
+            del(statusCode == 1000);
     }
 
     public override void FakeHandle()
     {
-        del(true);
+        if (del != null)
+            del(true);
     }
 
     [Serializable]

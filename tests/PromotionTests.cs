@@ -62,6 +62,23 @@ public class PromotionTests
     }
 
     [Fact]
+    public void ARefusedPromotionReportsFailureAndOneSentWithoutACallbackIsTaken()
+    {
+        game.LogIn(Record);
+        OpenPromotion();
+        game.Reply("player_go_up", 1001, "{}");
+        bool? promoted = null;
+
+        Assert.Empty(GameFixture.Thrown(new PromotionHandler(ok => promoted = ok)));
+        Assert.False(promoted);
+        Assert.Equal(2, RecordManager.rec.guanzhiLevel);
+
+        game.Reply("player_go_up", 1000, "{\"record\": {\"uid\": \"u1\", \"guanzhiLevel\": 3}}");
+        Assert.Empty(GameFixture.Thrown(new PromotionHandler()));
+        Assert.Equal(3, RecordManager.rec.guanzhiLevel);
+    }
+
+    [Fact]
     public void TooLittleExperienceRefusesThePromotionWithItsMessage()
     {
         game.LogIn("{\"uid\": \"u1\", \"guanzhiLevel\": 2, \"guanzhiExp\": 799}");
