@@ -48,9 +48,9 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
     }
 
     /// <summary>
-    /// A non-null delegate is required. The islock and random branches invoke it only when the
-    /// reply parses, so a null body there yields no callback. The other branches always report
-    /// success, possibly with a null body.
+    /// The islock and random branches invoke the delegate only when the reply parses, so a null
+    /// body there yields no callback. The other branches always report success, possibly with a
+    /// null body.
     /// </summary>
     override public void func_Handle_hx(int statusCode, string jsonStr)
     {
@@ -63,7 +63,8 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
                 {
                     retBody.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
-                    del.Invoke(true, retBody);
+                    if (del != null)
+                        del.Invoke(true, retBody);
                 }
             }
             else if (this.postBody.module == Module.random.ToString() || this.postBody.module == Module.onekey.ToString())
@@ -73,7 +74,8 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
                 {
                     retBody.func_Set_hx(this.postBody);
                     RecordManager.Inst.func_UpdateRecord_hx();
-                    del.Invoke(true, retBody);
+                    if (del != null)
+                        del.Invoke(true, retBody);
                 }
             }
             else if (this.postBody.module == Module.refresh.ToString())
@@ -84,7 +86,8 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
                     retBody.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                del.Invoke(true, retBody);
+                if (del != null)
+                    del.Invoke(true, retBody);
             }
             else if (this.postBody.module == Module.restore.ToString())
             {
@@ -94,7 +97,8 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
                     retBody.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                del.Invoke(true, retBody);
+                if (del != null)
+                    del.Invoke(true, retBody);
             }
             else if (this.postBody.module == Module.patronize.ToString())
             {
@@ -104,7 +108,8 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
                     retBody.func_Set_hx(this.postBody);
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                del.Invoke(true, retBody);
+                if (del != null)
+                    del.Invoke(true, retBody);
             }
             else if (this.postBody.module == Module.up.ToString())
             {
@@ -114,7 +119,8 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
                     retBody.func_Set_hx(this.postBody.extension.wife_id);
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                del.Invoke(true, retBody);
+                if (del != null)
+                    del.Invoke(true, retBody);
             }
             else if (this.postBody.module == Module.reward.ToString())
             {
@@ -124,18 +130,21 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
                     retBody.func_Set_hx(this.postBody.extension.wife_id);
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                del.Invoke(true, retBody);
+                if (del != null)
+                    del.Invoke(true, retBody);
             }
             // A module without a branch gets no callback at all on status 1000.
             return;
         }
 
-        del.Invoke(false, null);
+        if (del != null)
+            del.Invoke(false, null);
     }
 
     override public void FakeHandle()
     {
-        del.Invoke(true, null);
+        if (del != null)
+            del.Invoke(true, null);
     }
 
     [Serializable]
@@ -224,9 +233,8 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
                 if (wife != null)
                 {
                     wife.exp += keyValue.Value.exp;
-                    // Every companion listed in add gains the full child count, and then the
-                    // requested companion gains it again below. With one child and the requested
-                    // companion in add, that companion's chidrenSn rises by 2.
+                    // Every companion listed in add gains the full child count; the requested
+                    // companion gains it below only when add does not list her.
                     if (this.get_child != null && this.get_child.Count > 0)
                         wife.chidrenSn += this.get_child.Count;
                 }
@@ -236,7 +244,7 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
             {
                 RecordManager.Inst.newChild = true;
                 class_Record_Wife_hx wife = RecordManager.Inst.func_FindWife_hx(_postBody.extension.wife_id);
-                if (wife != null)
+                if (wife != null && !add.ContainsKey(_postBody.extension.wife_id))
                     wife.chidrenSn += this.get_child.Count;
             }
         }

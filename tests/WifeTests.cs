@@ -88,6 +88,17 @@ public class WifeTests
     }
 
     [Fact]
+    public void ARandomCallNamingAWifeInItsGainsCountsHerBirthOnce()
+    {
+        game.LogIn("{" + Wives + "}");
+        game.Reply("wife.random", 1000, "{\"add\": {\"wife01\": {\"exp\": 7}}, \"get_child\": {\"c1\": \"idc-1\"}}");
+
+        Assert.Empty(GameFixture.Thrown(new class_WifeHandler_hx(class_WifeHandler_hx.Module.random, null, "wife01")));
+
+        Assert.Equal(1, RecordManager.rec.wifeMap["wife01"].chidrenSn);
+    }
+
+    [Fact]
     public void OneKeyCallReportsEveryWifeWithHerExpAndMiracles()
     {
         WivesVC wives = OpenWives(2);
