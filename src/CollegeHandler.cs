@@ -143,6 +143,7 @@ public class CollegeHandler : class_HttpRequestHandler_hx
 
     public override void FakeHandle()
     {
-        del(true, null);
+        if (del != null)
+            del(true, null);
     }
 }

@@ -50,26 +50,37 @@ public sealed class GameFixture : IDisposable
     }
 
     /// <summary>
-    /// Sends each handler in turn and runs until its reply is handled; gives the exceptions thrown meanwhile.
+    /// Runs the steps and gives the exceptions thrown in the frames meanwhile.
     /// </summary>
-    public static List<string> Thrown(params class_HttpRequestHandler_hx[] handlers)
+    public static List<string> Thrown(Action steps)
     {
         List<string> thrown = new List<string>();
         Application.LogCallback keep = (text, stack, type) => { if (type == LogType.Exception) thrown.Add(text); };
         Application.logMessageReceived += keep;
         try
         {
-            foreach (class_HttpRequestHandler_hx handler in handlers)
-            {
-                handler.func_Send_hx();
-                RunUntil(() => handler.request.State == HTTPRequestStates.Finished);
-            }
+            steps();
         }
         finally
         {
             Application.logMessageReceived -= keep;
         }
         return thrown;
+    }
+
+    /// <summary>
+    /// Sends each handler in turn and runs until its reply is handled; gives the exceptions thrown meanwhile.
+    /// </summary>
+    public static List<string> Thrown(params class_HttpRequestHandler_hx[] handlers)
+    {
+        return Thrown(() =>
+        {
+            foreach (class_HttpRequestHandler_hx handler in handlers)
+            {
+                handler.func_Send_hx();
+                RunUntil(() => handler.request.State == HTTPRequestStates.Finished);
+            }
+        });
     }
 
     public static void ToState(GameStateEnum state)

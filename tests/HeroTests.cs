@@ -89,8 +89,11 @@ public class HeroTests
         Sent(() => Shown(college.heroList.alloter).Single().GetComponent<UnityEngine.UI.Button>().onClick.Invoke());
         Assert.False(college.heroList.gameObject.activeSelf);
         game.Reply("college", 1000, "{\"reward\": {\"hero01\": {\"skillExp\": 130, \"bookExp\": 80}}}");
-        Sent(() => college.OnClick_Complete(2));
-        GameFixture.RunUntil(() => RecordManager.rec.heroMap["hero01"].skillExp == 130);
+        Assert.Empty(GameFixture.Thrown(() =>
+        {
+            Sent(() => college.OnClick_Complete(2));
+            GameFixture.RunUntil(() => RecordManager.rec.heroMap["hero01"].skillExp == 130);
+        }));
         Sent(college.OnClick_OneKey);
 
         Assert.Equal(80, RecordManager.rec.heroMap["hero01"].bookExp);
