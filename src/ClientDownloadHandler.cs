@@ -44,14 +44,17 @@ public class ClientDownloadHandler : class_HttpRequestHandler_hx {
       // as RetBody.
       string retBody = JsonConvert.DeserializeObject<string>(jsonStr);
 
-      del(retBody);
+      if (del != null)
+        del(retBody);
     }
     else {
-      del(null);
+      if (del != null)
+        del(null);
     }
   }
 
   public override void FakeHandle() {
-    del(null);
+    if (del != null)
+      del(null);
   }
 }

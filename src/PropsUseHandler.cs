@@ -195,7 +195,8 @@ public class PropsUseHandler : class_HttpRequestHandler_hx
 
     public override void FakeHandle()
     {
-        del(true, null);
+        if (del != null)
+            del(true, null);
     }
 
     #region PostBody

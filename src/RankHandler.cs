@@ -66,7 +66,8 @@ public class RankHandler : class_HttpRequestHandler_hx
                 // The get reply is handed over without touching the local record, since it only
                 // carries rank data for display.
                 RetBody_Get retBody = JsonConvert.DeserializeObject<RetBody_Get>(jsonStr);
-                del(true, retBody);
+                if (del != null)
+                    del(true, retBody);
             }
             else if (postBody.exc == EXC_REWARD)
             {
@@ -78,7 +79,8 @@ public class RankHandler : class_HttpRequestHandler_hx
                     // listeners see the new total.
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                del(true, retBody);
+                if (del != null)
+                    del(true, retBody);
             }
             else
             {
@@ -89,17 +91,20 @@ public class RankHandler : class_HttpRequestHandler_hx
                     retBody.Set();
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                del(true, retBody);
+                if (del != null)
+                    del(true, retBody);
             }
             return;
         }
 
-        del(false, null);
+        if (del != null)
+            del(false, null);
     }
 
     public override void FakeHandle()
     {
-        del(true, null);
+        if (del != null)
+            del(true, null);
     }
 
     #region RetBody_Get
