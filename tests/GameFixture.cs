@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using BestHTTP;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -45,6 +47,40 @@ public sealed class GameFixture : IDisposable
     public static void RunUntil(Func<bool> done)
     {
         Assert.True(EngineLoop.RunUntil(done, 20f), "timed out");
+    }
+
+    /// <summary>
+    /// Runs the steps and gives the exceptions thrown in the frames meanwhile.
+    /// </summary>
+    public static List<string> Thrown(Action steps)
+    {
+        List<string> thrown = new List<string>();
+        Application.LogCallback keep = (text, stack, type) => { if (type == LogType.Exception) thrown.Add(text); };
+        Application.logMessageReceived += keep;
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            Application.logMessageReceived -= keep;
+        }
+        return thrown;
+    }
+
+    /// <summary>
+    /// Sends each handler in turn and runs until its reply is handled; gives the exceptions thrown meanwhile.
+    /// </summary>
+    public static List<string> Thrown(params class_HttpRequestHandler_hx[] handlers)
+    {
+        return Thrown(() =>
+        {
+            foreach (class_HttpRequestHandler_hx handler in handlers)
+            {
+                handler.func_Send_hx();
+                RunUntil(() => handler.request.State == HTTPRequestStates.Finished);
+            }
+        });
     }
 
     public static void ToState(GameStateEnum state)
