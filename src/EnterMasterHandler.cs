@@ -18,17 +18,18 @@ public class EnterMasterHandler : class_HttpRequestHandler_hx {
   }
 
   public override void func_Handle_hx(int statusCode, string jsonStr) {
-    // The body is parsed whatever the status code is, and success is reported from the status
-    // alone.
+    // A success reply replaces the master data; success is reported from the status alone.
     Record_Master ret = JsonConvert.DeserializeObject<Record_Master>(jsonStr);
-    if (ret != null) {
+    if (statusCode == 1000 && ret != null) {
       RecordManager.Inst.playerRecord.masterMap = ret;
       RecordManager.Inst.playerRecord.masterMap.lastUpdateTime = NetConfigManager.Inst.SimServerTime;
 
     }
-    del(statusCode == 1000);
+    if (del != null)
+      del(statusCode == 1000);
   }
   public override void FakeHandle() {
-    del(true);
+    if (del != null)
+      del(true);
   }
 }

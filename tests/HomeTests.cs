@@ -195,12 +195,14 @@ public class HomeTests
         game.LogIn("{\"soldier\": 10}");
         game.Reply("enter_produce", 1001);
         game.Reply("enter_stage", 1001, "{\"soldier\": 500}");
-        game.Reply("enter_master", 1001);
+        game.Reply("enter_master", 1001, "{\"msg\": \"busy\"}");
+        Record_Master master = RecordManager.rec.masterMap;
         Assert.Equal(new[] { false }, Request(GameStateEnum.Manage));
         Assert.Equal(new[] { false }, Request(GameStateEnum.Campaign));
         Assert.Equal(new[] { false }, Request(GameStateEnum.Affair));
         EngineLoop.Run(3);
         Assert.Equal(10, RecordManager.rec.soldier);
+        Assert.Same(master, RecordManager.rec.masterMap);
         Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
     }
 
