@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -21,9 +22,8 @@ public class InParty_LogListVC : M4u.M4uContextMonoBehaviour
     {
         alloter.ResetAllItems();
 
-        var joinMap = _rec.joinMap;
-        // Sorts the record's own list in place, oldest first, so later readers of joinMap see this
-        // order too.
+        // Sorts a copy, oldest first, so the record's joinMap keeps its seat order.
+        var joinMap = new List<class_Record_PartyInst_hx.class_SeatInfo_hx>(_rec.joinMap);
         joinMap.Sort(CompareLog);
         int num = 1;
         bool isEmpty = true;

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -132,6 +133,12 @@ public class PartyTests
         Assert.Equal(new[] { false, true, true }, seats.Select(s => s.CanJoin));
         Assert.Single(Rows<InParty_LogItemVC>(feast.logList.alloter));
         Assert.Matches("^(24:00:00|23:59:5[0-9])$", feast.CountDown);
+
+        // The log's time order leaves the record's seats as they are, so the same feast shown again has Gu on seat 0.
+        class_Record_PartyInst_hx rec = JsonConvert.DeserializeObject<class_Record_PartyInst_hx>(Feast);
+        feast.SetData(rec);
+        feast.SetData(rec);
+        Assert.Equal(new[] { EPartySeatStatus.Taken, EPartySeatStatus.Empty, EPartySeatStatus.Empty }, Rows<InParty_SeatVC>(feast.alloter).Select(s => s.Status));
 
         feast.OnClick_Back();
         Assert.False(feast.gameObject.activeSelf);
