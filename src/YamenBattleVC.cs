@@ -311,10 +311,12 @@ public class YamenBattleVC : M4u.M4uContextMonoBehaviour
 			// Keeps the pre-battle battle object, since the record may be replaced once the
 			// response arrives; streak, name and HP are read from this copy.
 			battleBak = RecordManager.rec.yamenMap.battle;
+			gvgbattleBak = null;
 		}
 		else
 		{
 			gvgbattleBak = RecordManager.rec.gvgMap.battle;
+			battleBak = null;
 		}
 
 		// 初始化请求
@@ -360,8 +362,8 @@ private void HandleBattleResult(int id, YamenHandler.class_RetBody_Battle_hx bat
 	{
 		int newStreak;
 		string name;
-		// battleBak is only set by yamen attacks, so whichever backup is non-null chooses where
-		// the old streak and name come from.
+		// Each attack sets its own backup and clears the other, so whichever backup is non-null
+		// chooses where the old streak and name come from.
 		if (battleBak != null)
 		{
 			newStreak = battleBak.successive + 1;

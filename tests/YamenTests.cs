@@ -268,6 +268,34 @@ public class YamenTests
     }
 
     [Fact]
+    public void ACrossServerAttackAfterAYamenOneShowsItsOwnEnemyAndStreak()
+    {
+        string gvgFight = Fight.Replace("Wang", "Zhou").Replace("\"successive\": 2", "\"successive\": 0");
+        YamenVC yamen = EnterYamen(FightMap(2, "{\"boost01\": 1}"), more: Gvg.Replace("{\"gvg\"", "{\"yamenMode\": 2, \"store\": {\"boost01\": 1}, " + gvgFight + ", \"gvg\""));
+        game.Reply("yamen.battle", 1000, "{\"isWin\": false, \"Ahp\": 0, \"Bhp\": 100}");
+        yamen.main.OnClick_Hero();
+        YamenBattleResultVC result = yamen.battle.battleResult;
+        yamen.battle.OnClick_EanemyHero(0);
+        GameFixture.RunUntil(() => result.gameObject.activeSelf);
+        Assert.Equal("Wang", result.EnemyName);
+        result.OnClick_Close();
+
+        // The same panel in cross-server mode (the field a cross-server yamen prefab sets).
+        yamen.kf = YamenKF.KF;
+        try
+        {
+            game.Reply("yamen.battle", 1000, "{\"isWin\": true, \"Ahp\": 700, \"Bhp\": 0}");
+            yamen.battle.OnClick_EanemyHero(0);
+            GameFixture.RunUntil(() => result.gameObject.activeSelf);
+            Assert.Equal(new object[] { "Zhou", 1 }, new object[] { result.EnemyName, result.Streak });
+        }
+        finally
+        {
+            yamen.kf = YamenKF.Yamen;
+        }
+    }
+
+    [Fact]
     public void TheBattleOpensTheUpgradePanelAndClosesBackToTheMainPanel()
     {
         YamenVC yamen = EnterYamen(FightMap(2));
