@@ -103,11 +103,11 @@ public class YamenKFRankVC : M4uContextMonoBehaviour
             this.Kftype = KFType.Nojoin;
         }
 
-        long stamp = RecordManager.Inst.playerRecord.gvgMap.gvg.end - NetConfigManager.Inst.serverTimeOffset;
-        // The union area is set only when the end time minus the offset is exactly 0. id is split
-        // on ':' and the side with the higher score is picked; on a tie the second side is picked.
-        // This needs at least two parts in id and at least two scores.
-        if (stamp == 0)
+        long stamp = RecordManager.Inst.playerRecord.gvgMap.gvg.end - NetConfigManager.Inst.SimServerTime;
+        // The union area is set once the event has ended (no time left on the server clock). id is
+        // split on ':' and the side with the higher score is picked; on a tie the second side is
+        // picked. This needs at least two parts in id and at least two scores.
+        if (stamp <= 0)
         {
             this.Isunion = true;
             string[] str = RecordManager.rec.gvgMap.gvg.id.Split(':');

@@ -475,6 +475,8 @@ public class YamenTests
 
         YamenKFRankVC kf = yamen.Rank;
         Assert.Equal(YamenKFRankVC.KFType.Noget, kf.Kftype);
+        // The event has ended, with area 4 ahead on score.
+        Assert.Equal(new object[] { true, "4" }, new object[] { kf.Isunion, kf.Area });
         ActivityDetailRewardCardVC[] cards = Rows<ActivityDetailRewardCardVC>(kf.alloter);
         Assert.Equal(new[] { "第1名", "第2~10名" }, cards.Select(c => c.RankTitle));
         Assert.Single(cards[1].alloters[0].GetAvailableItems());
