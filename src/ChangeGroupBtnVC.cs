@@ -101,8 +101,9 @@ public class ChangeGroupBtnVC : M4uContextMonoBehaviour
 		this.MaxNum = this.GetMaxGroupMember(this.group);
 		class_Record_UnionMember_Detail_hx detail = RecordManager.Inst.func_FindUnionMemberDetailData_hx(this.uid);
 		this.IsCurGroup = detail.group == (int)this.group;
-		// Disabled when the member is already in this group or the group has no free seat.
-		this.btn.interactable = !this.IsCurGroup && this.CurNum < this.MaxNum;
+		// Disabled when the member is already in this group or the group has no free seat; plain
+		// members have no seat count, so that group always has room.
+		this.btn.interactable = !this.IsCurGroup && (!this.ShowNum || this.CurNum < this.MaxNum);
 	}
 
 	/// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using GameServer;
 using M4u;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("game")]
@@ -220,6 +221,20 @@ public class UnionTests
         GameFixture.RunUntil(() => Message == "精英 指派成功");
         Assert.Equal(3, RecordManager.Inst.func_FindUnionMemberDetailData_hx("u2").group);
         Assert.Contains("\"user_id\":\"u2\",\"auth\":3", Body("group"));
+    }
+
+    [Fact]
+    public void AnEliteCanBeMovedBackWhilePlainMembersAreThere()
+    {
+        Open(Admin);
+        game.Reply("union.detailed", 1000, Members.Replace("\"group\": 4", "\"group\": 3").Replace("}]", "}, {\"uid\": \"u3\", \"recordName\": \"Cy\", \"group\": 4}]"));
+        Root.inUnion.OnClick_Member();
+        GameFixture.RunUntil(() => Rows<UnionMemberListItemVC>(Root.inUnion.memberList.alloter).Length == 3);
+
+        Rows<UnionMemberListItemVC>(Root.inUnion.memberList.alloter).Single(r => r.UnionMember.Name == "Bo").OnClick_ChangeGroup();
+        ChangeGroupBtnVC member = Rows<ChangeGroupBtnVC>(Root.inUnion.changeGroup.alloter)[2];
+        Assert.Equal("成员", member.GroupName);
+        Assert.True(member.GetComponent<Button>().interactable);
     }
 
     [Fact]
