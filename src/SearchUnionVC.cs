@@ -97,12 +97,13 @@ public class SearchUnionVC : M4u.M4uContextMonoBehaviour
 	}
 
 	/// <summary>
-	/// inited is never set here, so every call makes a new view model.
+	/// Makes the view model once, so every search fills the one the panel shows.
 	/// </summary>
 	private void TryInit()
 	{
 		if (!this.inited)
 		{
+			this.inited = true;
 			this.Union = new UnionBaseVM(false);
 		}
 	}

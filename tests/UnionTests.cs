@@ -431,6 +431,12 @@ public class UnionTests
 
         Assert.Equal("Tang", search.Union.Name);
         Assert.Contains("\"unionId\":7", Body("base"));
+        // A second search fills the view model the panel was showing.
+        UnionBaseVM shown = search.Union;
+        game.Reply("union.base", 1000, Base.Replace("Tang", "Song"));
+        search.OnClick_Search();
+        GameFixture.RunUntil(() => search.Union.Name == "Song");
+        Assert.Equal("Song", shown.Name);
         game.Reply("union.base", 1461);
         search.OnClick_Search();
         GameFixture.RunUntil(() => !search.unionInfo.activeSelf);
