@@ -88,6 +88,10 @@ public class XGSRBattleVC : M4uContextMonoBehaviour
 			{
 				DoAttack( arg2 as XGSRHandler.RetBody_Attack );
 			}
+			else
+			{
+				CommonFunctions.Show( attackButton );
+			}
 		} );
 		handler.func_Send_hx();
 	}

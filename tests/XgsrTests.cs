@@ -210,6 +210,19 @@ public class XgsrTests
         Assert.Equal("Wang", battle.pRankAlloter.GetAvailableItems().Single().GetComponent<RankEntryVC>().Name);
     }
 
+    [Fact]
+    public void AFailedAttackGivesTheAttackButtonBack()
+    {
+        XGSRRootVC root = OpenEvent();
+        root.main.OnClick_Battle();
+        game.Reply("xgsr.attack", (int)SERVER_RET.RET_SERVER_ERROR);
+
+        root.battle.OnClick_Attack();
+        Assert.False(root.battle.attackButton.activeSelf);
+        GameFixture.RunUntil(() => root.battle.attackButton.activeSelf);
+        Assert.False(root.battle.report.gameObject.activeSelf);
+    }
+
     // The personal rank-reward view inside the rank view, shown from the main view.
     static XGSRRankRewardViewVC RankView(XGSRRootVC root)
     {
