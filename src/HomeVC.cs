@@ -44,7 +44,7 @@ public class HomeVC : M4uContextMonoBehaviour
 
 	/// <summary>
 	/// The event's rank request brings the event and its rankings as they now stand; then its UI is
-	/// made current and the XGSR screen shows it.
+	/// made current and the XGSR screen shows it (Home stays while the UI cannot be made).
 	/// </summary>
 	public void OnClick_XGSREvent(string _eventId)
 	{
@@ -56,7 +56,10 @@ public class HomeVC : M4uContextMonoBehaviour
 			if (arg1 == true)
 			{
 				MonoSingleton<XGSRHelper>.instance.ChangeCurrentEventAndCreateUI(_eventId);
-				GameStateManager.Inst.ToState(GameStateEnum.XGSR);
+				if (MonoSingleton<XGSRHelper>.instance.currentXgsrUI != null)
+				{
+					GameStateManager.Inst.ToState(GameStateEnum.XGSR);
+				}
 			}
 		});
 		handler.func_Send_hx();

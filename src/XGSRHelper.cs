@@ -215,8 +215,13 @@ public class XGSRHelper : MonoSingleton<XGSRHelper> {
         else
         {
             currentXgsrUI = InstantiateXGSRUI(RecordManager.Inst.currentXGSREvent.event_template_id);
-            // Cached even when creation gave null, so a failed load is not retried for that event
-            // and the next line would then throw.
+            // Cached only once made, so a failed load is tried again on the next switch to that
+            // event; meanwhile there is no current UI.
+            if (currentXgsrUI == null)
+            {
+                currentXgsrUIRoot = null;
+                return;
+            }
             xgsrUIList.Add(_eventId, currentXgsrUI);
         }
 

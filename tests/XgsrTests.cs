@@ -106,6 +106,25 @@ public class XgsrTests
     }
 
     [Fact]
+    public void AnEventWhoseUiFailsToLoadKeepsHomeAndLoadsItOnTheNextTap()
+    {
+        string ev = Event(nameof(AnEventWhoseUiFailsToLoadKeepsHomeAndLoadsItOnTheNextTap), true);
+        // The event's template has no UI bundle on this client yet.
+        string unloadable = ev.Replace("xgsr01", "xgsr99");
+        LogInWithEvents(unloadable);
+        game.Reply("xgsr.get_rank", 1000, "{\"xgsrEvent\": " + unloadable + ", " + Rank + "}");
+
+        Entry(0).GetComponent<Button>().onClick.Invoke();
+        GameFixture.RunUntil(() => RecordManager.Inst.currentEventId == Id(ev));
+        EngineLoop.Run(3);
+        Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
+
+        TapEntry(0, ev);
+        Assert.True(Helper.currentXgsrUI.activeInHierarchy);
+        Assert.Same(Helper.currentXgsrUI, Helper.currentXgsrUIRoot.gameObject);
+    }
+
+    [Fact]
     public void TheEventUiOpensOnItsMainViewEachTime()
     {
         XGSRRootVC root = OpenEvent();
