@@ -105,8 +105,8 @@ public class PartyGiftCardVC : M4uContextMonoBehaviour
     }
 
     /// <summary>
-    /// Gold gifts check the player's gold and offer the top-up screen; item gifts need at least one
-    /// of the item.
+    /// Gold gifts check the player's gold and offer the top-up screen; item gifts need their cost
+    /// in the item.
     /// </summary>
     public void OnClick_Go()
     {
@@ -124,7 +124,7 @@ public class PartyGiftCardVC : M4uContextMonoBehaviour
         }
         if (cfg.costType == class_Config_BanquetList_hx.class_Entry_hx.CostType.Item)
         {
-            if (RecordManager.Inst.func_GetPropsNumber_hx(cfg.cost) < 1)
+            if (RecordManager.Inst.func_GetPropsNumber_hx(cfg.cost) < cfg.costNum)
             {
                 MessageVC.Show("材料不足");
                 return;
