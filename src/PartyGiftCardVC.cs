@@ -69,6 +69,11 @@ public class PartyGiftCardVC : M4uContextMonoBehaviour
         RecordManager.Inst.onUnionRecardChange += Refresh;
     }
 
+    void OnDestroy()
+    {
+        RecordManager.Inst.onUnionRecardChange -= Refresh;
+    }
+
     System.Action<string> callback;
     /// <summary>
     /// The callback receives the gift id once the player can pay for it.
