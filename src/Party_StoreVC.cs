@@ -53,6 +53,8 @@ public class Party_StoreVC : M4u.M4uContextMonoBehaviour {
     void Refresh()
     {
         SetItems();
+        if (RecordManager.rec == null)
+            return;
         Integral = RecordManager.rec.PartyMap.integral;
         Times = RecordManager.rec.PartyMap.rtimes;
         MaxTimes = ConstantConfigManager.Inst.GetValue<int>("DF_PARTY_REFRESH_TIMES");
@@ -81,6 +83,8 @@ public class Party_StoreVC : M4u.M4uContextMonoBehaviour {
 
     void UpdateCountdown()
     {
+        if (RecordManager.rec == null)
+            return;
         // The automatic refresh comes partyStoreAutoRefreshInterval after the last refresh time.
         CountDown = CommonFunctions.MakeCountDownStringTo(RecordManager.rec.PartyMap.refresh + ConstantConfigManager.Inst.partyStoreAutoRefreshInterval);
     }
