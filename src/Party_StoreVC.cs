@@ -94,6 +94,7 @@ public class Party_StoreVC : M4u.M4uContextMonoBehaviour {
         if (GameManager.Inst.UITest)
         {
             SetItems();
+            return;
         }
 
         var price = GetRefreshPrice();
