@@ -21,11 +21,13 @@ public class YamenRankVC : M4uContextMonoBehaviour
 
     void GetRankFromServer()
     {
-        // The reply is cast without checking success, so a failed request reaches SetData with
-        // whatever body came back.
+        // Only a successful reply reaches SetData; a failed one leaves the ranking as it was.
         YamenHandler h = new YamenHandler(YamenHandler.Module.rank, string.Empty, string.Empty, string.Empty, string.Empty, (bool success, System.Object retBody) =>
         {
-            SetData((YamenHandler.class_RetBody_Rank_hx)retBody);
+            if (success)
+            {
+                SetData((YamenHandler.class_RetBody_Rank_hx)retBody);
+            }
         });
 
         h.func_Send_hx();
