@@ -38,10 +38,10 @@ public class XGSRHelper : MonoSingleton<XGSRHelper> {
         }
 
         // Gives 0 when there is no event or template and -1 when the weapon id is not in the list;
-        // -1 would then fail as an index into weapon_bag.
+        // the player holds none of a weapon that is not in the list.
         int _index = GetWeaponIndex(_weaponId);
 
-        if (!RecordManager.rec.XgsrPersonalData.ContainsKey(_event.event_id))
+        if (_index < 0 || !RecordManager.rec.XgsrPersonalData.ContainsKey(_event.event_id))
         {
             return 0;
         }
