@@ -109,7 +109,7 @@ public class XgsrTests
     public void AnEventWhoseUiFailsToLoadKeepsHomeAndLoadsItOnTheNextTap()
     {
         string ev = Event(nameof(AnEventWhoseUiFailsToLoadKeepsHomeAndLoadsItOnTheNextTap), true);
-        // The event's template has no UI bundle on this client yet.
+        // The event's template is not on this client yet, so its UI cannot be made.
         string unloadable = ev.Replace("xgsr01", "xgsr99");
         LogInWithEvents(unloadable);
         game.Reply("xgsr.get_rank", 1000, "{\"xgsrEvent\": " + unloadable + ", " + Rank + "}");

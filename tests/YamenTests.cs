@@ -280,7 +280,7 @@ public class YamenTests
         Assert.Equal("Wang", result.EnemyName);
         result.OnClick_Close();
 
-        // The same panel in cross-server mode (the field a cross-server yamen prefab sets).
+        // The same battle panel in cross-server mode (YamenVC.kf).
         yamen.kf = YamenKF.KF;
         try
         {
