@@ -4,6 +4,7 @@ using System.Linq;
 using GameServer;
 using M4u;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("game")]
@@ -223,6 +224,20 @@ public class UnionTests
     }
 
     [Fact]
+    public void AnEliteCanBeMovedBackWhilePlainMembersAreThere()
+    {
+        Open(Admin);
+        game.Reply("union.detailed", 1000, Members.Replace("\"group\": 4", "\"group\": 3").Replace("}]", "}, {\"uid\": \"u3\", \"recordName\": \"Cy\", \"group\": 4}]"));
+        Root.inUnion.OnClick_Member();
+        GameFixture.RunUntil(() => Rows<UnionMemberListItemVC>(Root.inUnion.memberList.alloter).Length == 3);
+
+        Rows<UnionMemberListItemVC>(Root.inUnion.memberList.alloter).Single(r => r.UnionMember.Name == "Bo").OnClick_ChangeGroup();
+        ChangeGroupBtnVC member = Rows<ChangeGroupBtnVC>(Root.inUnion.changeGroup.alloter)[2];
+        Assert.Equal("成员", member.GroupName);
+        Assert.True(member.GetComponent<Button>().interactable);
+    }
+
+    [Fact]
     public void TheAdminKicksAMember()
     {
         Open(Admin);
@@ -416,6 +431,12 @@ public class UnionTests
 
         Assert.Equal("Tang", search.Union.Name);
         Assert.Contains("\"unionId\":7", Body("base"));
+        // A second search fills the view model the panel was showing.
+        UnionBaseVM shown = search.Union;
+        game.Reply("union.base", 1000, Base.Replace("Tang", "Song"));
+        search.OnClick_Search();
+        GameFixture.RunUntil(() => search.Union.Name == "Song");
+        Assert.Equal("Song", shown.Name);
         game.Reply("union.base", 1461);
         search.OnClick_Search();
         GameFixture.RunUntil(() => !search.unionInfo.activeSelf);

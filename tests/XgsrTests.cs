@@ -106,6 +106,25 @@ public class XgsrTests
     }
 
     [Fact]
+    public void AnEventWhoseUiFailsToLoadKeepsHomeAndLoadsItOnTheNextTap()
+    {
+        string ev = Event(nameof(AnEventWhoseUiFailsToLoadKeepsHomeAndLoadsItOnTheNextTap), true);
+        // The event's template is not on this client yet, so its UI cannot be made.
+        string unloadable = ev.Replace("xgsr01", "xgsr99");
+        LogInWithEvents(unloadable);
+        game.Reply("xgsr.get_rank", 1000, "{\"xgsrEvent\": " + unloadable + ", " + Rank + "}");
+
+        Entry(0).GetComponent<Button>().onClick.Invoke();
+        GameFixture.RunUntil(() => RecordManager.Inst.currentEventId == Id(ev));
+        EngineLoop.Run(3);
+        Assert.Equal(GameStateEnum.Home, GameStateManager.Inst.curGameStateType);
+
+        TapEntry(0, ev);
+        Assert.True(Helper.currentXgsrUI.activeInHierarchy);
+        Assert.Same(Helper.currentXgsrUI, Helper.currentXgsrUIRoot.gameObject);
+    }
+
+    [Fact]
     public void TheEventUiOpensOnItsMainViewEachTime()
     {
         XGSRRootVC root = OpenEvent();
@@ -208,6 +227,19 @@ public class XgsrTests
         Assert.Equal(new[] { "2", "U" }, new[] { battle.myURank.Rank, battle.myURank.Name });
         Assert.Equal(RankEntryVC.EEntityType.Union, battle.myURank.entityType);
         Assert.Equal("Wang", battle.pRankAlloter.GetAvailableItems().Single().GetComponent<RankEntryVC>().Name);
+    }
+
+    [Fact]
+    public void AFailedAttackGivesTheAttackButtonBack()
+    {
+        XGSRRootVC root = OpenEvent();
+        root.main.OnClick_Battle();
+        game.Reply("xgsr.attack", (int)SERVER_RET.RET_SERVER_ERROR);
+
+        root.battle.OnClick_Attack();
+        Assert.False(root.battle.attackButton.activeSelf);
+        GameFixture.RunUntil(() => root.battle.attackButton.activeSelf);
+        Assert.False(root.battle.report.gameObject.activeSelf);
     }
 
     // The personal rank-reward view inside the rank view, shown from the main view.

@@ -268,6 +268,34 @@ public class YamenTests
     }
 
     [Fact]
+    public void ACrossServerAttackAfterAYamenOneShowsItsOwnEnemyAndStreak()
+    {
+        string gvgFight = Fight.Replace("Wang", "Zhou").Replace("\"successive\": 2", "\"successive\": 0");
+        YamenVC yamen = EnterYamen(FightMap(2, "{\"boost01\": 1}"), more: Gvg.Replace("{\"gvg\"", "{\"yamenMode\": 2, \"store\": {\"boost01\": 1}, " + gvgFight + ", \"gvg\""));
+        game.Reply("yamen.battle", 1000, "{\"isWin\": false, \"Ahp\": 0, \"Bhp\": 100}");
+        yamen.main.OnClick_Hero();
+        YamenBattleResultVC result = yamen.battle.battleResult;
+        yamen.battle.OnClick_EanemyHero(0);
+        GameFixture.RunUntil(() => result.gameObject.activeSelf);
+        Assert.Equal("Wang", result.EnemyName);
+        result.OnClick_Close();
+
+        // The same battle panel in cross-server mode (YamenVC.kf).
+        yamen.kf = YamenKF.KF;
+        try
+        {
+            game.Reply("yamen.battle", 1000, "{\"isWin\": true, \"Ahp\": 700, \"Bhp\": 0}");
+            yamen.battle.OnClick_EanemyHero(0);
+            GameFixture.RunUntil(() => result.gameObject.activeSelf);
+            Assert.Equal(new object[] { "Zhou", 1 }, new object[] { result.EnemyName, result.Streak });
+        }
+        finally
+        {
+            yamen.kf = YamenKF.Yamen;
+        }
+    }
+
+    [Fact]
     public void TheBattleOpensTheUpgradePanelAndClosesBackToTheMainPanel()
     {
         YamenVC yamen = EnterYamen(FightMap(2));
@@ -447,6 +475,8 @@ public class YamenTests
 
         YamenKFRankVC kf = yamen.Rank;
         Assert.Equal(YamenKFRankVC.KFType.Noget, kf.Kftype);
+        // The event has ended, with area 4 ahead on score.
+        Assert.Equal(new object[] { true, "4" }, new object[] { kf.Isunion, kf.Area });
         ActivityDetailRewardCardVC[] cards = Rows<ActivityDetailRewardCardVC>(kf.alloter);
         Assert.Equal(new[] { "第1名", "第2~10名" }, cards.Select(c => c.RankTitle));
         Assert.Single(cards[1].alloters[0].GetAvailableItems());
