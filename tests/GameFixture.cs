@@ -50,12 +50,12 @@ public sealed class GameFixture : IDisposable
     }
 
     /// <summary>
-    /// Runs the steps and gives the exceptions thrown in the frames meanwhile.
+    /// Runs the steps and gives the texts logged meanwhile, only those of the given type when one is named.
     /// </summary>
-    public static List<string> Thrown(Action steps)
+    public static List<string> Logs(Action steps, LogType? only = null)
     {
-        List<string> thrown = new List<string>();
-        Application.LogCallback keep = (text, stack, type) => { if (type == LogType.Exception) thrown.Add(text); };
+        List<string> logs = new List<string>();
+        Application.LogCallback keep = (text, stack, type) => { if (only == null || type == only) logs.Add(text); };
         Application.logMessageReceived += keep;
         try
         {
@@ -65,7 +65,15 @@ public sealed class GameFixture : IDisposable
         {
             Application.logMessageReceived -= keep;
         }
-        return thrown;
+        return logs;
+    }
+
+    /// <summary>
+    /// Runs the steps and gives the exceptions thrown in the frames meanwhile.
+    /// </summary>
+    public static List<string> Thrown(Action steps)
+    {
+        return Logs(steps, LogType.Exception);
     }
 
     /// <summary>

@@ -22,16 +22,6 @@ public class IapTests
     int Sent(string route) => game.Server.Received.Count(r => r.Route == route);
     string Last(string route) => game.Server.Received.Last(r => r.Route == route).Body;
 
-    static List<string> Logs(Action act)
-    {
-        List<string> logs = new List<string>();
-        Application.LogCallback keep = (text, stack, type) => logs.Add(text);
-        Application.logMessageReceived += keep;
-        act();
-        Application.logMessageReceived -= keep;
-        return logs;
-    }
-
     // Runs start, then frames until the receipt verifier has ended with the current receipt.
     static void Verify(Action start)
     {
@@ -75,7 +65,7 @@ public class IapTests
     {
         game.LogIn("{\"uid\": \"u1\", \"gold\": 10}");
         Iap.eatMethod = IAPManager.EatMethod.Apple;
-        Assert.Contains("APPStoreIAP:BuyProduct(pay.gold.60)", Logs(() => Buy("gold_60")));
+        Assert.Contains("APPStoreIAP:BuyProduct(pay.gold.60)", GameFixture.Logs(() => Buy("gold_60")));
         Assert.True(Loading.activeSelf);
 
         game.Reply("ios_check_pay", 1000);
@@ -162,7 +152,7 @@ public class IapTests
     public void FailedPurchaseIsReported()
     {
         game.LogIn(U1);
-        List<string> logs = Logs(() => Iap.TransactionStateFailed("gold_60", "tx8", "denied", 3));
+        List<string> logs = GameFixture.Logs(() => Iap.TransactionStateFailed("gold_60", "tx8", "denied", 3));
         Assert.Contains(logs, l => l.Contains("IAP_TransactionStateFailed;denied;3"));
         Assert.Contains(logs, l => l.Contains("IAP_Failed {productId=gold_60, description=denied, code=3}"));
         Assert.Equal("购买失败", Message);

@@ -63,11 +63,7 @@ public class TutorialTests
     public void MissingTargetIsLoggedAndTheStepWaits()
     {
         StartAt("T101");
-        List<string> errors = new List<string>();
-        Application.LogCallback keep = (text, stack, type) => errors.Add(text);
-        Application.logMessageReceived += keep;
-        TutorialMgr.instance.DuanTi("T301");
-        Application.logMessageReceived -= keep;
+        List<string> errors = GameFixture.Logs(() => TutorialMgr.instance.DuanTi("T301"));
 
         Assert.Contains("invalid target object at ManageUI/Bottom/Manage1/Jade1", errors);
         Assert.True(Find("Tutorial/T3").activeSelf);

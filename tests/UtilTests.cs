@@ -30,16 +30,6 @@ public class UtilTests
         return go;
     }
 
-    static List<string> Logs(Action act)
-    {
-        List<string> logs = new List<string>();
-        Application.LogCallback keep = (text, stack, type) => logs.Add(text);
-        Application.logMessageReceived += keep;
-        act();
-        Application.logMessageReceived -= keep;
-        return logs;
-    }
-
     [Fact]
     public void FileHelperReadsWritesWalksAndCopies()
     {
@@ -56,7 +46,7 @@ public class UtilTests
         Assert.Equal(new[] { "a=1", "b=3" }, class_FileUtil_hx.ReadLines(dir + "-copy/sub/app.txt"));
         Assert.False(class_FileUtil_hx.func_Exist_hx(dir + "-copy/sub/x.meta"));
         Assert.Null(class_FileUtil_hx.ReadFile(dir + "/none.txt"));
-        Assert.Contains("格式错误！正确格式为 key=value", Logs(() => Assert.Empty(class_FileUtil_hx.ReadProperty(class_FileUtil_hx.ReadFile(dir + "/sub/x.meta")))));
+        Assert.Contains("格式错误！正确格式为 key=value", GameFixture.Logs(() => Assert.Empty(class_FileUtil_hx.ReadProperty(class_FileUtil_hx.ReadFile(dir + "/sub/x.meta")))));
     }
 
     [Fact]
@@ -65,7 +55,7 @@ public class UtilTests
         GameFixture.ToState(GameStateEnum.Login);
         AssetBundleLoadABOperation bundle = AssetBundleManager.LoadAssetBundleAsync("config"), missing = AssetBundleManager.LoadAssetBundleAsync("nosuch");
         AssetBundleLoadAssetOperation asset = AssetBundleManager.LoadAssetAsync("config", "TextRes", typeof(TextAsset));
-        List<string> logs = Logs(() => GameFixture.RunUntil(() => bundle.IsDone() && asset.IsDone() && missing.IsDone()));
+        List<string> logs = GameFixture.Logs(() => GameFixture.RunUntil(() => bundle.IsDone() && asset.IsDone() && missing.IsDone()));
 
         Assert.Contains("Chat_Props", asset.GetAsset<TextAsset>().text);
         Assert.NotNull(AssetBundleManager.AssetBundleManifestObject);
@@ -86,7 +76,7 @@ public class UtilTests
         UISoundHelper.Inst.bgmAudioSource = null;
 
         Assert.False(bgm.isPlaying);
-        Assert.Equal(new[] { "PlaySE hit (UnityEngine.AudioClip)" }, Logs(() =>
+        Assert.Equal(new[] { "PlaySE hit (UnityEngine.AudioClip)" }, GameFixture.Logs(() =>
         {
             UISoundHelper.Inst.PlaySE(Resources.Load<AudioClip>("sound/hit"));
             UISoundHelper.Inst.PlaySE(null);
@@ -104,7 +94,7 @@ public class UtilTests
         toggle.AddComponent<DefaultButtonAudio>();
         shown.AddComponent<ActiveAudio>().audioClip = Resources.Load<AudioClip>("sound/show");
 
-        List<string> logs = Logs(() =>
+        List<string> logs = GameFixture.Logs(() =>
         {
             button.GetComponent<Button>().onClick.Invoke();
             toggle.GetComponent<Toggle>().isOn = true;
