@@ -58,11 +58,4 @@ public class Config_HeroEntry
 			initialTotalTalent += entry.quality;
 		}
 	}
-	/// <summary>
-	/// Returns the same sprite as iconTexture.
-	/// </summary>
-	public Sprite GetIcon()
-    {
-        return ResourceManager.Inst.LoadSprite(PathDef.MakePath( PathDef.heroIconPath, member_icon) );
-    }
 }

@@ -9,10 +9,6 @@ public class Config_RoleEntry
 	public string role_id;
 	public string name;
 	public string draw;
-    /// <summary>
-    /// drawSprite and drawTexture load the same path, so they return the same sprite.
-    /// </summary>
-    public Sprite drawSprite { get { return ResourceManager.Inst.LoadSprite( PathDef.MakePath( PathDef.figurePath, draw ) ); } }
     public Sprite drawTexture { get { return ResourceManager.Inst.LoadSprite(PathDef.MakePath( PathDef.figurePath, draw)); } }
 	public string title;
 	public string introduce;
