@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class YamenDetail : M4uContextMonoBehaviour
 {
-    public static YamenDetail instatic;
+    public static YamenDetail Inst;
     public UIItemAlloter alloter;
     public RewardRiser rewardRiser;
 
@@ -28,7 +28,7 @@ public class YamenDetail : M4uContextMonoBehaviour
 
     void Awake()
     {
-        instatic = this;
+        Inst = this;
     }
 
     void OnEnable()
