@@ -1,6 +1,5 @@
 using UnityEngine;
 using XLua;
-using XUtliPoolLib;
 
 
 [Hotfix]
