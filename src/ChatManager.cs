@@ -88,9 +88,7 @@ public class ChatManager : MonoSingleton<ChatManager>
 
     private static string MakeTime(long t)
     {
-        var r = string.Empty;
-        r = CommonFunctions.MakeDataTimeString(t, "yyyy-mm-dd hh:nn:ss");
-        return r;
+        return CommonFunctions.MakeDataTimeString(t, "yyyy-mm-dd hh:nn:ss");
     }
 
     int i;
@@ -251,8 +249,7 @@ public class ChatManager : MonoSingleton<ChatManager>
     /// </summary>
     string MakeServerWildCard()
     {
-        var wildCard = string.Format("server_{0}", NetConfigManager.Inst.currentServerInfo.id);
-        return wildCard;
+        return string.Format("server_{0}", NetConfigManager.Inst.currentServerInfo.id);
     }
 
     /// <summary>
@@ -260,8 +257,7 @@ public class ChatManager : MonoSingleton<ChatManager>
     /// </summary>
     string MakeUnionWildCard()
     {
-        var wildCard = string.Format("union_{0}_{1}", NetConfigManager.Inst.currentServerInfo.id, RecordManager.rec.LMMap.id);
-        return wildCard;
+        return string.Format("union_{0}_{1}", NetConfigManager.Inst.currentServerInfo.id, RecordManager.rec.LMMap.id);
     }
 
     /// <summary>
@@ -309,8 +305,7 @@ public class ChatMsgExt
 
     public string Serialize()
     {
-        var r = JsonConvert.SerializeObject(this);
-        return r;
+        return JsonConvert.SerializeObject(this);
     }
 }
 

@@ -35,7 +35,7 @@ public class GSVisit : GameState
 	{
 		VisitHandler visitHandler = new VisitHandler(
 			VisitHandler.Module.refresh,
-			new VisitHandler.Delegate(Del), null
+			Del, null
 		);
 
 		visitHandler.func_Send_hx();

@@ -37,7 +37,7 @@ public class GameStateManager : MonoBehaviour
             if (_sInst == null)
             {
                 GameObject go = new GameObject("GameStateManager");
-                _sInst = go.AddComponent<GameStateManager>() as GameStateManager;
+                _sInst = go.AddComponent<GameStateManager>();
                 Debug.Log("Could not locate an GameStateManager object. It was Generated Automaticly.");
             }
             return _sInst;
@@ -124,8 +124,7 @@ public class GameStateManager : MonoBehaviour
     public GameStateEnum GetPrevStateType()
     {
         // Peek throws when the history stack is empty.
-        GameStateEnum prevState = stateStack.Peek();
-        return prevState;
+        return stateStack.Peek();
     }
     public void ReturnToPrevState()
     {

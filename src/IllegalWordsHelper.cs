@@ -36,7 +36,6 @@ public class IllegalWordsHelper : MonoSingleton<IllegalWordsHelper>
     public string ReplaceIllegalWords(string _text)
     {
         // Banned words are masked with '*' characters.
-        string replaceText = iWords.Replace(_text, '*');
-        return replaceText;
+        return iWords.Replace(_text, '*');
     }
 }

@@ -43,7 +43,7 @@ public class ObjectLoader<T> where T : Component
                     Debug.LogErrorFormat("ObjectLoader: no prefab at {0}", path);
                     return null;
                 }
-                instance = Object.Instantiate(prefab, parent) as GameObject;
+                instance = Object.Instantiate(prefab, parent);
                 instance.name = path.Substring(path.LastIndexOf('/') + 1);
                 component = instance.GetComponent<T>();
                 CommonObjects.allObjects.Add(instance);

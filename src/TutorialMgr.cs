@@ -123,8 +123,7 @@ public class TutorialMgr : MonoSingleton<TutorialMgr>
         {
             if (id == item.id)
             {
-                int index = tutoriallist.IndexOf(item);
-                currentId = index;
+                currentId = tutoriallist.IndexOf(item);
                 // Ids are compared one by one, so several entries sharing an id would each be run
                 // in turn.
                 RunItem(currentItem);
