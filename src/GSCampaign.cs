@@ -39,7 +39,7 @@ public class GSCampaign : GameState
     private void RequestDel(int statusCode)
     {
         // Only status code 1000 counts as success. Every other code reports false.
-        if(statusCode == 1000)
+        if(statusCode == (int)SERVER_RET.RET_OK)
             onRequestDone(true);
         else
             onRequestDone(false);

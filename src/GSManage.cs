@@ -34,7 +34,7 @@ public class GSManage : GameState
     public void Del(int statusCode)
     {
         // Only status code 1000 counts as success.
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
             onRequestDone(true);
         else
             onRequestDone(false);
