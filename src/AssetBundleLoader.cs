@@ -12,7 +12,7 @@ using XLua;
 public class AssetBundleLoader : MonoBehaviour
 {
 	// bundles loaded at login
-	public string[] bundleNames = new string[] { "config" };
+	public string[] bundleNames = new string[] { ConfigManager.CONFIG_BUNDLE };
 
 	public void StartLoadABs()
 	{

@@ -89,7 +89,7 @@ public class ConstantConfigManager
 
     private void Load()
     {
-        TextAsset asset = AssetBundles.AssetBundleManager.LoadAssetSync("config", "ConstantConfig") as TextAsset;
+        TextAsset asset = AssetBundles.AssetBundleManager.LoadAssetSync(ConfigManager.CONFIG_BUNDLE, "ConstantConfig") as TextAsset;
         if (asset == null)
         {
             Debug.LogError("ConstantConfigManager: the constant table is missing from the config bundle");

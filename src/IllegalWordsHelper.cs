@@ -14,7 +14,7 @@ public class IllegalWordsHelper : MonoSingleton<IllegalWordsHelper>
 
     public void Init()
     {
-        TextAsset textAsset = AssetBundles.AssetBundleManager.LoadAssetSync("config", "illegalWords") as TextAsset;
+        TextAsset textAsset = AssetBundles.AssetBundleManager.LoadAssetSync(ConfigManager.CONFIG_BUNDLE, "illegalWords") as TextAsset;
         // Splits on both CRLF and LF and drops blank lines, so empty lines never become keywords.
         keyWords = textAsset.text.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
         iWords.SetKeywords(keyWords);

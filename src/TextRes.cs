@@ -53,7 +53,7 @@ public static class TextRes
     private static void Load()
     {
         texts = new Dictionary<string, string>();
-        TextAsset asset = AssetBundles.AssetBundleManager.LoadAssetSync("config", "TextRes") as TextAsset;
+        TextAsset asset = AssetBundles.AssetBundleManager.LoadAssetSync(ConfigManager.CONFIG_BUNDLE, "TextRes") as TextAsset;
         if (asset == null)
         {
             Debug.LogError("TextRes: the text table is missing from the config bundle");
