@@ -83,10 +83,10 @@ public class GSMarry : GameState
                     {
                         if (success)
                         {
-                            MarryHandler.RetBody_dealsuc retBody1 = (MarryHandler.RetBody_dealsuc)retBody;
+                            MarryHandler.RetBody_dealsuc reply = (MarryHandler.RetBody_dealsuc)retBody;
                             if (success)
                             {
-                                CommonObjects.Inst.marry.Component.needCelebrateChildren.Add(new MarryCelebrateVC.CelebrateInfo(iter.Key, retBody1.add.props));
+                                CommonObjects.Inst.marry.Component.needCelebrateChildren.Add(new MarryCelebrateVC.CelebrateInfo(iter.Key, reply.add.props));
                                 CheckMarrySuc();
                             }
                         }

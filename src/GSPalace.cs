@@ -35,9 +35,9 @@ public class GSPalace : GameState
                 {
                     // The king list and salary flag are stored on the panel before true is
                     // reported, so the panel has its data when it opens.
-                    PalaceHandler.RetBody_List retBody1 = (PalaceHandler.RetBody_List)retBody;
-                    CommonObjects.Inst.palace.Component.kingList = retBody1.record;
-                    CommonObjects.Inst.palace.Component.SalaryAvailable = retBody1.salaryAvailable;
+                    PalaceHandler.RetBody_List reply = (PalaceHandler.RetBody_List)retBody;
+                    CommonObjects.Inst.palace.Component.kingList = reply.record;
+                    CommonObjects.Inst.palace.Component.SalaryAvailable = reply.salaryAvailable;
                     onRequestDone(true);
                 }
                 else

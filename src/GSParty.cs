@@ -36,7 +36,7 @@ public class GSParty : GameState
 
 	public override void SendRequest()
 	{
-		PartyHandler info = new PartyHandler(
+		PartyHandler request = new PartyHandler(
 			PartyHandler.Module.enter, //模块
 			new PartyHandler.PostBody.Extension(),
 			delegate (bool success, object ret)  //委托方法
@@ -53,7 +53,7 @@ public class GSParty : GameState
 		);
 
 		// The panel only counts as ready once onRequestDone reports the result of this call.
-		info.func_Send_hx();
+		request.func_Send_hx();
 	}
 
 	public override bool IsUnlocked()

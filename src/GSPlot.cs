@@ -29,7 +29,7 @@ public class GSPlot : GameState
 
 	public override void SendRequest()
 	{
-		PlotHandler info = new PlotHandler(
+		PlotHandler request = new PlotHandler(
 			PlotHandler.Module.enter,   //模块
 			PlotHandler.Exc.log,		//请求方法
 			string.Empty,				//级别
@@ -48,6 +48,6 @@ public class GSPlot : GameState
 		);
 
 		// Success or failure is passed straight on to onRequestDone.
-		info.func_Send_hx();
+		request.func_Send_hx();
 	}
 }

@@ -61,7 +61,7 @@ public class GSShop : GameState
 	/// </summary>
 	public void SendRequest2()
 	{
-		ActivityHandler myPost = new ActivityHandler(
+		ActivityHandler request = new ActivityHandler(
 			ActivityHandler.Module.group,   //模块
 			0,                              //活动类型
 			0,                              //活动id
@@ -82,6 +82,6 @@ public class GSShop : GameState
 			string.Empty
 		);
 
-		myPost.func_Send_hx();
+		request.func_Send_hx();
 	}
 }

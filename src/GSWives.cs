@@ -33,7 +33,7 @@ public class GSWives : GameState
 
 	public override void SendRequest()
 	{
-		class_WifeHandler_hx info = new class_WifeHandler_hx(
+		class_WifeHandler_hx request = new class_WifeHandler_hx(
 			class_WifeHandler_hx.Module.refresh,	//模块
 			delegate (bool success, object retObj)  //委托方法
 			{
@@ -52,6 +52,6 @@ public class GSWives : GameState
 		);
 
 		// Only the outcome reaches onRequestDone; the returned object is not read here.
-		info.func_Send_hx();
+		request.func_Send_hx();
 	}
 }

@@ -49,10 +49,10 @@ public class GameStateManager : MonoBehaviour
     /// </summary>
     void AddState(GameStateEnum state)
     {
-        Transform tmp = transform.Find(state.ToString());
-        if (tmp != null)
+        Transform child = transform.Find(state.ToString());
+        if (child != null)
         {
-            GameState gs = tmp.GetComponent<GameState>();
+            GameState gs = child.GetComponent<GameState>();
             if (gs != null)
             {
                 states.Add(state, gs);
