@@ -92,19 +92,19 @@ public class TutorialMgr : MonoSingleton<TutorialMgr>
     {
         InitTutorialConfig();
         currentId = 0;
-        GameObject ObjectFather = CommonObjects.Inst.tutorial.Inst;   
-        int n = ObjectFather.transform.childCount;
+        GameObject tutorialRoot = CommonObjects.Inst.tutorial.Inst;   
+        int n = tutorialRoot.transform.childCount;
 
         for (int i = 0; i < n; i++)
         {
-            Transform child = ObjectFather.transform.GetChild(i);
+            Transform child = tutorialRoot.transform.GetChild(i);
             if (child != null)
             {
                 child.gameObject.SetActive(false);
             }
             
         }
-        ObjectFather.SetActive(true);
+        tutorialRoot.SetActive(true);
 
         //各种复原
         CommonObjects.Inst.cityVC.Component.scroll.content.transform.localPosition =Vector3.zero;
