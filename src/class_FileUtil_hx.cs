@@ -95,24 +95,24 @@ public class class_FileUtil_hx
     {
 
         DirectoryInfo dir = new DirectoryInfo(sourceDir);
-        DirectoryInfo ddir = new DirectoryInfo(desDir);
+        DirectoryInfo target = new DirectoryInfo(desDir);
         // A missing source folder copies nothing and creates no target folder.
         if (!dir.Exists)
         {
             return;
         }
-        if (!ddir.Exists)
+        if (!target.Exists)
         {
-            ddir.Create();
+            target.Create();
         }
 
-        DirectoryInfo[] possubdir = dir.GetDirectories();
-        if (possubdir != null && possubdir.Length > 0)
+        DirectoryInfo[] subDirs = dir.GetDirectories();
+        if (subDirs != null && subDirs.Length > 0)
         {
-            for (int i = 0; i < possubdir.Length; i++)
+            for (int i = 0; i < subDirs.Length; i++)
             {
                 // Subfolders are copied first, with the same exclusion list passed down.
-                CopyDir(possubdir[i].FullName, desDir + "/" + possubdir[i].Name, kicks);
+                CopyDir(subDirs[i].FullName, desDir + "/" + subDirs[i].Name, kicks);
             }
         }
 
@@ -162,20 +162,20 @@ public class class_FileUtil_hx
         Dictionary<string, string> property = new Dictionary<string, string>();
         // Splitting on "\n" alone leaves a trailing '\r' on CRLF input; the Trim calls below
         // remove it.
-        string[] cArray = proText.Split(new string[] { "\n" }, StringSplitOptions.None);
-        for (int i = 0; i < cArray.Length; i++)
+        string[] lines = proText.Split(new string[] { "\n" }, StringSplitOptions.None);
+        for (int i = 0; i < lines.Length; i++)
         {
             // Only lines that begin with "//" count as comments; leading spaces stop the match.
-            if (cArray[i].StartsWith("//"))
+            if (lines[i].StartsWith("//"))
             {
                 continue;
             }
-            string[] dd = cArray[i].Split(new string[] { "=" }, StringSplitOptions.None);
+            string[] parts = lines[i].Split(new string[] { "=" }, StringSplitOptions.None);
             // Lines with no '=' or with more than one are rejected, so values cannot contain '='.
-            if (dd.Length == 2)
+            if (parts.Length == 2)
             {
-                string key = dd[0].Trim();
-                string value = dd[1].Trim();
+                string key = parts[0].Trim();
+                string value = parts[1].Trim();
                 // Add throws when a key repeats.
                 property.Add(key, value);
                 Debug.Log("load product : " + key + "   " + value);
@@ -209,11 +209,11 @@ public class class_FileUtil_hx
                 {
                     continue;
                 }
-                string[] dd = line.Split(new string[] { "=" }, StringSplitOptions.None);
-                if (dd.Length == 2)
+                string[] parts = line.Split(new string[] { "=" }, StringSplitOptions.None);
+                if (parts.Length == 2)
                 {
-                    string key = dd[0].Trim();
-                    string value = dd[1].Trim();
+                    string key = parts[0].Trim();
+                    string value = parts[1].Trim();
                     // Add throws when a key repeats.
                     property.Add(key, value);
                     Debug.Log("load product : " + key + "   " + value);
