@@ -60,8 +60,7 @@ namespace UnityEngine
             }
             try
             {
-                var result = method.Invoke(target, null);
-                var routine = result as IEnumerator;
+                var routine = method.Invoke(target, null) as IEnumerator;
                 if (routine != null)
                 {
                     target.StartCoroutine(routine);
