@@ -37,7 +37,7 @@ public class GameStateManager : MonoBehaviour
             if (_sInst == null)
             {
                 GameObject go = new GameObject("GameStateManager");
-                _sInst = go.AddComponent<GameStateManager>() as GameStateManager;
+                _sInst = go.AddComponent<GameStateManager>();
                 Debug.Log("Could not locate an GameStateManager object. It was Generated Automaticly.");
             }
             return _sInst;
@@ -49,10 +49,10 @@ public class GameStateManager : MonoBehaviour
     /// </summary>
     void AddState(GameStateEnum state)
     {
-        Transform tmp = transform.Find(state.ToString());
-        if (tmp != null)
+        Transform child = transform.Find(state.ToString());
+        if (child != null)
         {
-            GameState gs = tmp.GetComponent<GameState>();
+            GameState gs = child.GetComponent<GameState>();
             if (gs != null)
             {
                 states.Add(state, gs);
@@ -124,8 +124,7 @@ public class GameStateManager : MonoBehaviour
     public GameStateEnum GetPrevStateType()
     {
         // Peek throws when the history stack is empty.
-        GameStateEnum prevState = stateStack.Peek();
-        return prevState;
+        return stateStack.Peek();
     }
     public void ReturnToPrevState()
     {
