@@ -90,10 +90,10 @@ public class FanFangZiVC : M4uContextMonoBehaviour
 		Destroy(cardParent.GetChild(0).gameObject);
 
 		// instantiate a new one
-		var card2 = GameObject.Instantiate(card, cardParent);
+		var newCard = GameObject.Instantiate(card, cardParent);
 		// The copy keeps the world position of the source card, not the local layout of the new
 		// parent.
-		card2.transform.position = card.transform.position;
+		newCard.transform.position = card.transform.position;
 	}
 
 	public void AnimEnd()
@@ -828,27 +828,27 @@ public class VisitVC : M4uContextMonoBehaviour
 	/// </summary>
 	VisitHandler.PostBody.Extension MakeExtension()
 	{
-		var aa = new VisitHandler.PostBody.Extension();
-		aa.up = LocalSaveManager.Inst.GetInt(LocalSaveManager.AUTO_RELIEVE_VALUE, 90);
+		var extension = new VisitHandler.PostBody.Extension();
+		extension.up = LocalSaveManager.Inst.GetInt(LocalSaveManager.AUTO_RELIEVE_VALUE, 90);
 		bool copper = LocalSaveManager.Inst.GetBool(LocalSaveManager.AUTO_RELIEVE_COPPER, false);
 		bool food = LocalSaveManager.Inst.GetBool(LocalSaveManager.AUTO_RELIEVE_FOOD, false);
 		if (copper && food)
 		{
-			aa.key = "all";
+			extension.key = "all";
 		}
 		else if (copper)
 		{
-			aa.key = "copper";
+			extension.key = "copper";
 		}
 		else if (food)
 		{
-			aa.key = "food";
+			extension.key = "food";
 		}
 		else
 		{
-			aa.key = string.Empty;
+			extension.key = string.Empty;
 		}
-		return aa;
+		return extension;
 	}
 
 	/// <summary>
