@@ -51,9 +51,9 @@ public class HomeVC : M4uContextMonoBehaviour
 		XGSRHandler.PostBody.Extension extension = new XGSRHandler.PostBody.Extension();
 		extension.key = _eventId;
 
-		XGSRHandler handler = new XGSRHandler(XGSRHandler.Module.get_rank, extension, delegate (bool arg1, object arg2)
+		XGSRHandler handler = new XGSRHandler(XGSRHandler.Module.get_rank, extension, delegate (bool success, object retBody)
 		{
-			if (arg1 == true)
+			if (success)
 			{
 				MonoSingleton<XGSRHelper>.instance.ChangeCurrentEventAndCreateUI(_eventId);
 				if (MonoSingleton<XGSRHelper>.instance.currentXgsrUI != null)
