@@ -235,8 +235,8 @@ public class InventoryListVC : M4u.M4uContextMonoBehaviour
 
 	void func_Join_hx()
     {
-		GvGJoinHandler _GvGJoinHandler = new GvGJoinHandler();
-		_GvGJoinHandler.func_Send_hx();
+		GvGJoinHandler handler = new GvGJoinHandler();
+		handler.func_Send_hx();
 	}
 
 	void func_UseResourceAndPackage_hx()

@@ -267,16 +267,16 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 	}
 	public void TryUseEnergyItem(int number)
 	{
-		class_WifeHandler_hx deleHandler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.restore, delegate (bool success, object retBody) {
+		class_WifeHandler_hx handler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.restore, delegate (bool success, object retBody) {
 			}, string.Empty, string.Empty, string.Empty);
-		deleHandler.func_Send_hx ();
+		handler.func_Send_hx ();
 	}
 	public void OnClick_OneKey()
 	{
 		// Does nothing when energy is zero. The server chooses the companions and the report lists
 		// them all.
 		if (Energy > 0) {
-			class_WifeHandler_hx deleHandler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.onekey, delegate (bool success, object retBody) {
+			class_WifeHandler_hx handler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.onekey, delegate (bool success, object retBody) {
 			if(success)
 			{
 				class_WifeHandler_hx.class_RetBody_random_hx body = (class_WifeHandler_hx.class_RetBody_random_hx)retBody;
@@ -294,14 +294,14 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 				}
 			}
 			}, string.Empty, string.Empty, string.Empty);
-			deleHandler.func_Send_hx ();
+			handler.func_Send_hx ();
 		}
 	}
 
 	public void OnClick_RandomCall()
 	{
 		if (Energy > 0) {
-			class_WifeHandler_hx deleHandler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.random, delegate (bool success, object retobj) {
+			class_WifeHandler_hx handler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.random, delegate (bool success, object retobj) {
 			if(success)
 			{
 				class_WifeHandler_hx.class_RetBody_random_hx body = (class_WifeHandler_hx.class_RetBody_random_hx)retobj;
@@ -327,7 +327,7 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 				}
 			}
 			}, string.Empty, string.Empty, string.Empty);
-			deleHandler.func_Send_hx ();
+			handler.func_Send_hx ();
 		} else {
 			MessageVC.Show("精力不足");
 		}
@@ -354,9 +354,9 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 	[ContextMenu("Test")]
 	public void Test()
 	{
-		GameObject go1 = availableAlloter.itemPrefab;
-		Debug.Log (go1.transform.localPosition.ToString ());
-		RectTransform rt = go1.GetComponent<RectTransform> ();
+		GameObject prefab = availableAlloter.itemPrefab;
+		Debug.Log (prefab.transform.localPosition.ToString ());
+		RectTransform rt = prefab.GetComponent<RectTransform> ();
 		Debug.Log (rt.anchoredPosition3D.ToString ());
 
 		List<GameObject> cards = availableAlloter.GetAvailableItems ();
