@@ -147,10 +147,10 @@ Wife.SetData (_wifeId);
 	{
 		// The visit cost in gold scales with affection and is capped at 1000. For example,
 		// affection 50 costs 500, and affection 120 would cost 1200, so it is capped to 1000.
-		int level = Wife.Intymacy * 10;
-		level = Mathf.Min (level, 1000);
+		int cost = Wife.Intymacy * 10;
+		cost = Mathf.Min (cost, 1000);
 		UseItemSingleVC.Show (ResourceType.gold,
-							  level,
+							  cost,
 							  "宠幸",
 							  delegate(bool yes, int useNumber) 
 							  {
@@ -166,20 +166,20 @@ Wife.SetData (_wifeId);
 			if(success)
 			{
 				class_WifeHandler_hx.class_RetBody_patronize_hx body = (class_WifeHandler_hx.class_RetBody_patronize_hx)retObj;
-				string speak = string.Empty;
+				string babyIdc = string.Empty;
 				// If there are several child entries, the last one wins. It is passed on to the
 				// reward popup as its final argument.
 				if(body.get_child != null && body.get_child.Count>0)
 				{
 					foreach(var pair in body.get_child)
 					{
-						speak = pair.Value;
+						babyIdc = pair.Value;
 					}
 				}
 				// Only the first reward entry is shown.
 				foreach(var pair in body.add)
 				{
-					CommonObjects.Inst.wives.Component.ShowDoLove(wifeId, pair.Value.intimacy, pair.Value.exp, speak);
+					CommonObjects.Inst.wives.Component.ShowDoLove(wifeId, pair.Value.intimacy, pair.Value.exp, babyIdc);
 					break;
 				}
 			}

@@ -305,12 +305,12 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 			if(success)
 			{
 				class_WifeHandler_hx.class_RetBody_random_hx body = (class_WifeHandler_hx.class_RetBody_random_hx)retobj;
-				string speak = string.Empty;
+				string babyIdc = string.Empty;
 				if(body.get_child!=null && body.get_child.Count>0)
 				{
-					foreach(var i in body.get_child)
+					foreach(var child in body.get_child)
 					{
-						speak = i.Value;
+						babyIdc = child.Value;
 					}
 				}
 				foreach(var pair in body.add)
@@ -322,7 +322,7 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 					}
 					// Only the first reward entry is animated. Its affection is passed as 0, so
 					// only experience rises.
-					StartCoroutine(FanPaiZi(pair.Key, 0, pair.Value.exp, speak));
+					StartCoroutine(FanPaiZi(pair.Key, 0, pair.Value.exp, babyIdc));
 					break;
 				}
 			}
