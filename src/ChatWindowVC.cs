@@ -163,9 +163,9 @@ public class ChatWindowVC : M4uContextMonoBehaviour
         }
         else if (!string.IsNullOrEmpty(TextRes.Get("PLAYER_LEVEL")) && RecordManager.rec.guanzhiLevel < Convert.ToInt32(TextRes.Get("PLAYER_LEVEL")))
         {
-            var selfLevel = ConfigManager.Inst.FindPlayerLevel(Convert.ToInt32(TextRes.Get("PLAYER_LEVEL")));
+            var requiredLevel = ConfigManager.Inst.FindPlayerLevel(Convert.ToInt32(TextRes.Get("PLAYER_LEVEL")));
             //你的官职等级不足，水平级的才可发言
-            MessageVC.Show(string.Format("{0}以上才可发言", selfLevel.level_name));
+            MessageVC.Show(string.Format("{0}以上才可发言", requiredLevel.level_name));
         }
         else
         {
