@@ -56,24 +56,24 @@ public class UnlockNewHeroVC : MonoBehaviour
         gameObject.SetActive(true);
         dialogue.ClearDialogue();
         dialogue.iskai = false;
-        foreach (var hero in ConfigManager.Inst.config_TutorTable.array)
+        foreach (var entry in ConfigManager.Inst.config_TutorTable.array)
         {
-            if(tutorid == hero.id)
+            if(tutorid == entry.id)
             {
                
-                dialogue.AddDialogue(hero.heroid, hero.start_speak, string.Empty, string.Empty, string.Empty);
-                dialogue.AddDialogue(hero.heroid1, hero.start_speak1, string.Empty, string.Empty, string.Empty);
-                if (hero.heroid2 != null)
+                dialogue.AddDialogue(entry.heroid, entry.start_speak, string.Empty, string.Empty, string.Empty);
+                dialogue.AddDialogue(entry.heroid1, entry.start_speak1, string.Empty, string.Empty, string.Empty);
+                if (entry.heroid2 != null)
                 {
-                    dialogue.AddDialogue(hero.heroid2, hero.start_speak2, string.Empty, string.Empty, string.Empty);
+                    dialogue.AddDialogue(entry.heroid2, entry.start_speak2, string.Empty, string.Empty, string.Empty);
                 }
-                if (hero.heroid3 != null)
+                if (entry.heroid3 != null)
                 {
-                    dialogue.AddDialogue(hero.heroid3, hero.start_speak3, string.Empty, string.Empty, string.Empty);
+                    dialogue.AddDialogue(entry.heroid3, entry.start_speak3, string.Empty, string.Empty, string.Empty);
                 }
-                if (hero.heroid4 != null)
+                if (entry.heroid4 != null)
                 {
-                    dialogue.AddDialogue(hero.heroid4, hero.start_speak4, string.Empty, string.Empty, string.Empty);
+                    dialogue.AddDialogue(entry.heroid4, entry.start_speak4, string.Empty, string.Empty, string.Empty);
                 }
                 dialogue.StartDialogue(null, false);
             }
