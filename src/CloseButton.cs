@@ -27,7 +27,7 @@ public class CloseButton : MonoBehaviour
     /// </summary>
     void OnClick()
     {
-          targetGO.gameObject.SetActive(false);
+          targetGO.SetActive(false);
     }
 
     // Use this for initialization

@@ -62,7 +62,6 @@ public class InventoryVC_Page1 : M4u.M4uContextMonoBehaviour
 		// whatever propsMap enumeration gives.
 		foreach (var kv in map)
 		{
-			class_Config_ItemEntry_hx cfg = ConfigManager.Inst.FindItem(kv.Key);
 			if (kv.Value > 0)
 			{
 				list.Add(kv.Key);

@@ -129,8 +129,7 @@ public class ProductVM : M4uContext
     public void Update()
     {
         long tstamp = NetConfigManager.Inst.SimServerTime;
-        var nowTime = Time;
-        var nextTime = tstamp - (tstamp - nowTime) % Refresh + Refresh;
+        var nextTime = tstamp - (tstamp - Time) % Refresh + Refresh;
         var timeLeft = nextTime - tstamp;
         // Whole periods since Time at the last check and now; with Refresh 3600, Time 0, last 3500
         // and now 7300, round1 is 0 and round2 is 2, so Times gains 2. Refresh of 0 would divide

@@ -91,8 +91,7 @@ public class RiseItemMaker : MonoBehaviour
             var icon = item.GetComponentInChildren<Image>();
             var text = item.GetComponentInChildren<Text>();
 
-            class_Config_ItemEntry_hx tableItem = ConfigManager.Inst.FindItem(itemid);
-            icon.sprite = icon.sprite = CommonFunctions.GetItemIcon(itemid);
+            icon.sprite = CommonFunctions.GetItemIcon(itemid);
             text.text = string.Format("+{0}", number);
 
             var dotweenChildren = item.GetComponentsInChildren<DG.Tweening.DOTweenAnimation>();

@@ -75,7 +75,7 @@ public class ToggleGroupEx : MonoBehaviour
 
     public void DisableAllToggles() {
         for (int i = 0; i < toggles.Count; ++i) {
-            if(true == toggles[i].isOn)
+            if(toggles[i].isOn)
             {
                 toggles[i].isOn = false;
             }
@@ -97,8 +97,7 @@ public class ToggleGroupEx : MonoBehaviour
     public void activateToggle(int _id) {
         currentTab = _id;
         for (int i = 0; i < toggles.Count; ++i ) {
-            var isOn = i == currentTab;
-            toggles[i].isOn = isOn;
+            toggles[i].isOn = i == currentTab;
         }
     }
     

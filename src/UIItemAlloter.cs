@@ -108,7 +108,7 @@ public class UIItemAlloter : MonoBehaviour {
 		}
 		// No free item is left, so the pool grows by one clone placed under the prefab's original
 		// parent.
-		GameObject go = Instantiate (itemPrefab, itemParent) as GameObject;
+		GameObject go = Instantiate (itemPrefab, itemParent);
 		go.transform.localScale = itemPrefab.transform.localScale;
 		go.transform.SetSiblingIndex (idx);
 		count++;
@@ -131,8 +131,7 @@ public class UIItemAlloter : MonoBehaviour {
 		if (item == null) {
 			return default(T);
 		}
-		T comp = item.GetComponent<T> ();
-		return comp;
+		return item.GetComponent<T> ();
 	}
 
 	/// <summary>

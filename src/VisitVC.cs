@@ -728,9 +728,8 @@ public class VisitVC : M4uContextMonoBehaviour
 		// slot sums above; it must be set before the first division.
 		TryInit();
 		var now = NetConfigManager.Inst.SimServerTime;
-		var startTime = this.startRecoverTime;
 		// Seconds left until the current slot counted from startRecoverTime ends.
-		var till = this.refreshTime - (now - startTime) % this.refreshTime;
+		var till = this.refreshTime - (now - this.startRecoverTime) % this.refreshTime;
 
 		// Elapsed time is split into refreshTime-sized slots counted from startRecoverTime; each
 		// new slot since the last frame restores one visit. With refreshTime 600, lastUpdateTime

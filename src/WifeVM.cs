@@ -136,8 +136,7 @@ public class WifeVM : M4uContext
 			UnlockDesc = MakeUnlockDesc( cfg );
 
 			Introduce = cfg.introduce;
-			string sp = cfg.wifeSpeakArray[UnityEngine.Random.Range( 0, cfg.wifeSpeakArray.Length )];
-			Speak = sp;
+			Speak = cfg.wifeSpeakArray[UnityEngine.Random.Range( 0, cfg.wifeSpeakArray.Length )];
 
 			OriginAtrraction = cfg.charm;
 
