@@ -368,18 +368,16 @@ public class VisitOneKeyReportVC : MonoBehaviour
 		{
 			if (iter.Value > 0)
 			{
+				try
 				{
-					try
-					{
-						// Record keys are resource names; an unknown key is logged and skipped so
-						// the rest of the report still shows.
-						var resType = (ResourceType)Enum.Parse(typeof(ResourceType), iter.Key);
-						GetNewItem().SetResource(resType, iter.Value);
-					}
-					catch
-					{
-						Debug.LogErrorFormat("Invalid resource type: {0}", iter.Key);
-					}
+					// Record keys are resource names; an unknown key is logged and skipped so
+					// the rest of the report still shows.
+					var resType = (ResourceType)Enum.Parse(typeof(ResourceType), iter.Key);
+					GetNewItem().SetResource(resType, iter.Value);
+				}
+				catch
+				{
+					Debug.LogErrorFormat("Invalid resource type: {0}", iter.Key);
 				}
 			}
 		}
