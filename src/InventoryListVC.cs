@@ -286,7 +286,7 @@ public class InventoryListVC : M4u.M4uContextMonoBehaviour
 	{
 		// Called from Normal mode with the default changeCloth false, so a throne item goes on to
 		// ask for a speech.
-		UseItemSingleVC.Show(CurrentItem.itemId, String.Empty, (yes, useItem) => {
+		UseItemSingleVC.Show(CurrentItem.itemId, String.Empty, (yes, useNumber) => {
 			if (yes)
 			{
 				DoUseSkinItem(CurrentItem.itemId, changeCloth);

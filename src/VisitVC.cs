@@ -975,7 +975,7 @@ public class VisitVC : M4uContextMonoBehaviour
 					// avoids entering the shop with unloaded data.
 					if (state.needRequest)
 					{
-						state.onRequestDone = (yes1) =>
+						state.onRequestDone = (ok) =>
 						{
 							GameStateManager.Inst.ToState(GameStateEnum.Shop);
 						};
