@@ -90,10 +90,10 @@ public class FanFangZiVC : M4uContextMonoBehaviour
 		Destroy(cardParent.GetChild(0).gameObject);
 
 		// instantiate a new one
-		var card2 = GameObject.Instantiate(card, cardParent);
+		var newCard = GameObject.Instantiate(card, cardParent);
 		// The copy keeps the world position of the source card, not the local layout of the new
 		// parent.
-		card2.transform.position = card.transform.position;
+		newCard.transform.position = card.transform.position;
 	}
 
 	public void AnimEnd()
@@ -368,18 +368,16 @@ public class VisitOneKeyReportVC : MonoBehaviour
 		{
 			if (iter.Value > 0)
 			{
+				try
 				{
-					try
-					{
-						// Record keys are resource names; an unknown key is logged and skipped so
-						// the rest of the report still shows.
-						var resType = (ResourceType)Enum.Parse(typeof(ResourceType), iter.Key);
-						GetNewItem().SetResource(resType, iter.Value);
-					}
-					catch
-					{
-						Debug.LogErrorFormat("Invalid resource type: {0}", iter.Key);
-					}
+					// Record keys are resource names; an unknown key is logged and skipped so
+					// the rest of the report still shows.
+					var resType = (ResourceType)Enum.Parse(typeof(ResourceType), iter.Key);
+					GetNewItem().SetResource(resType, iter.Value);
+				}
+				catch
+				{
+					Debug.LogErrorFormat("Invalid resource type: {0}", iter.Key);
 				}
 			}
 		}
@@ -728,9 +726,8 @@ public class VisitVC : M4uContextMonoBehaviour
 		// slot sums above; it must be set before the first division.
 		TryInit();
 		var now = NetConfigManager.Inst.SimServerTime;
-		var startTime = this.startRecoverTime;
 		// Seconds left until the current slot counted from startRecoverTime ends.
-		var till = this.refreshTime - (now - startTime) % this.refreshTime;
+		var till = this.refreshTime - (now - this.startRecoverTime) % this.refreshTime;
 
 		// Elapsed time is split into refreshTime-sized slots counted from startRecoverTime; each
 		// new slot since the last frame restores one visit. With refreshTime 600, lastUpdateTime
@@ -828,27 +825,27 @@ public class VisitVC : M4uContextMonoBehaviour
 	/// </summary>
 	VisitHandler.PostBody.Extension MakeExtension()
 	{
-		var aa = new VisitHandler.PostBody.Extension();
-		aa.up = LocalSaveManager.Inst.GetInt(LocalSaveManager.AUTO_RELIEVE_VALUE, 90);
+		var extension = new VisitHandler.PostBody.Extension();
+		extension.up = LocalSaveManager.Inst.GetInt(LocalSaveManager.AUTO_RELIEVE_VALUE, 90);
 		bool copper = LocalSaveManager.Inst.GetBool(LocalSaveManager.AUTO_RELIEVE_COPPER, false);
 		bool food = LocalSaveManager.Inst.GetBool(LocalSaveManager.AUTO_RELIEVE_FOOD, false);
 		if (copper && food)
 		{
-			aa.key = "all";
+			extension.key = "all";
 		}
 		else if (copper)
 		{
-			aa.key = "copper";
+			extension.key = "copper";
 		}
 		else if (food)
 		{
-			aa.key = "food";
+			extension.key = "food";
 		}
 		else
 		{
-			aa.key = string.Empty;
+			extension.key = string.Empty;
 		}
-		return aa;
+		return extension;
 	}
 
 	/// <summary>
@@ -978,7 +975,7 @@ public class VisitVC : M4uContextMonoBehaviour
 					// avoids entering the shop with unloaded data.
 					if (state.needRequest)
 					{
-						state.onRequestDone = (yes1) =>
+						state.onRequestDone = (ok) =>
 						{
 							GameStateManager.Inst.ToState(GameStateEnum.Shop);
 						};

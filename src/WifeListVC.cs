@@ -267,16 +267,16 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 	}
 	public void TryUseEnergyItem(int number)
 	{
-		class_WifeHandler_hx deleHandler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.restore, delegate (bool success, object retBody) {
+		class_WifeHandler_hx handler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.restore, delegate (bool success, object retBody) {
 			}, string.Empty, string.Empty, string.Empty);
-		deleHandler.func_Send_hx ();
+		handler.func_Send_hx ();
 	}
 	public void OnClick_OneKey()
 	{
 		// Does nothing when energy is zero. The server chooses the companions and the report lists
 		// them all.
 		if (Energy > 0) {
-			class_WifeHandler_hx deleHandler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.onekey, delegate (bool success, object retBody) {
+			class_WifeHandler_hx handler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.onekey, delegate (bool success, object retBody) {
 			if(success)
 			{
 				class_WifeHandler_hx.class_RetBody_random_hx body = (class_WifeHandler_hx.class_RetBody_random_hx)retBody;
@@ -294,23 +294,23 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 				}
 			}
 			}, string.Empty, string.Empty, string.Empty);
-			deleHandler.func_Send_hx ();
+			handler.func_Send_hx ();
 		}
 	}
 
 	public void OnClick_RandomCall()
 	{
 		if (Energy > 0) {
-			class_WifeHandler_hx deleHandler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.random, delegate (bool success, object retobj) {
+			class_WifeHandler_hx handler = new class_WifeHandler_hx (class_WifeHandler_hx.Module.random, delegate (bool success, object retobj) {
 			if(success)
 			{
 				class_WifeHandler_hx.class_RetBody_random_hx body = (class_WifeHandler_hx.class_RetBody_random_hx)retobj;
-				string speak = string.Empty;
+				string babyIdc = string.Empty;
 				if(body.get_child!=null && body.get_child.Count>0)
 				{
-					foreach(var i in body.get_child)
+					foreach(var child in body.get_child)
 					{
-						speak = i.Value;
+						babyIdc = child.Value;
 					}
 				}
 				foreach(var pair in body.add)
@@ -322,12 +322,12 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 					}
 					// Only the first reward entry is animated. Its affection is passed as 0, so
 					// only experience rises.
-					StartCoroutine(FanPaiZi(pair.Key, 0, pair.Value.exp, speak));
+					StartCoroutine(FanPaiZi(pair.Key, 0, pair.Value.exp, babyIdc));
 					break;
 				}
 			}
 			}, string.Empty, string.Empty, string.Empty);
-			deleHandler.func_Send_hx ();
+			handler.func_Send_hx ();
 		} else {
 			MessageVC.Show("精力不足");
 		}
@@ -354,9 +354,9 @@ refreshDuration = ConstantConfigManager.Inst.GetValue<int> ("DF_WIFE_REFRENSH");
 	[ContextMenu("Test")]
 	public void Test()
 	{
-		GameObject go1 = availableAlloter.itemPrefab;
-		Debug.Log (go1.transform.localPosition.ToString ());
-		RectTransform rt = go1.GetComponent<RectTransform> ();
+		GameObject prefab = availableAlloter.itemPrefab;
+		Debug.Log (prefab.transform.localPosition.ToString ());
+		RectTransform rt = prefab.GetComponent<RectTransform> ();
 		Debug.Log (rt.anchoredPosition3D.ToString ());
 
 		List<GameObject> cards = availableAlloter.GetAvailableItems ();
