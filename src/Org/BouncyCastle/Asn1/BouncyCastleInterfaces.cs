@@ -30,11 +30,6 @@ namespace Org.BouncyCastle.Asn1
         IAsn1Convertible ReadObject();
     }
 
-    public interface IAsn1Convertible
-    {
-        Asn1Object ToAsn1Object();
-    }
-
     public interface IAsn1String
     {
         string GetString();
