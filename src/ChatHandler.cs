@@ -48,7 +48,7 @@ public class ChatHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             List<ChatManager.ChatMsg> msgs = JsonConvert.DeserializeObject<List<ChatManager.ChatMsg>>(jsonStr);
             if (msgs != null)

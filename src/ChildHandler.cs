@@ -55,7 +55,7 @@ public class ChildHandler : class_HttpRequestHandler_hx
     /// </summary>
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             if (module == Module.refresh)
             {

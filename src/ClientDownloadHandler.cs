@@ -39,7 +39,7 @@ public class ClientDownloadHandler : class_HttpRequestHandler_hx {
   }
 
   public override void func_Handle_hx(int statusCode, string jsonStr) {
-    if (statusCode == 1000) {
+    if (statusCode == (int)SERVER_RET.RET_OK) {
       // The reply body is itself a JSON string value, so it is deserialized as string rather than
       // as RetBody.
       string retBody = JsonConvert.DeserializeObject<string>(jsonStr);

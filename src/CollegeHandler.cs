@@ -99,7 +99,7 @@ public class CollegeHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             // An empty body with status 1000 is reported as a failure.
             if (jsonStr == string.Empty)

@@ -33,7 +33,7 @@ public class CreateRoleHandler : class_HttpRequestHandler_hx {
   }
   public override void func_Handle_hx(int statusCode, string jsonStr) {
     if (del != null)
-      del(statusCode == 1000);
+      del(statusCode == (int)SERVER_RET.RET_OK);
   }
   public override void FakeHandle() {
     if (del != null)

@@ -19,7 +19,7 @@ public class EnterCampaignHandler : class_HttpRequestHandler_hx {
     del = _del;
   }
   public override void func_Handle_hx(int statusCode, string jsonStr) {
-    if (statusCode == 1000) {
+    if (statusCode == (int)SERVER_RET.RET_OK) {
       // The battle map and soldier count replace local values only when the reply parses.
       EnterCampaignRet ret = JsonConvert.DeserializeObject<EnterCampaignRet>(jsonStr);
       if (ret != null) {
@@ -34,6 +34,6 @@ public class EnterCampaignHandler : class_HttpRequestHandler_hx {
   public override void FakeHandle() {
     Debug.Log("EnterCampaign complete! (fake");
     if (del != null)
-      del(1000);
+      del((int)SERVER_RET.RET_OK);
   }
 }

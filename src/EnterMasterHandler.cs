@@ -20,13 +20,13 @@ public class EnterMasterHandler : class_HttpRequestHandler_hx {
   public override void func_Handle_hx(int statusCode, string jsonStr) {
     // A success reply replaces the master data; success is reported from the status alone.
     Record_Master ret = JsonConvert.DeserializeObject<Record_Master>(jsonStr);
-    if (statusCode == 1000 && ret != null) {
+    if (statusCode == (int)SERVER_RET.RET_OK && ret != null) {
       RecordManager.Inst.playerRecord.masterMap = ret;
       RecordManager.Inst.playerRecord.masterMap.lastUpdateTime = NetConfigManager.Inst.SimServerTime;
 
     }
     if (del != null)
-      del(statusCode == 1000);
+      del(statusCode == (int)SERVER_RET.RET_OK);
   }
   public override void FakeHandle() {
     if (del != null)

@@ -16,7 +16,7 @@ public class EnterProduceHandler : class_HttpRequestHandler_hx {
   }
 
   public override void func_Handle_hx(int statusCode, string jsonStr) {
-    if (statusCode == 1000) {
+    if (statusCode == (int)SERVER_RET.RET_OK) {
       // Replaces the whole production map and restamps every entry with the current simulated
       // server time, so local timers restart from this reply.
       Record_ProduceMap a = JsonConvert.DeserializeObject<Record_ProduceMap>(jsonStr);

@@ -42,7 +42,7 @@ public class ExcMasterHandler : class_HttpRequestHandler_hx {
   public override void func_Handle_hx(int statusCode, string jsonStr) {
     // A success reply is applied: resources, props and master data are all overwritten from it.
     RetBody ret = JsonConvert.DeserializeObject<RetBody>(jsonStr);
-    if (statusCode == 1000 && ret != null) {
+    if (statusCode == (int)SERVER_RET.RET_OK && ret != null) {
       RecordManager.Inst.func_SetRes_hx(ret.resource);
       RecordManager.Inst.func_SetProps_hx(ret.props);
       RecordManager.Inst.playerRecord.masterMap = ret.record;
@@ -57,7 +57,7 @@ public class ExcMasterHandler : class_HttpRequestHandler_hx {
 
     }
     if (del != null)
-      del(statusCode == 1000);
+      del(statusCode == (int)SERVER_RET.RET_OK);
   }
 
 

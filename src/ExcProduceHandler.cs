@@ -99,7 +99,7 @@ public class ExcProduceHandler : class_HttpRequestHandler_hx
     }
 
     public override void func_Handle_hx(int statusCode, string jsonStr) {
-        if (statusCode == 1000) {
+        if (statusCode == (int)SERVER_RET.RET_OK) {
             RetBody ret = JsonConvert.DeserializeObject<RetBody>(jsonStr);
             ret.func_Set_hx(postBody);
             del(statusCode, ret);

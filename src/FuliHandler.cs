@@ -44,7 +44,7 @@ public class FuliHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             RetBody retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
             if (retBody != null)
@@ -60,7 +60,7 @@ public class FuliHandler : class_HttpRequestHandler_hx
 
     public override void FakeHandle()
     {
-        del(1000, null);
+        del((int)SERVER_RET.RET_OK, null);
     }
 
     [Serializable]

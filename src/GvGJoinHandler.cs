@@ -20,7 +20,7 @@ public class GvGJoinHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             RetBody retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
             if (RecordManager.rec.gvgMap != null && RecordManager.rec.gvgMap.gvg != null)

@@ -45,7 +45,7 @@ public class MailHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             RetBody_refresh retBody = JsonConvert.DeserializeObject<RetBody_refresh>(jsonStr);
             if (retBody != null)

@@ -41,7 +41,7 @@ public class PalaceHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             RetBody_List retBody = JsonConvert.DeserializeObject<RetBody_List>(jsonStr);
             if (retBody != null)

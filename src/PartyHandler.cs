@@ -57,7 +57,7 @@ public class PartyHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             object retBody = null;
             if (module == Module.enter)

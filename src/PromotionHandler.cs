@@ -40,7 +40,7 @@ public class PromotionHandler : class_HttpRequestHandler_hx
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         RetBody retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
-        if (statusCode == 1000 && retBody != null)
+        if (statusCode == (int)SERVER_RET.RET_OK && retBody != null)
         {
             CommonObjects.Inst.promotion.Component.celebrate.GetComponent<PromotionCloseBUtton>().setheros(RecordManager.rec.heroMap);
 
@@ -54,7 +54,7 @@ public class PromotionHandler : class_HttpRequestHandler_hx
 
         }
         if (del != null)
-            del(statusCode == 1000);
+            del(statusCode == (int)SERVER_RET.RET_OK);
     }
 
     public override void FakeHandle()

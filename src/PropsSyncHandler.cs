@@ -35,13 +35,13 @@ public class PropsSyncHandler : class_HttpRequestHandler_hx
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         RetBody retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
-        if (statusCode == 1000 && retBody != null)
+        if (statusCode == (int)SERVER_RET.RET_OK && retBody != null)
         {
 
             RecordManager.Inst.playerRecord.propsMap = retBody.props;
         }
         if (del != null)
-            del(statusCode == 1000);
+            del(statusCode == (int)SERVER_RET.RET_OK);
     }
 
     public override void FakeHandle()

@@ -73,7 +73,7 @@ public class PropsUseHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
 
             if (jsonStr == string.Empty)

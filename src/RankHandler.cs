@@ -56,7 +56,7 @@ public class RankHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
 
             // Every branch under code 1000 reports success to the delegate, even when the reply

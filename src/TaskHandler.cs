@@ -50,7 +50,7 @@ public class TaskHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             RetBody retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
             if (retBody != null)

@@ -80,7 +80,7 @@ public class UnionHandler : class_HttpRequestHandler_hx
     /// </summary>
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode != 1000)
+        if (statusCode != (int)SERVER_RET.RET_OK)
         {
             RetBody_UnionMsg msg = null;
             if (!string.IsNullOrEmpty(jsonStr))

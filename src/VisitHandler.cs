@@ -57,7 +57,7 @@ public class VisitHandler : class_HttpRequestHandler_hx
     /// </summary>
     override public void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             if (this.module == Module.refresh)
             {

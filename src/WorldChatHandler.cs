@@ -47,7 +47,7 @@ public class WorldChatHandler : class_HttpRequestHandler_hx
     /// </summary>
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             RetBody retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
             retBody.Set();

@@ -40,7 +40,7 @@ public class WorldRoleHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             // The reply reuses PlayerInfoHandler's body type and is passed through as parsed, null
             // included.

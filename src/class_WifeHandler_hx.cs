@@ -54,7 +54,7 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
     /// </summary>
     override public void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             if (this.postBody.module == Module.islock.ToString())
             {
