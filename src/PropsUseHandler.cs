@@ -1,8 +1,4 @@
-#if UNITY_STANDALONE_WIN
 using XLua;
-#else
-using XLua;
-#endif
 using System.Collections.Generic;
 using System;
 using System.Text;
