@@ -91,7 +91,7 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
             }
             else if (this.postBody.module == Module.restore.ToString())
             {
-                var retBody = JsonConvert.DeserializeObject<calss_RetBody_restore_hx>(jsonStr);
+                var retBody = JsonConvert.DeserializeObject<class_RetBody_restore_hx>(jsonStr);
                 if (retBody != null)
                 {
                     retBody.func_Set_hx();
@@ -267,14 +267,14 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
     }
     [Serializable]
     [Hotfix]
-    public class calss_RetBody_restore_hx
+    public class class_RetBody_restore_hx
     {
-        public calss_Record_hx record;
+        public class_Record_hx record;
         public Dictionary<string, int> props;
 
         [Hotfix]
         [Serializable]
-        public class calss_Record_hx
+        public class class_Record_hx
         {
            public class_Record_WifePaternityMap_hx wifePaternityMap;
         }
@@ -294,13 +294,13 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
     [Hotfix]
     public class class_RetBody_patronize_hx
     {
-        public calss_Record_hx record;
+        public class_Record_hx record;
         public Dictionary<string, class_Add_hx> add;
         public Dictionary<string, string[]> unlock_wifeSkill;
         public Dictionary<string, string> get_child;
 
         [Hotfix]
-        public class calss_Record_hx
+        public class class_Record_hx
         {
             public long gold;
         }
@@ -397,13 +397,13 @@ public class class_WifeHandler_hx : class_HttpRequestHandler_hx
     [Hotfix]
     public class class_RetBody_reward_hx
     {
-        public Dictionary<string, calss_Add_hx> add;
+        public Dictionary<string, class_Add_hx> add;
         public Dictionary<string, string[]> unlock_wifeSkill;
         public Dictionary<string, int> props;
 
         [Serializable]
         [Hotfix]
-        public class calss_Add_hx
+        public class class_Add_hx
         {
             public int intimacy;
             public int attraction;
