@@ -364,7 +364,7 @@ public class PropsUseHandler : class_HttpRequestHandler_hx
                     foreach (var skill in wife.Value)
                     {
                         if (wifeRecord.skillMap.ContainsKey(skill))
-                            wifeRecord.skillMap[skill].islock = 1;
+                            wifeRecord.skillMap[skill].islock = (int)Wife.IsLock.unLock;
                     }
                 }
             }
