@@ -40,7 +40,6 @@ public class PromotionHandler : class_HttpRequestHandler_hx
         {
             CommonObjects.Inst.promotion.Component.celebrate.GetComponent<PromotionCloseBUtton>().setheros(RecordManager.rec.heroMap);
 
-            Dictionary<string, class_Record_Hero_hx> heroMap = retBody.record.heroMap;
             MonoSingleton<DataStatistics>.instance.SetPlayerLevel(retBody.record.guanzhiLevel);
             RecordManager.Inst.playerRecord = retBody.record;
             RecordManager.rec.lastUpdateTime = NetConfigManager.Inst.SimServerTime;
