@@ -57,23 +57,23 @@ public class ActivityHandler : class_HttpRequestHandler_hx
             object retBody = null;
             if (module == Module.enter)
             {
-                RetBody_Enter a = JsonConvert.DeserializeObject<RetBody_Enter>(jsonStr);
-                if (a != null)
+                RetBody_Enter enter = JsonConvert.DeserializeObject<RetBody_Enter>(jsonStr);
+                if (enter != null)
                 {
-                    a.func_Set_hx();
+                    enter.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                retBody = a;
+                retBody = enter;
             }
             else if (module == Module.group)
             {
-                RetBody_Group a = JsonConvert.DeserializeObject<RetBody_Group>(jsonStr);
-                if (a != null)
+                RetBody_Group group = JsonConvert.DeserializeObject<RetBody_Group>(jsonStr);
+                if (group != null)
                 {
-                    a.func_Set_hx();
+                    group.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                retBody = a;
+                retBody = group;
             }
             else if (module == Module.rankinfo)
             {

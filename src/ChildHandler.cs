@@ -59,90 +59,90 @@ public class ChildHandler : class_HttpRequestHandler_hx
         {
             if (module == Module.refresh)
             {
-                var a = JsonConvert.DeserializeObject<RetBody_refresh>(jsonStr);
-                if (a != null)
+                var retBody = JsonConvert.DeserializeObject<RetBody_refresh>(jsonStr);
+                if (retBody != null)
                 {
-                    a.func_Set_hx();
+                    retBody.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
                     if (del != null)
-                        del(true, a);
+                        del(true, retBody);
                 }
             }
             else if (module == Module.renamed)
             {
-                var a = JsonConvert.DeserializeObject<RetBody_renamed>(jsonStr);
-                if (a != null)
+                var retBody = JsonConvert.DeserializeObject<RetBody_renamed>(jsonStr);
+                if (retBody != null)
                 {
-                    a.func_Set_hx(postBody);
+                    retBody.func_Set_hx(postBody);
                     RecordManager.Inst.func_UpdateRecord_hx();
                     if (del != null)
-                        del(true, a);
+                        del(true, retBody);
                 }
             }
             else if (module == Module.bringup)
             {
-                var a = JsonConvert.DeserializeObject<RetBody_bringup>(jsonStr);
-                if (a != null)
+                var retBody = JsonConvert.DeserializeObject<RetBody_bringup>(jsonStr);
+                if (retBody != null)
                 {
-                    a.func_Set_hx(postBody);
+                    retBody.func_Set_hx(postBody);
                     RecordManager.Inst.func_UpdateRecord_hx();
                     if (del != null)
-                        del(true, a);
+                        del(true, retBody);
                 }
             }
             else if (module == Module.create)
             {
-                var a = JsonConvert.DeserializeObject<RetBody_create>(jsonStr);
-                if (a != null)
+                var retBody = JsonConvert.DeserializeObject<RetBody_create>(jsonStr);
+                if (retBody != null)
                 {
-                    a.func_Set_hx();
+                    retBody.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
                     if (del != null)
-                        del(true, a);
+                        del(true, retBody);
                 }
             }
             else if (module == Module.restore)
             {
-                var a = JsonConvert.DeserializeObject<RetBody_restore>(jsonStr);
-                if (a != null)
+                var retBody = JsonConvert.DeserializeObject<RetBody_restore>(jsonStr);
+                if (retBody != null)
                 {
-                    a.func_Set_hx();
+                    retBody.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
                     if (del != null)
-                        del(true, a);
+                        del(true, retBody);
                 }
             }
             else if (module == Module.restoreAll)
             {
-                var a = JsonConvert.DeserializeObject<RetBody_restoreAll>(jsonStr);
-                if (a != null)
+                var retBody = JsonConvert.DeserializeObject<RetBody_restoreAll>(jsonStr);
+                if (retBody != null)
                 {
                     // restoreAll and onekey persist the record inside their own Set methods, so no
                     // save call follows here.
-                    a.Set();
+                    retBody.Set();
                     if (del != null)
-                        del(true, a);
+                        del(true, retBody);
                 }
             }
             else if (module == Module.onekey)
             {
-                var a = JsonConvert.DeserializeObject<RetBody_onekey>(jsonStr);
-                if (a != null)
+                var retBody = JsonConvert.DeserializeObject<RetBody_onekey>(jsonStr);
+                if (retBody != null)
                 {
-                    a.func_Set_hx();
+                    retBody.func_Set_hx();
                     if (del != null)
-                        del(true, a);
+                        del(true, retBody);
                 }
             }
             else if (module == Module.exam)
             {
-                var a = JsonConvert.DeserializeObject<RetBody_exam>(jsonStr);
-                if (a != null)
+                var retBody = JsonConvert.DeserializeObject<RetBody_exam>(jsonStr);
+                if (retBody != null)
                 {
-                    a.Set(postBody);
+                    retBody.Set(postBody);
                     RecordManager.Inst.func_UpdateRecord_hx();
                     if (del != null)
-                        del(true, a);
+                        del(true, retBody);
                 }
             }
         }
@@ -214,10 +214,10 @@ public class ChildHandler : class_HttpRequestHandler_hx
         /// </summary>
         public void func_Set_hx(PostBody _postBody)
         {
-            var a = RecordManager.Inst.func_FindChild_hx(_postBody.extension.child_id);
-            if (a != null)
+            var child = RecordManager.Inst.func_FindChild_hx(_postBody.extension.child_id);
+            if (child != null)
             {
-                a.name = name;
+                child.name = name;
             }
         }
     }
@@ -387,10 +387,10 @@ public class ChildHandler : class_HttpRequestHandler_hx
 
             // The prop id is read from constant config, so the deduction follows whichever prop
             // that key names.
-            var addrName = ConstantConfigManager.Inst.GetValue<string>("DF_CHIDREN_RESET_PROPS");
-            int propNum = RecordManager.Inst.func_GetPropsNumber_hx(addrName);
+            var propId = ConstantConfigManager.Inst.GetValue<string>("DF_CHIDREN_RESET_PROPS");
+            int propNum = RecordManager.Inst.func_GetPropsNumber_hx(propId);
             propNum -= child.Count;
-            RecordManager.Inst.func_SetProps_hx(addrName, propNum);
+            RecordManager.Inst.func_SetProps_hx(propId, propNum);
             RecordManager.Inst.func_UpdateRecord_hx();
         }
     }

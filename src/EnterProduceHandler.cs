@@ -19,8 +19,8 @@ public class EnterProduceHandler : class_HttpRequestHandler_hx {
     if (statusCode == (int)SERVER_RET.RET_OK) {
       // Replaces the whole production map and restamps every entry with the current simulated
       // server time, so local timers restart from this reply.
-      Record_ProduceMap a = JsonConvert.DeserializeObject<Record_ProduceMap>(jsonStr);
-      RecordManager.Inst.playerRecord.produceMap = a;
+      Record_ProduceMap produceMap = JsonConvert.DeserializeObject<Record_ProduceMap>(jsonStr);
+      RecordManager.Inst.playerRecord.produceMap = produceMap;
       RecordManager.Inst.playerRecord.produceMap.func_SetLastUpdateTime_hx(NetConfigManager.Inst.SimServerTime);
       RecordManager.Inst.func_UpdateRecord_hx();
     }

@@ -59,23 +59,23 @@ public class MarryHandler : class_HttpRequestHandler_hx
             object retBody = null;
             if (module == Module.enter)
             {
-                RetBody_enter a = JsonConvert.DeserializeObject<RetBody_enter>(jsonStr);
-                if (a != null)
+                RetBody_enter enter = JsonConvert.DeserializeObject<RetBody_enter>(jsonStr);
+                if (enter != null)
                 {
-                    a.func_Set_hx();
+                    enter.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                retBody = a;
+                retBody = enter;
             }
             else if (module == Module.dealsuc)
             {
-                RetBody_dealsuc a = JsonConvert.DeserializeObject<RetBody_dealsuc>(jsonStr);
-                if (a != null)
+                RetBody_dealsuc dealsuc = JsonConvert.DeserializeObject<RetBody_dealsuc>(jsonStr);
+                if (dealsuc != null)
                 {
-                    a.func_Set_hx(postBody);
+                    dealsuc.func_Set_hx(postBody);
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                retBody = a;
+                retBody = dealsuc;
             }
 
             if (retBody != null)

@@ -62,47 +62,47 @@ public class PartyHandler : class_HttpRequestHandler_hx
             object retBody = null;
             if (module == Module.enter)
             {
-                RetBody_Enter a = JsonConvert.DeserializeObject<RetBody_Enter>(jsonStr);
-                if (a != null)
+                RetBody_Enter enter = JsonConvert.DeserializeObject<RetBody_Enter>(jsonStr);
+                if (enter != null)
                 {
-                    a.func_Set_hx();
+                    enter.func_Set_hx();
                 }
-                retBody = a;
+                retBody = enter;
             }
             else if (module == Module._join)
             {
-                RetBody_Join a = JsonConvert.DeserializeObject<RetBody_Join>(jsonStr);
-                if (a != null)
+                RetBody_Join join = JsonConvert.DeserializeObject<RetBody_Join>(jsonStr);
+                if (join != null)
                 {
-                    a.func_Set_hx();
+                    join.func_Set_hx();
                 }
-                retBody = a;
+                retBody = join;
             }
             else if (module == Module.buy)
             {
-                RetBody_Buy a = JsonConvert.DeserializeObject<RetBody_Buy>(jsonStr);
-                if (a != null)
+                RetBody_Buy buy = JsonConvert.DeserializeObject<RetBody_Buy>(jsonStr);
+                if (buy != null)
                 {
-                    a.func_Set_hx(postBody);
+                    buy.func_Set_hx(postBody);
                 }
-                retBody = a;
+                retBody = buy;
             }
             else if (module == Module.Rstore)
             {
-                RetBody_Rstore a = JsonConvert.DeserializeObject<RetBody_Rstore>(jsonStr);
-                if (a != null)
+                RetBody_Rstore storeRefresh = JsonConvert.DeserializeObject<RetBody_Rstore>(jsonStr);
+                if (storeRefresh != null)
                 {
-                    a.func_Set_hx();
+                    storeRefresh.func_Set_hx();
                 }
-                retBody = a;
+                retBody = storeRefresh;
             }
             else if (module == Module.find || module == Module.create)
             {
-                RetBody_Open a = JsonConvert.DeserializeObject<RetBody_Open>(jsonStr);
-                if (a != null && a.open != null)
+                RetBody_Open feast = JsonConvert.DeserializeObject<RetBody_Open>(jsonStr);
+                if (feast != null && feast.open != null)
                 {
-                    a.func_Set_hx(module);
-                    retBody = a;
+                    feast.func_Set_hx(module);
+                    retBody = feast;
                 }
             }
             else if (module == Module.report)

@@ -78,33 +78,33 @@ public class PlotHandler : class_HttpRequestHandler_hx
             }
             else if (module == Module.MGJ && exc == Exc.battle)
             {
-                RetBody_Mongolia_Battle a = JsonConvert.DeserializeObject<RetBody_Mongolia_Battle>(jsonStr);
-                if (a != null)
+                RetBody_Mongolia_Battle battle = JsonConvert.DeserializeObject<RetBody_Mongolia_Battle>(jsonStr);
+                if (battle != null)
                 {
-                    a.func_Set_hx();
+                    battle.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                retBody = a;
+                retBody = battle;
             }
             else if (module == Module.MGJ && exc == Exc.restore)
             {
-                RetBody_Mongolia_Restore a = JsonConvert.DeserializeObject<RetBody_Mongolia_Restore>(jsonStr);
-                if (a != null)
+                RetBody_Mongolia_Restore restore = JsonConvert.DeserializeObject<RetBody_Mongolia_Restore>(jsonStr);
+                if (restore != null)
                 {
-                    a.func_Set_hx();
+                    restore.func_Set_hx();
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                retBody = a;
+                retBody = restore;
             }
             else
             {
-                RetBody_Mongolia_Log a = JsonConvert.DeserializeObject<RetBody_Mongolia_Log>(jsonStr);
-                if (a != null)
+                RetBody_Mongolia_Log log = JsonConvert.DeserializeObject<RetBody_Mongolia_Log>(jsonStr);
+                if (log != null)
                 {
-                    a.func_Set_hx(module);
+                    log.func_Set_hx(module);
                     RecordManager.Inst.func_UpdateRecord_hx();
                 }
-                retBody = a;
+                retBody = log;
             }
 
             if (retBody != null)
