@@ -1,8 +1,4 @@
-#if UNITY_STANDALONE_WIN
 using XLua;
-#else
-using XLua;
-#endif
 using System.Collections.Generic;
 using System;
 using UnityEngine;
@@ -46,7 +42,7 @@ public class LoginWithQuickSDKUerInfoHandler : class_HttpRequestHandler_hx
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
 
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
             RetBody retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
             if (retBody != null)

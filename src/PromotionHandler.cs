@@ -1,8 +1,4 @@
-#if UNITY_STANDALONE_WIN
 using XLua;
-#else
-using XLua;
-#endif
 using System.Collections.Generic;
 using System;
 using UnityEngine;
@@ -40,11 +36,10 @@ public class PromotionHandler : class_HttpRequestHandler_hx
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         RetBody retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
-        if (statusCode == 1000 && retBody != null)
+        if (statusCode == (int)SERVER_RET.RET_OK && retBody != null)
         {
             CommonObjects.Inst.promotion.Component.celebrate.GetComponent<PromotionCloseBUtton>().setheros(RecordManager.rec.heroMap);
 
-            Dictionary<string, class_Record_Hero_hx> heroMap = retBody.record.heroMap;
             MonoSingleton<DataStatistics>.instance.SetPlayerLevel(retBody.record.guanzhiLevel);
             RecordManager.Inst.playerRecord = retBody.record;
             RecordManager.rec.lastUpdateTime = NetConfigManager.Inst.SimServerTime;
@@ -54,7 +49,7 @@ public class PromotionHandler : class_HttpRequestHandler_hx
 
         }
         if (del != null)
-            del(statusCode == 1000);
+            del(statusCode == (int)SERVER_RET.RET_OK);
     }
 
     public override void FakeHandle()

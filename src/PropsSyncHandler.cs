@@ -1,8 +1,4 @@
-#if UNITY_STANDALONE_WIN
 using XLua;
-#else
-using XLua;
-#endif
 using System.Collections.Generic;
 using System;
 using Newtonsoft.Json;
@@ -35,13 +31,13 @@ public class PropsSyncHandler : class_HttpRequestHandler_hx
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
         RetBody retBody = JsonConvert.DeserializeObject<RetBody>(jsonStr);
-        if (statusCode == 1000 && retBody != null)
+        if (statusCode == (int)SERVER_RET.RET_OK && retBody != null)
         {
 
             RecordManager.Inst.playerRecord.propsMap = retBody.props;
         }
         if (del != null)
-            del(statusCode == 1000);
+            del(statusCode == (int)SERVER_RET.RET_OK);
     }
 
     public override void FakeHandle()

@@ -1,8 +1,4 @@
-#if UNITY_STANDALONE_WIN
 using XLua;
-#else
-using XLua;
-#endif
 using System.Collections.Generic;
 using System;
 using System.Text;
@@ -73,7 +69,7 @@ public class PropsUseHandler : class_HttpRequestHandler_hx
 
     public override void func_Handle_hx(int statusCode, string jsonStr)
     {
-        if (statusCode == 1000)
+        if (statusCode == (int)SERVER_RET.RET_OK)
         {
 
             if (jsonStr == string.Empty)
@@ -368,7 +364,7 @@ public class PropsUseHandler : class_HttpRequestHandler_hx
                     foreach (var skill in wife.Value)
                     {
                         if (wifeRecord.skillMap.ContainsKey(skill))
-                            wifeRecord.skillMap[skill].islock = 1;
+                            wifeRecord.skillMap[skill].islock = (int)Wife.IsLock.unLock;
                     }
                 }
             }
