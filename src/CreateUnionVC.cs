@@ -14,7 +14,6 @@ public class CreateUnionVC : M4u.M4uContextMonoBehaviour
 	public InputField msgIF;
 	public Toggle randomJoinToggle;
 	private bool inited;
-	private static ConfirmWindowVC.Delegate adh;
 	private M4uProperty<int> cost = new M4uProperty<int>();
 
 	public CreateUnionVC()

@@ -54,7 +54,6 @@ public class MongoliaVC : M4u.M4uContextMonoBehaviour, BossFightInterface
     public UIItemAlloter rewardAlloter;
 
 
-    private static PlotHandler.Delegate ack;
     public void SetLog(PlotHandler.RetBody_Mongolia_Log _log)
     {
         logWindow.SetData(_log);

@@ -8,7 +8,6 @@ public class NoUnionViewVC : M4u.M4uContextMonoBehaviour
 {
 	public CreateUnionVC createUnion;
 	public SearchUnionVC searchUnion;
-	private static UnionHandler.Delegate adm;
 	private M4uProperty<bool> showCountdown = new M4uProperty<bool>();
 	private M4uProperty<string> countdown = new M4uProperty<string>();
 

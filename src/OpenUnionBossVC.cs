@@ -8,7 +8,6 @@ using XLua;
 public class OpenUnionBossVC : M4u.M4uContextMonoBehaviour
 {
 	private string bossId;
-	private static ConfirmWindowVC.Delegate ado;
 	private M4uProperty<string> bossName = new M4uProperty<string>();
 	private M4uProperty<int> needMoney = new M4uProperty<int>();
 	private M4uProperty<int> haveMoney = new M4uProperty<int>();

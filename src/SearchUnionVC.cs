@@ -10,7 +10,6 @@ public class SearchUnionVC : M4u.M4uContextMonoBehaviour
 	public GameObject unionInfo;
 	private bool inited;
 	private class_Record_UnionBase_hx unionRec;
-	private static UnionHandler.Delegate adr;
 
 	public SearchUnionVC()
 	{

@@ -7,7 +7,6 @@ using XLua;
 public class UnionApplyItemVC : M4u.M4uContextMonoBehaviour
 {
 	private string uid;
-	private static UnionHandler.Delegate adu;
 	private M4uProperty<string> name = new M4uProperty<string>();
 	private M4uProperty<string> level = new M4uProperty<string>();
 	private M4uProperty<long> power = new M4uProperty<long>();
