@@ -7,10 +7,6 @@ public class ChangeAdminVC : M4u.M4uContextMonoBehaviour
 {
 	public UIItemAlloter alloter;
 
-	public ChangeAdminVC()
-	{
-	}
-
 	/// <summary>
 	/// Fetches the detailed member data first, then the admin list. SetData looks each admin up in
 	/// that member data, so the order matters.

@@ -20,10 +20,6 @@ public class ChangeGroupBtnVC : M4uContextMonoBehaviour
 	private M4uProperty<int> maxNum = new M4uProperty<int>();
 	private M4uProperty<bool> isCurGroup = new M4uProperty<bool>();
 
-	public ChangeGroupBtnVC()
-	{
-	}
-
 	/// <summary>
 	/// Counts members of the given group in the cached member detail list. The count is only as
 	/// fresh as that cache.

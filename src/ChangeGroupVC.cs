@@ -7,10 +7,6 @@ public class ChangeGroupVC : MonoBehaviour
 	public UIItemAlloter alloter;
 	private string uid;
 
-	public ChangeGroupVC()
-	{
-	}
-
 	/// <summary>
 	/// On success, the member list is refreshed and this panel closes, since the kicked member no
 	/// longer applies.

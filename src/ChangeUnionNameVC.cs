@@ -10,10 +10,6 @@ public class ChangeUnionNameVC : M4u.M4uContextMonoBehaviour
 	private bool inited;
 	private M4u.M4uProperty<int> cost = new M4u.M4uProperty<int>();
 
-	public ChangeUnionNameVC()
-	{
-	}
-
 	private void DoChange()
 	{
 		UnionHandler.Extension_Name ext = new UnionHandler.Extension_Name();

@@ -12,10 +12,6 @@ public class ChangeUnionPWVC : M4u.M4uContextMonoBehaviour
 	private bool newAdmin;
 	private Action callback;
 
-	public ChangeUnionPWVC()
-	{
-	}
-
 	/// <summary>
 	/// check carries newAdmin. After a successful change in that mode the game goes to the Union
 	/// state.

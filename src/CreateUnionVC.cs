@@ -16,10 +16,6 @@ public class CreateUnionVC : M4u.M4uContextMonoBehaviour
 	private bool inited;
 	private M4uProperty<int> cost = new M4uProperty<int>();
 
-	public CreateUnionVC()
-	{
-	}
-
 	private void ClearInputFields()
 	{
 		this.nameIF.text = string.Empty;

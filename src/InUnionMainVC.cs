@@ -27,10 +27,6 @@ public class InUnionMainVC : M4u.M4uContextMonoBehaviour
 	private M4uProperty<bool> buildAvailable = new M4uProperty<bool>();
 	private M4uProperty<bool> showBossNotice = new M4uProperty<bool>();
 
-	public InUnionMainVC()
-	{
-	}
-
 	/// <summary>
 	/// Runs on every union record change. Build is available when LMMap.build is null or empty. The
 	/// boss notice shows if any boss is fighting.

@@ -12,10 +12,6 @@ public class ModUnionInfoVC : M4u.M4uContextMonoBehaviour
 	public InputField msg;
 	private bool inited;
 
-	public ModUnionInfoVC()
-	{
-	}
-
 	public void OnClick_ChangeUnionName()
 	{
 		CommonObjects.Inst.union.Component.inUnion.changeUnionName.gameObject.SetActive(true);

@@ -11,10 +11,6 @@ public class NoUnionViewVC : M4u.M4uContextMonoBehaviour
 	private M4uProperty<bool> showCountdown = new M4uProperty<bool>();
 	private M4uProperty<string> countdown = new M4uProperty<string>();
 
-	public NoUnionViewVC()
-	{
-	}
-
 	private void DoRandonJoin()
 	{
 		new UnionHandler(UnionHandler.Module.random, null, delegate (bool success, object retBody) {

@@ -14,10 +14,6 @@ public class OpenUnionBossVC : M4u.M4uContextMonoBehaviour
 	private M4uProperty<int> needGold = new M4uProperty<int>();
 	private M4uProperty<long> haveGold = new M4uProperty<long>();
 
-	public OpenUnionBossVC()
-	{
-	}
-
 	public void OpenWithGold()
 	{
 		if (this.HaveGold >= this.NeedGold)

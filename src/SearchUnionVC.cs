@@ -11,10 +11,6 @@ public class SearchUnionVC : M4u.M4uContextMonoBehaviour
 	private bool inited;
 	private class_Record_UnionBase_hx unionRec;
 
-	public SearchUnionVC()
-	{
-	}
-
 	private void DoJoin()
 	{
 		UnionHandler.Extension_UnionId ext = new UnionHandler.Extension_UnionId();

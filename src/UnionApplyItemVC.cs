@@ -11,10 +11,6 @@ public class UnionApplyItemVC : M4u.M4uContextMonoBehaviour
 	private M4uProperty<string> level = new M4uProperty<string>();
 	private M4uProperty<long> power = new M4uProperty<long>();
 
-	public UnionApplyItemVC()
-	{
-	}
-
 	/// <summary>
 	/// exc_mode is 1 to accept and 0 to refuse.
 	/// </summary>

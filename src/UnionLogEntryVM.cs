@@ -41,10 +41,6 @@ public class UnionLogEntryVM : M4uContext
 		get { return timeText.Value; }
 	}
 
-	public UnionLogEntryVM()
-	{
-	}
-
 	public void SetData(int _id, class_Record_UnionLogEntry_hx _logEntry)
 	{
 		Id = _id;

@@ -63,11 +63,6 @@ public class UnionMemberDetailVM : M4uContext
 		get { return buildName.Value; }
 	}
 
-	public UnionMemberDetailVM()
-	{
-
-	}
-
 	/// <summary>
 	/// Expects FindPlayerLevel to return an entry for guanzhiLevel; a null result throws on the
 	/// next line.
