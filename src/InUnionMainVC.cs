@@ -178,7 +178,7 @@ public class InUnionMainVC : M4u.M4uContextMonoBehaviour
 			this.Union = new UnionBaseVM(true);
 			// Subscribed once and never removed here, so each instance stays registered with
 			// RecordManager.
-			RecordManager.Inst.onUnionRecardChange += new RecordManager.RecordObserver(this.OnChange);
+			RecordManager.Inst.onUnionRecardChange += this.OnChange;
 		}
 	}
 

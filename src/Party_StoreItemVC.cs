@@ -47,7 +47,7 @@ public class Party_StoreItemVC : ItemVC
         rec = _rec;
         cfg = ConfigManager.Inst.config_banquetStore.FindById(rec.id);
         // per divided by ten, in whole numbers: a per of 85 shows 8.
-        Dis = (int) rec.per / 10;
+        Dis = rec.per / 10;
         if (cfg == null)
         {
             Debug.LogErrorFormat("Invalid party store item id: {0}", rec.id);

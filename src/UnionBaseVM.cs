@@ -69,7 +69,7 @@ public class UnionBaseVM : M4uContext
 	{
 		if (followOwnUnion)
 		{
-			RecordManager.Inst.onUnionRecardChange += new RecordManager.RecordObserver(this.OnChange);
+			RecordManager.Inst.onUnionRecardChange += this.OnChange;
 			this.OnChange();
 		}
 	}
@@ -87,7 +87,7 @@ public class UnionBaseVM : M4uContext
 		this.Id = data.id;
 		this.Name = data.name;
 		this.Level = data.level;
-		this.Wealth = (long)data.wealth;
+		this.Wealth = data.wealth;
 		this.Notify = data.notify;
 		this.Xuanyan = data.xuanyan;
 		this.QQ = data.qq;

@@ -143,7 +143,7 @@ public class YamenBattleVC : M4u.M4uContextMonoBehaviour
 
 	public void RefreshScore()
 	{
-		if ((int)CommonObjects.Inst.yamen.Component.kf != (int)YamenKF.KF)
+		if (CommonObjects.Inst.yamen.Component.kf != YamenKF.KF)
 		{
 			var map = RecordManager.rec.yamenMap;
 			Green = map.green;
@@ -159,7 +159,7 @@ public class YamenBattleVC : M4u.M4uContextMonoBehaviour
 
 	public void RefreshEnemyHero()
 	{
-		if ((int)CommonObjects.Inst.yamen.Component.kf != (int)YamenKF.KF)
+		if (CommonObjects.Inst.yamen.Component.kf != YamenKF.KF)
 		{
 			var map = RecordManager.rec.yamenMap;
 			if (map.battle != null)
@@ -246,7 +246,7 @@ public class YamenBattleVC : M4u.M4uContextMonoBehaviour
 	{
 		if (RecordManager.rec != null)
 		{
-			if ((int)CommonObjects.Inst.yamen.Component.kf != (int)YamenKF.KF)
+			if (CommonObjects.Inst.yamen.Component.kf != YamenKF.KF)
 			{
 				// hp is the maximum and less is the remaining HP; the slider shows less out of hp.
 				this.myHPSlider.maxValue = RecordManager.rec.yamenMap.battle.selfInfo.hp;
@@ -268,7 +268,7 @@ public class YamenBattleVC : M4u.M4uContextMonoBehaviour
 	{
 		if (RecordManager.rec == null)
 			return false;
-		if ((int)CommonObjects.Inst.yamen.Component.kf != (int)YamenKF.KF)
+		if (CommonObjects.Inst.yamen.Component.kf != YamenKF.KF)
 		{
 			return RecordManager.rec.yamenMap.battle.heroSn == RecordManager.rec.yamenMap.battle.heroMap.Count;
 		}
@@ -306,7 +306,7 @@ public class YamenBattleVC : M4u.M4uContextMonoBehaviour
 			StopCoroutine(delayRefreshEnemy);
 
 		// 记录并备份数据
-		if ((int)CommonObjects.Inst.yamen.Component.kf != (int)YamenKF.KF)
+		if (CommonObjects.Inst.yamen.Component.kf != YamenKF.KF)
 		{
 			// Keeps the pre-battle battle object, since the record may be replaced once the
 			// response arrives; streak, name and HP are read from this copy.
@@ -340,7 +340,7 @@ public class YamenBattleVC : M4u.M4uContextMonoBehaviour
 
         // Captured after the send call, using the backed-up pre-battle values; the response
         // callback depends on playerHP and enemyHP set here.
-        if ((int)CommonObjects.Inst.yamen.Component.kf != (int)YamenKF.KF)
+        if (CommonObjects.Inst.yamen.Component.kf != YamenKF.KF)
 		{
 			playerHP = battleBak.selfInfo.less;
 		}
@@ -384,7 +384,7 @@ private void HandleBattleResult(int id, YamenHandler.class_RetBody_Battle_hx bat
 					(enemyHP - battleRet.Bhp),
 			playerHP - battleRet.Ahp,
 			name, () => {
-				if ((int)RecordManager.rec.yamenMap.yamenMode == (int)YamenMode.ChuShi) {
+				if (RecordManager.rec.yamenMap.yamenMode == YamenMode.ChuShi) {
 					this.HandleBattleEnd(battleRet);
 				}
 				else {
@@ -448,7 +448,7 @@ private void HandleBattleResult(int id, YamenHandler.class_RetBody_Battle_hx bat
 					(enemyHP - battleRet.Bhp),
 			playerHP - battleRet.Ahp,
 			name, () => {
-				if ((int)RecordManager.rec.gvgMap.yamenMode == (int)YamenMode.ChuShi) {
+				if (RecordManager.rec.gvgMap.yamenMode == YamenMode.ChuShi) {
 					this.HandleBattleEnd(battleRet);
 				}
 				else {
@@ -626,7 +626,7 @@ private void HandleBattleResult(int id, YamenHandler.class_RetBody_Battle_hx bat
 		bool ret = false;
 		if (RecordManager.rec != null)
 		{
-			if ((int)CommonObjects.Inst.yamen.Component.kf != (int)YamenKF.KF)
+			if (CommonObjects.Inst.yamen.Component.kf != YamenKF.KF)
 			{
 				var yamenMap = RecordManager.rec.yamenMap;
 				if (yamenMap != null)

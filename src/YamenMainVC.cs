@@ -313,8 +313,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 				}
 				else
 				{
-					long currTime = 0L;
-					currTime = (long)NetConfigManager.Inst.SimServerTime;
+					long currTime = NetConfigManager.Inst.SimServerTime;
 					long gap = lastBattleTime + chushiCooldown - currTime;
 					// A gap of zero still counts as cooling down; only a negative gap ends the
 					// cooldown.
@@ -381,8 +380,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 				}
 				else
 				{
-					long currTime = 0L;
-					currTime = (long)NetConfigManager.Inst.SimServerTime;
+					long currTime = NetConfigManager.Inst.SimServerTime;
 					long gap = lastBattleTime + chushiCooldown - currTime;
 					if (gap >= 0)
 					{
