@@ -52,7 +52,7 @@ public class PartyGiftVC : M4uContextMonoBehaviour {
     {
         CommonFunctions.Hide(gameObject);
         if (callback != null)
-            callback((_giftId));
+            callback(_giftId);
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ public class SearchUnionVC : M4u.M4uContextMonoBehaviour
 				else
 				{
 					class_Record_Union_hx.class_JoinInfo_hx joinInfo = RecordManager.rec.LMMap.joinInfo;
-					if (((joinInfo != null) && (joinInfo.req != null)) && (joinInfo.req.Count > 0))
+					if (joinInfo != null && joinInfo.req != null && joinInfo.req.Count > 0)
 					{
 						MessageVC.Show("正在等待审批");
 					}

@@ -36,7 +36,7 @@ public class UnionBuildItemVC : M4uContextMonoBehaviour
 		UnionHandler.Extension_BuildId ext = new UnionHandler.Extension_BuildId();
 		ext.build_id = cfg.id;
 
-		UnionHandler handler = new UnionHandler((UnionHandler.Module.build), ext, (bool success, object retBody) =>
+		UnionHandler handler = new UnionHandler(UnionHandler.Module.build, ext, (bool success, object retBody) =>
 		{
 			if(success)
 			{

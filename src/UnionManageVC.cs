@@ -53,7 +53,7 @@ public class UnionManageVC : MonoBehaviour
 
 		// On success the local alliance id is cleared before Refresh, so the root view switches to
 		// the no-alliance panel.
-		UnionHandler handler = new UnionHandler((UnionHandler.Module.delete), extension, (bool success, object retBody) =>
+		UnionHandler handler = new UnionHandler(UnionHandler.Module.delete, extension, (bool success, object retBody) =>
 		{
 			if(success)
 			{

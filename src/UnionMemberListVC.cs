@@ -17,7 +17,7 @@ public class UnionMemberListVC : M4uContextMonoBehaviour
 		UnionHandler.Extension_UnionId extension = new UnionHandler.Extension_UnionId();
 		extension.unionId = RecordManager.rec.LMMap.id;
 
-		UnionHandler handler = new UnionHandler((UnionHandler.Module.detailed), extension, (bool success, object retBody) =>
+		UnionHandler handler = new UnionHandler(UnionHandler.Module.detailed, extension, (bool success, object retBody) =>
 		{
 			if(success)
 			{
@@ -66,7 +66,7 @@ public class UnionMemberListVC : M4uContextMonoBehaviour
 	private void DoQuit()
 	{
 		// Sends no extension; the exit is taken to apply to the player's current alliance.
-		UnionHandler handler = new UnionHandler((UnionHandler.Module.exit), null, (bool success, object retBody) =>
+		UnionHandler handler = new UnionHandler(UnionHandler.Module.exit, null, (bool success, object retBody) =>
 		{
 			if(success)
 			{

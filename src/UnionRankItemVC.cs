@@ -97,7 +97,7 @@ public class UnionRankItemVC : M4uContextMonoBehaviour
 		// The id arrives as a string; Convert.ToInt32 throws if it is not numeric.
 		extension.unionId = System.Convert.ToInt32(data.id);
 
-		UnionHandler handler = new UnionHandler((UnionHandler.Module.join), extension, (bool success, object retBody) =>
+		UnionHandler handler = new UnionHandler(UnionHandler.Module.join, extension, (bool success, object retBody) =>
 		{
 			if(success)
 			{

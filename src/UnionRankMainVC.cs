@@ -33,7 +33,7 @@ public class UnionRankMainVC : M4uContextMonoBehaviour
 
 	private void Refresh()
 	{
-		UnionHandler handler = new UnionHandler((UnionHandler.Module.rank), null, (bool success, object retBody) =>
+		UnionHandler handler = new UnionHandler(UnionHandler.Module.rank, null, (bool success, object retBody) =>
 		{
 			if(success)
 			{

@@ -22,7 +22,7 @@ public class UnionRootVC : MonoBehaviour
 			return;
 		}
 
-		UnionHandler handler = new UnionHandler((UnionHandler.Module.enter), null, (bool success, object retBody) =>
+		UnionHandler handler = new UnionHandler(UnionHandler.Module.enter, null, (bool success, object retBody) =>
 		{
 			if(success)
 			{

@@ -115,7 +115,7 @@ public class UnionStoreItemVC : M4uContextMonoBehaviour
 		UnionHandler.Extension_StoreId ext = new UnionHandler.Extension_StoreId();
 		ext.store_id = cfg.id;
 
-		UnionHandler handler = new UnionHandler((UnionHandler.Module.store), ext, (bool success, object retBody) =>
+		UnionHandler handler = new UnionHandler(UnionHandler.Module.store, ext, (bool success, object retBody) =>
 		{
 			if(success)
 			{

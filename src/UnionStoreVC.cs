@@ -27,7 +27,7 @@ public class UnionStoreVC : MonoBehaviour
 
 	private void SendRequest()
 	{
-		UnionHandler handler = new UnionHandler((UnionHandler.Module.storeup), null, (bool success, object retBody) =>
+		UnionHandler handler = new UnionHandler(UnionHandler.Module.storeup, null, (bool success, object retBody) =>
 		{
 			if(success)
 			{

@@ -58,16 +58,16 @@ public class YamenDefenseMsgItemVC : M4u.M4uContextMonoBehaviour
 		var ret = string.Empty;
 		switch ((YamenMode)mode)
 		{
-			case (YamenMode.ChuShi):
+			case YamenMode.ChuShi:
 				ret = "挑衅";
 				break;
-			case (YamenMode.FuChou):
+			case YamenMode.FuChou:
 				ret = "复仇";
 				break;
-			case (YamenMode.ZhuiSha):
+			case YamenMode.ZhuiSha:
 				ret = "追杀";
 				break;
-			case (YamenMode.TiaoZhan):
+			case YamenMode.TiaoZhan:
 				ret = "挑战";
 				break;
 		}
