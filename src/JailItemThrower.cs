@@ -79,10 +79,8 @@ public class JailItemThrower : MonoBehaviour
 		GameObject go = itemAlloter.FindAvailableItem();
 		if (go != null)
 		{
-			go.gameObject.SetActive(true);
+			go.SetActive(true);
 			Image img = go.GetComponent<Image>();
-			
-			class_Config_ItemEntry_hx cfg = ConfigManager.Inst.FindItem(itemid);
 			img.sprite = CommonFunctions.GetItemIcon(itemid);
 			Rigidbody2D rig = go.GetComponent<Rigidbody2D>();
 			rig.AddForce(new Vector2(UnityEngine.Random.Range(-throwForce.x, throwForce.x), throwForce.y), ForceMode2D.Impulse);

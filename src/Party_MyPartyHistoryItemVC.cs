@@ -58,7 +58,6 @@ public class Party_MyPartyHistoryItemVC : M4u.M4uContextMonoBehaviour {
         rec = _rec;
         PartyName = PartyHelper.GetPartyNameBySize(rec.up);
         Index = _id;
-        rec = _rec;
         GuestNumber = rec.joins;
         FoeNumber = rec.foes;
         // rec.time is the feast's start time.

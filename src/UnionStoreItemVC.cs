@@ -77,12 +77,11 @@ public class UnionStoreItemVC : M4uContextMonoBehaviour
 			return;
 		}
 		int num = 0;
-		int maxNum = maxTimes;
 		if(RecordManager.rec.LMMap.store != null)
 		{
 			RecordManager.rec.LMMap.store.TryGetValue(cfg.id, out num);
 		}
-		Times = Mathf.Max(0, maxNum - num);
+		Times = Mathf.Max(0, maxTimes - num);
 		LevelEnough = RecordManager.Inst.unionBaseData.level >= cfg.level;
 	}
 

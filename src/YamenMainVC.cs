@@ -480,9 +480,6 @@ public class YamenMainVC : M4uContextMonoBehaviour
 
 	void KFChuShi()
 	{
-		
-		class_Record_gvgYamenMap_hx gvgMap = RecordManager.rec.gvgMap;
-
 		YamenHandler h = new YamenHandler(YamenHandler.Module._out, string.Empty, string.Empty, string.Empty, string.Empty, (bool success, System.Object retBody) =>
 		{
 			if (success)
@@ -498,8 +495,6 @@ public class YamenMainVC : M4uContextMonoBehaviour
 
 	void StartChuShi()
 	{
-		class_Record_YamenMap_hx yamenMap = RecordManager.rec.yamenMap;
-
 		YamenHandler h = new YamenHandler(YamenHandler.Module._out, string.Empty, string.Empty, string.Empty, string.Empty, (bool success, System.Object retBody) =>
 		{
 			if (success)
