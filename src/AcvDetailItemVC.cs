@@ -124,7 +124,7 @@ public class AcvDetailItemVC : M4uContextMonoBehaviour{
     public void OnClick_GetReward() {
         // The reward is shown rising only after the server confirms success. On failure nothing is
         // shown.
-        TaskHandler handler = new TaskHandler (TaskHandler.Module.reward, 3, cfg.type, string.Empty, delegate(bool success, object ret) {
+        TaskHandler handler = new TaskHandler (TaskHandler.Module.reward, (int)TaskType.Achievement, cfg.type, string.Empty, delegate(bool success, object ret) {
             if (success) {
                 rewardRiser.ClearItems();
                 rewardRiser.AddThings(cfg.rewards);

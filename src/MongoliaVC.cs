@@ -145,7 +145,7 @@ public class MongoliaVC : M4u.M4uContextMonoBehaviour, BossFightInterface
             {
                 var body = (PlotHandler.RetBody_Mongolia_Battle)retBody;
                 // The fight counts as a win only when the server code is the string "1200".
-                var win = body.code == 1200.ToString();
+                var win = body.code == ((int)SERVER_RET.RET_BATTLE_SUCCESS).ToString();
                 Damage = hpBefore - body.record.Plotmap.hp;
                 // On a win the remaining hp shown is forced to 0, whatever the server record
                 // holds.

@@ -76,7 +76,7 @@ public class NoUnionViewVC : M4u.M4uContextMonoBehaviour
 	{
 		// The cooldown ends 86400 seconds (one day) after LMMap.time. The same value gates random
 		// join.
-		long d = RecordManager.rec.LMMap.time + 0x15180L;
+		long d = RecordManager.rec.LMMap.time + class_Record_Union_hx.UNION_CD;
 		long timeLeft = d - NetConfigManager.Inst.SimServerTime;
 		if (timeLeft > 0L)
 		{

@@ -49,7 +49,7 @@ public class UnionMemberListItemVC : M4uContextMonoBehaviour
 	{
 		if(_changeGroup)
 		{
-			if(RecordManager.rec.LMMap.group == 1)
+			if(RecordManager.rec.LMMap.group == (int)UnionGroup.admin)
 			{
 				if(_data.uid != RecordManager.rec.uid)
 				{
