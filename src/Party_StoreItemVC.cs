@@ -128,8 +128,8 @@ public class Party_StoreItemVC : ItemVC
         Debug.LogError("RecordManager.rec.PartyMap.store[storeId].per:" + RecordManager.rec.PartyMap.store[storeId].per);
 
         // On failure no message is shown and the slot is left unchanged.
-        var handler = new PartyHandler(PartyHandler.Module.buy, extension, (arg1, arg2) => {
-            if (arg1)
+        var handler = new PartyHandler(PartyHandler.Module.buy, extension, (success, retBody) => {
+            if (success)
             {
                 MessageVC.Show("购买成功");
                 rewardRiser.ClearItems();

@@ -110,7 +110,7 @@ public class Party_StoreVC : M4u.M4uContextMonoBehaviour {
 
     void DoFresh()
     {
-        var handler = new PartyHandler(PartyHandler.Module.Rstore, new PartyHandler.PostBody.Extension(), (arg1, arg2) => {
+        var handler = new PartyHandler(PartyHandler.Module.Rstore, new PartyHandler.PostBody.Extension(), (success, retBody) => {
         });
         handler.func_Send_hx();
     }

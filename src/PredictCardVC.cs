@@ -108,10 +108,10 @@ public class PredictCardVC : M4u.M4uContextMonoBehaviour
                 break;
             case "3":
                 
-                foreach (System.Collections.Generic.KeyValuePair<string, class_Record_Child_hx> _ in RecordManager.rec.chidrenMap)
+                foreach (System.Collections.Generic.KeyValuePair<string, class_Record_Child_hx> child in RecordManager.rec.chidrenMap)
                 {
                     // One married or single child meets the mission, whatever children follow it.
-                    if (_.Value.childMode == ChildMode.Married || _.Value.childMode == ChildMode.Single)
+                    if (child.Value.childMode == ChildMode.Married || child.Value.childMode == ChildMode.Single)
                     {
                         Isend = true;
                         break;

@@ -107,9 +107,9 @@ public class PredictMissionNoticeVC : M4u.M4uContextMonoBehaviour
                    
                     break;
                 case "3":
-                    foreach (System.Collections.Generic.KeyValuePair<string, class_Record_Child_hx> _ in RecordManager.rec.chidrenMap)
+                    foreach (System.Collections.Generic.KeyValuePair<string, class_Record_Child_hx> child in RecordManager.rec.chidrenMap)
                     {
-                        if (_.Value.childMode == ChildMode.Married || _.Value.childMode == ChildMode.Single)
+                        if (child.Value.childMode == ChildMode.Married || child.Value.childMode == ChildMode.Single)
                         {
                             
                             currentid = cfg.id;

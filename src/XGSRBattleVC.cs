@@ -82,11 +82,11 @@ public class XGSRBattleVC : M4uContextMonoBehaviour
 		extension.key = RecordManager.Inst.currentEventId;
 		extension.index = RecordManager.Inst.currentXGSRPersonalData.currentWeaponIndex;
 
-		XGSRHandler handler = new XGSRHandler( XGSRHandler.Module.attack, extension, delegate ( bool arg1, object arg2 )
+		XGSRHandler handler = new XGSRHandler( XGSRHandler.Module.attack, extension, delegate ( bool success, object retBody )
 		{
-			if( arg1 == true )
+			if( success == true )
 			{
-				DoAttack( arg2 as XGSRHandler.RetBody_Attack );
+				DoAttack( retBody as XGSRHandler.RetBody_Attack );
 			}
 			else
 			{

@@ -148,9 +148,9 @@ public class XGSRRankRewardViewVC : M4uContextMonoBehaviour
 		XGSRHandler.PostBody.Extension extension = new XGSRHandler.PostBody.Extension();
 		extension.key = RecordManager.Inst.currentEventId;
 
-		XGSRHandler handler = new XGSRHandler( XGSRHandler.Module.get_rank, extension, delegate ( bool arg1, object arg2 )
+		XGSRHandler handler = new XGSRHandler( XGSRHandler.Module.get_rank, extension, delegate ( bool success, object retBody )
 		{
-			if( arg1 == true )
+			if( success == true )
 			{
 				ShowRanking();
 			}
@@ -214,11 +214,11 @@ public class XGSRRankRewardViewVC : M4uContextMonoBehaviour
 		XGSRHandler.PostBody.Extension extension = new XGSRHandler.PostBody.Extension();
 		extension.key = RecordManager.Inst.currentEventId;
 
-		XGSRHandler handler = new XGSRHandler( type == EType.Person ? XGSRHandler.Module.get_prank_reward : XGSRHandler.Module.get_urank_reward, extension, delegate ( bool arg1, object arg2 )
+		XGSRHandler handler = new XGSRHandler( type == EType.Person ? XGSRHandler.Module.get_prank_reward : XGSRHandler.Module.get_urank_reward, extension, delegate ( bool success, object retBody )
 		{
-			if( arg1 == true )
+			if( success == true )
 			{
-				XGSRHandler.RetBody_GetRankReward result = arg2 as XGSRHandler.RetBody_GetRankReward;
+				XGSRHandler.RetBody_GetRankReward result = retBody as XGSRHandler.RetBody_GetRankReward;
 				rewardRiser.ClearItems();
 				rewardRiser.AddThings( result.add );
 				rewardRiser.Rise();

@@ -92,9 +92,9 @@ public class XGSRStore_ItemVC : ItemVC
     	extension.key = RecordManager.Inst.currentEventId;
     	extension.props_id = cfg.item_id;
 
-    	XGSRHandler handler = new XGSRHandler( XGSRHandler.Module.redeem_token, extension, delegate ( bool arg1, object arg2 )
+    	XGSRHandler handler = new XGSRHandler( XGSRHandler.Module.redeem_token, extension, delegate ( bool success, object retBody )
 	    {
-	    	if( arg1 == true )
+	    	if( success == true )
 	    	{
 	    		MessageVC.Show( "购买成功" );
 	    		rewardRiser.ClearItems();
