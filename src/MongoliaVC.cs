@@ -98,7 +98,7 @@ public class MongoliaVC : M4u.M4uContextMonoBehaviour, BossFightInterface
     public string DefaultHero()
     {
         var result = String.Empty;
-        class_Record_Hero_hx minChoice = null;
+        class_Record_Hero_hx strongestHero = null;
         var minDieChoice = String.Empty;
         class_Record_Hero_hx minDieHero = null;
         foreach (var kv in RecordManager.rec.heroMap)
@@ -117,10 +117,10 @@ public class MongoliaVC : M4u.M4uContextMonoBehaviour, BossFightInterface
                 }
                 // Fallback is the strongest usable hero. If no hero is usable, the result stays an
                 // empty string.
-                if (minChoice == null || kv.Value.fightPower > minChoice.fightPower)
+                if (strongestHero == null || kv.Value.fightPower > strongestHero.fightPower)
                 {
                     result = kv.Key;
-                    minChoice = kv.Value;
+                    strongestHero = kv.Value;
                 }
             }
         }

@@ -11,7 +11,7 @@ public class NoUnionViewVC : M4u.M4uContextMonoBehaviour
 	private M4uProperty<bool> showCountdown = new M4uProperty<bool>();
 	private M4uProperty<string> countdown = new M4uProperty<string>();
 
-	private void DoRandonJoin()
+	private void DoRandomJoin()
 	{
 		new UnionHandler(UnionHandler.Module.random, null, delegate (bool success, object retBody) {
 			if (success)
@@ -46,7 +46,7 @@ public class NoUnionViewVC : M4u.M4uContextMonoBehaviour
 		}
 		else
 		{
-			this.DoRandonJoin();
+			this.DoRandomJoin();
 		}
 	}
 
@@ -76,8 +76,8 @@ public class NoUnionViewVC : M4u.M4uContextMonoBehaviour
 	{
 		// The cooldown ends 86400 seconds (one day) after LMMap.time. The same value gates random
 		// join.
-		long d = RecordManager.rec.LMMap.time + class_Record_Union_hx.UNION_CD;
-		long timeLeft = d - NetConfigManager.Inst.SimServerTime;
+		long cooldownEnd = RecordManager.rec.LMMap.time + class_Record_Union_hx.UNION_CD;
+		long timeLeft = cooldownEnd - NetConfigManager.Inst.SimServerTime;
 		if (timeLeft > 0L)
 		{
 			this.ShowCountdown = true;

@@ -103,12 +103,12 @@ public class Party_StoreVC : M4u.M4uContextMonoBehaviour {
         UseItemSingleVC.Show(ResourceType.gold, price, "刷新", (yes, useNumber) => {
             if (yes)
             {
-                DoFresh();
+                DoRefresh();
             }
         });
     }
 
-    void DoFresh()
+    void DoRefresh()
     {
         var handler = new PartyHandler(PartyHandler.Module.Rstore, new PartyHandler.PostBody.Extension(), (success, retBody) => {
         });

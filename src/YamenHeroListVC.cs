@@ -95,25 +95,25 @@ public class YamenHeroListVC : M4uContextMonoBehaviour
     void SetConsumable()
     {
         // A mode not listed below leaves the consumable unchanged from its last setting.
-        string idcName = string.Empty;
+        string configKey = string.Empty;
 
         if (this.Mode == YamenMode.TiaoZhan)
         {
-            idcName = "DF_YAMEN_TZ_PROPS";
+            configKey = "DF_YAMEN_TZ_PROPS";
         }
         else if (this.Mode == YamenMode.ZhuiSha)
         {
-            idcName = "DF_YAMEN_ZS_PROPS";
+            configKey = "DF_YAMEN_ZS_PROPS";
         }
         else if (this.Mode == YamenMode.FuChou)
         {
             // Revenge uses the same item key as challenge.
-            idcName = "DF_YAMEN_TZ_PROPS";
+            configKey = "DF_YAMEN_TZ_PROPS";
         }
 
-        if (idcName != string.Empty)
+        if (configKey != string.Empty)
         {
-            string itemId = ConstantConfigManager.Inst.GetValue<string>(idcName);
+            string itemId = ConstantConfigManager.Inst.GetValue<string>(configKey);
             Consumable.SetData(itemId);
         }
     }
