@@ -104,14 +104,14 @@ public class InUnionMainVC : M4u.M4uContextMonoBehaviour
 
 	public void OnClick_Page1()
 	{
-		this.page1.gameObject.SetActive(false);
-		this.page2.gameObject.SetActive(true);
+		this.page1.SetActive(false);
+		this.page2.SetActive(true);
 	}
 
 	public void OnClick_Page2()
 	{
-		this.page1.gameObject.SetActive(true);
-		this.page2.gameObject.SetActive(false);
+		this.page1.SetActive(true);
+		this.page2.SetActive(false);
 	}
 
 	public void OnClick_Rank()

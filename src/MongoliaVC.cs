@@ -213,13 +213,13 @@ public class MongoliaVC : M4u.M4uContextMonoBehaviour, BossFightInterface
         if (fightResult.win)
         {
             MakeRewardList(reward);
-            this.winWindow.gameObject.SetActive(true);
+            this.winWindow.SetActive(true);
             // Re-inits the fight so the next wave's boss is shown behind the win window.
             this.fight.InitFight();
         }
         else
         {
-            this.loseWindow.gameObject.SetActive(true);
+            this.loseWindow.SetActive(true);
         }
     }
 

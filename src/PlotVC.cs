@@ -66,7 +66,7 @@ public class PlotVC : M4u.M4uContextMonoBehaviour
         CommonFunctions.SetActive(this.fight.gameObject, false);
         CommonFunctions.SetActive(this.monglia.gameObject, false);
         CommonFunctions.SetActive(this.gourdin.gameObject, false);
-        CommonFunctions.SetActive(this.idle.gameObject, true);
+        CommonFunctions.SetActive(this.idle, true);
         CommonFunctions.SetActive(this.ladderWindow.gameObject, false);
         CommonFunctions.SetActive(this.storeWindow.gameObject, false);
 

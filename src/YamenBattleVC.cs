@@ -120,7 +120,7 @@ public class YamenBattleVC : M4u.M4uContextMonoBehaviour
 		{
 			upgrade.gameObject.SetActive(IsUpgradeAvailable());
 		}
-		failVFX.gameObject.SetActive(false);
+		failVFX.SetActive(false);
 	}
 
 	private void OnDisable()

@@ -83,7 +83,7 @@ public class YamenCardVC : M4u.M4uContextMonoBehaviour
 
 	public void SetSelect(bool sel)
 	{
-		select.gameObject.SetActive(sel);
+		select.SetActive(sel);
 	}
 
 	/// <summary>
