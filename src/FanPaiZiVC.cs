@@ -18,13 +18,13 @@ public class FanPaiZiVC : M4uContextMonoBehaviour {
         GameObject newCard = GameObject.Instantiate<GameObject>(card, cardParent);
         M4uContextRoot sourceMCR = card.GetComponent<M4uContextRoot>();
         M4uContextRoot newMCR = newCard.GetComponent<M4uContextRoot>();
-        UnityEngine.UI.Button oldBtn = newCard.GetComponent<UnityEngine.UI.Button>();
+        UnityEngine.UI.Button newBtn = newCard.GetComponent<UnityEngine.UI.Button>();
         // The clone shares the source card's view model, so it shows the same companion's data.
         newMCR.Context = sourceMCR.Context;
         // Copies the world position so the clone starts exactly over the original card.
         newCard.transform.position = card.transform.position;
         // The copy is display only, and clicking it must not open the detail view.
-        oldBtn.enabled = false;
+        newBtn.enabled = false;
     }
 
     //动画事件
