@@ -380,7 +380,7 @@ private void HandleBattleResult(int id, YamenHandler.class_RetBody_Battle_hx bat
 		battleResult.SetData(
 			battleRet,
 			(battleRet.isWin) ?
-					(enemyHP - 0) :
+					enemyHP :
 					(enemyHP - battleRet.Bhp),
 			playerHP - battleRet.Ahp,
 			name, () => {
@@ -444,7 +444,7 @@ private void HandleBattleResult(int id, YamenHandler.class_RetBody_Battle_hx bat
 		battleResult.SetData(
 			battleRet,
 			(battleRet.isWin) ?
-					(enemyHP - 0) :
+					enemyHP :
 					(enemyHP - battleRet.Bhp),
 			playerHP - battleRet.Ahp,
 			name, () => {
