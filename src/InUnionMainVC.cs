@@ -27,10 +27,6 @@ public class InUnionMainVC : M4u.M4uContextMonoBehaviour
 	private M4uProperty<bool> buildAvailable = new M4uProperty<bool>();
 	private M4uProperty<bool> showBossNotice = new M4uProperty<bool>();
 
-	public InUnionMainVC()
-	{
-	}
-
 	/// <summary>
 	/// Runs on every union record change. Build is available when LMMap.build is null or empty. The
 	/// boss notice shows if any boss is fighting.
@@ -108,14 +104,14 @@ public class InUnionMainVC : M4u.M4uContextMonoBehaviour
 
 	public void OnClick_Page1()
 	{
-		this.page1.gameObject.SetActive(false);
-		this.page2.gameObject.SetActive(true);
+		this.page1.SetActive(false);
+		this.page2.SetActive(true);
 	}
 
 	public void OnClick_Page2()
 	{
-		this.page1.gameObject.SetActive(true);
-		this.page2.gameObject.SetActive(false);
+		this.page1.SetActive(true);
+		this.page2.SetActive(false);
 	}
 
 	public void OnClick_Rank()
@@ -182,7 +178,7 @@ public class InUnionMainVC : M4u.M4uContextMonoBehaviour
 			this.Union = new UnionBaseVM(true);
 			// Subscribed once and never removed here, so each instance stays registered with
 			// RecordManager.
-			RecordManager.Inst.onUnionRecardChange += new RecordManager.RecordObserver(this.OnChange);
+			RecordManager.Inst.onUnionRecardChange += this.OnChange;
 		}
 	}
 

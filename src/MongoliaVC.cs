@@ -54,7 +54,6 @@ public class MongoliaVC : M4u.M4uContextMonoBehaviour, BossFightInterface
     public UIItemAlloter rewardAlloter;
 
 
-    private static PlotHandler.Delegate ack;
     public void SetLog(PlotHandler.RetBody_Mongolia_Log _log)
     {
         logWindow.SetData(_log);
@@ -99,7 +98,7 @@ public class MongoliaVC : M4u.M4uContextMonoBehaviour, BossFightInterface
     public string DefaultHero()
     {
         var result = String.Empty;
-        class_Record_Hero_hx minChoice = null;
+        class_Record_Hero_hx strongestHero = null;
         var minDieChoice = String.Empty;
         class_Record_Hero_hx minDieHero = null;
         foreach (var kv in RecordManager.rec.heroMap)
@@ -118,10 +117,10 @@ public class MongoliaVC : M4u.M4uContextMonoBehaviour, BossFightInterface
                 }
                 // Fallback is the strongest usable hero. If no hero is usable, the result stays an
                 // empty string.
-                if (minChoice == null || kv.Value.fightPower > minChoice.fightPower)
+                if (strongestHero == null || kv.Value.fightPower > strongestHero.fightPower)
                 {
                     result = kv.Key;
-                    minChoice = kv.Value;
+                    strongestHero = kv.Value;
                 }
             }
         }
@@ -146,7 +145,7 @@ public class MongoliaVC : M4u.M4uContextMonoBehaviour, BossFightInterface
             {
                 var body = (PlotHandler.RetBody_Mongolia_Battle)retBody;
                 // The fight counts as a win only when the server code is the string "1200".
-                var win = body.code == 1200.ToString();
+                var win = body.code == ((int)SERVER_RET.RET_BATTLE_SUCCESS).ToString();
                 Damage = hpBefore - body.record.Plotmap.hp;
                 // On a win the remaining hp shown is forced to 0, whatever the server record
                 // holds.
@@ -214,13 +213,13 @@ public class MongoliaVC : M4u.M4uContextMonoBehaviour, BossFightInterface
         if (fightResult.win)
         {
             MakeRewardList(reward);
-            this.winWindow.gameObject.SetActive(true);
+            this.winWindow.SetActive(true);
             // Re-inits the fight so the next wave's boss is shown behind the win window.
             this.fight.InitFight();
         }
         else
         {
-            this.loseWindow.gameObject.SetActive(true);
+            this.loseWindow.SetActive(true);
         }
     }
 

@@ -8,16 +8,11 @@ using XLua;
 public class OpenUnionBossVC : M4u.M4uContextMonoBehaviour
 {
 	private string bossId;
-	private static ConfirmWindowVC.Delegate ado;
 	private M4uProperty<string> bossName = new M4uProperty<string>();
 	private M4uProperty<int> needMoney = new M4uProperty<int>();
 	private M4uProperty<int> haveMoney = new M4uProperty<int>();
 	private M4uProperty<int> needGold = new M4uProperty<int>();
 	private M4uProperty<long> haveGold = new M4uProperty<long>();
-
-	public OpenUnionBossVC()
-	{
-	}
 
 	public void OpenWithGold()
 	{

@@ -47,7 +47,7 @@ public class Party_StoreItemVC : ItemVC
         rec = _rec;
         cfg = ConfigManager.Inst.config_banquetStore.FindById(rec.id);
         // per divided by ten, in whole numbers: a per of 85 shows 8.
-        Dis = (int) rec.per / 10;
+        Dis = rec.per / 10;
         if (cfg == null)
         {
             Debug.LogErrorFormat("Invalid party store item id: {0}", rec.id);
@@ -128,8 +128,8 @@ public class Party_StoreItemVC : ItemVC
         Debug.LogError("RecordManager.rec.PartyMap.store[storeId].per:" + RecordManager.rec.PartyMap.store[storeId].per);
 
         // On failure no message is shown and the slot is left unchanged.
-        var handler = new PartyHandler(PartyHandler.Module.buy, extension, (arg1, arg2) => {
-            if (arg1)
+        var handler = new PartyHandler(PartyHandler.Module.buy, extension, (success, retBody) => {
+            if (success)
             {
                 MessageVC.Show("购买成功");
                 rewardRiser.ClearItems();

@@ -7,14 +7,9 @@ using XLua;
 public class UnionApplyItemVC : M4u.M4uContextMonoBehaviour
 {
 	private string uid;
-	private static UnionHandler.Delegate adu;
 	private M4uProperty<string> name = new M4uProperty<string>();
 	private M4uProperty<string> level = new M4uProperty<string>();
 	private M4uProperty<long> power = new M4uProperty<long>();
-
-	public UnionApplyItemVC()
-	{
-	}
 
 	/// <summary>
 	/// exc_mode is 1 to accept and 0 to refuse.

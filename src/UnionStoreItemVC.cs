@@ -77,12 +77,11 @@ public class UnionStoreItemVC : M4uContextMonoBehaviour
 			return;
 		}
 		int num = 0;
-		int maxNum = maxTimes;
 		if(RecordManager.rec.LMMap.store != null)
 		{
 			RecordManager.rec.LMMap.store.TryGetValue(cfg.id, out num);
 		}
-		Times = Mathf.Max(0, maxNum - num);
+		Times = Mathf.Max(0, maxTimes - num);
 		LevelEnough = RecordManager.Inst.unionBaseData.level >= cfg.level;
 	}
 
@@ -115,7 +114,7 @@ public class UnionStoreItemVC : M4uContextMonoBehaviour
 		UnionHandler.Extension_StoreId ext = new UnionHandler.Extension_StoreId();
 		ext.store_id = cfg.id;
 
-		UnionHandler handler = new UnionHandler((UnionHandler.Module.store), ext, (bool success, object retBody) =>
+		UnionHandler handler = new UnionHandler(UnionHandler.Module.store, ext, (bool success, object retBody) =>
 		{
 			if(success)
 			{

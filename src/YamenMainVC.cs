@@ -313,8 +313,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 				}
 				else
 				{
-					long currTime = 0L;
-					currTime = (long)NetConfigManager.Inst.SimServerTime;
+					long currTime = NetConfigManager.Inst.SimServerTime;
 					long gap = lastBattleTime + chushiCooldown - currTime;
 					// A gap of zero still counts as cooling down; only a negative gap ends the
 					// cooldown.
@@ -381,8 +380,7 @@ public class YamenMainVC : M4uContextMonoBehaviour
 				}
 				else
 				{
-					long currTime = 0L;
-					currTime = (long)NetConfigManager.Inst.SimServerTime;
+					long currTime = NetConfigManager.Inst.SimServerTime;
 					long gap = lastBattleTime + chushiCooldown - currTime;
 					if (gap >= 0)
 					{
@@ -482,9 +480,6 @@ public class YamenMainVC : M4uContextMonoBehaviour
 
 	void KFChuShi()
 	{
-		
-		class_Record_gvgYamenMap_hx gvgMap = RecordManager.rec.gvgMap;
-
 		YamenHandler h = new YamenHandler(YamenHandler.Module._out, string.Empty, string.Empty, string.Empty, string.Empty, (bool success, System.Object retBody) =>
 		{
 			if (success)
@@ -500,8 +495,6 @@ public class YamenMainVC : M4uContextMonoBehaviour
 
 	void StartChuShi()
 	{
-		class_Record_YamenMap_hx yamenMap = RecordManager.rec.yamenMap;
-
 		YamenHandler h = new YamenHandler(YamenHandler.Module._out, string.Empty, string.Empty, string.Empty, string.Empty, (bool success, System.Object retBody) =>
 		{
 			if (success)
