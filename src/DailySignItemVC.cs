@@ -47,11 +47,11 @@ public class DailySignItemVC : M4uContextMonoBehaviour
 	{
 		FuliHandler handler = new FuliHandler(FuliHandler.Module.sign, (int statusCode, FuliHandler.RetBody retBody) =>
 		{
-			if (statusCode == 1000 || statusCode == (int)SERVER_RET.RET_REPEAT_SIGN_DAY)
+			if (statusCode == (int)SERVER_RET.RET_OK || statusCode == (int)SERVER_RET.RET_REPEAT_SIGN_DAY)
 			{
 				LocalSaveManager.Inst.SetInt(LAST_SIGN_DAY, Today());
 				CanSign = false;
-				MessageVC.Show(statusCode == 1000 ? "签到成功" : "今日已签到");
+				MessageVC.Show(statusCode == (int)SERVER_RET.RET_OK ? "签到成功" : "今日已签到");
 			}
 		});
 		handler.func_Send_hx();

@@ -57,7 +57,7 @@ public class FuliVC : M4uContextMonoBehaviour
 	{
 		FuliHandler handler = new FuliHandler(_module, (int statusCode, FuliHandler.RetBody retBody) =>
 		{
-			if (statusCode == 1000)
+			if (statusCode == (int)SERVER_RET.RET_OK)
 			{
 				MessageVC.Show("领取成功");
 			}
